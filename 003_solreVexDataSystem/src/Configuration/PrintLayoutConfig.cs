@@ -1,0 +1,24 @@
+using solreVex.Shared.Entities;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
+
+namespace solreVex.Data.System.Configuration;
+
+internal sealed class PrintLayoutConfig : IEntityTypeConfiguration<PrintLayout>
+{
+    public void Configure(EntityTypeBuilder<PrintLayout> builder)
+    {
+        // Deleting a data source keeps the layout and clears its DataSourceId, so the key must be
+        // nullable.
+        builder.HasOne(p => p.DataSource)
+            .WithMany()
+            .HasForeignKey(f => f.DataSourceId)
+            .OnDelete(DeleteBehavior.SetNull);
+
+        // PrintLayoutEncode serves as the join entity for this many-to-many link.
+        builder
+            .HasMany(p => p.EncodeDefinitions)
+            .WithMany(p => p.PrintLayouts)
+            .UsingEntity<PrintLayoutEncode>();
+    }
+}

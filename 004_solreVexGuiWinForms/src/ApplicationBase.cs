@@ -1,0 +1,100 @@
+using CommandLine;
+
+using solreVex.ProductionData;
+using solreVex.ProductionData.Aeos;
+using solreVex.SystemData;
+using solreVex.SystemData.Models;
+using solreVex.Gui.WinForms.Forms;
+using solreVex.Services.License;
+using solreVex.Services.Settings;
+using solreVex.Shared;
+using solreVex.Shared.Options;
+
+using Microsoft.EntityFrameworkCore;
+using Microsoft.VisualBasic.ApplicationServices;
+
+using Serilog.Events;
+
+namespace solreVex.Gui.WinForms;
+
+/// <summary>
+/// Single-instance WinForms host that picks the first form: setup when no connection string is
+/// configured, otherwise licence dialog or main window.
+/// </summary>
+internal class ApplicationBase : WindowsFormsApplicationBase
+{
+    private readonly string _rootPath;
+
+    private bool _settingsNeedUpdate;
+
+    private bool _licenseValid;
+
+    private string _connectionString = "";
+
+    public ApplicationBase(string rootPath)
+    {
+        _rootPath = rootPath;
+        // A second launch hands over to the running instance instead of starting again.
+        IsSingleInstance = true;
+    }
+
+    protected override bool OnStartup(StartupEventArgs eventArgs)
+    {
+        bool debug = false;
+
+        // Only Debug is read from the command line; if parsing fails, debug stays false and
+        // logging uses Information.
+        Parser.Default
+            .ParseArguments<BaseOptions>(eventArgs.CommandLine)
+            .WithParsed(p => debug = p.Debug);
+
+        AppConfig.ReadConfig(_rootPath);
+        AppConfig.CreateLogger(debug ? LogEventLevel.Debug : LogEventLevel.Information, "program.log");
+        _connectionString = AppConfig.ConnectionString;
+        // An empty connection string means first run, so OnRun skips all database work and the
+        // setup form is shown.
+        _settingsNeedUpdate = _connectionString == "";
+
+        return base.OnStartup(eventArgs);
+    }
+
+    protected override void OnRun()
+    {
+        // Migration and the settings schema update must finish before the licence check, which may
+        // read those databases.
+        if (_settingsNeedUpdate == false)
+        {
+            // System DB wird auf die neueste Version aktualisiert.
+            using var c = SystemDbContextFactory.Build();
+            c.Database.Migrate();
+
+            // Settings Datenbank hat eventuell eine ältere Version.
+            var settingsService = new SettingsService();
+            settingsService.UpdateDatabaseVersion();
+
+            // Licence
+            _licenseValid = _settingsNeedUpdate == false && LicenseService.CheckLicense();
+        }
+
+        // Calling the base afterwards keeps the splash screen and main form creation after the
+        // database updates.
+        base.OnRun();
+    }
+
+    protected override void OnCreateMainForm()
+    {
+        // Setup takes priority over licence; without a connection string the licence was never
+        // checked.
+        if (_settingsNeedUpdate)
+            MainForm = new SetupForm(AppConfig.ConnectionString);
+        else if (_licenseValid == false)
+            MainForm = new LicenseForm();
+        else
+            MainForm = new MainForm();
+    }
+
+    protected override void OnCreateSplashScreen()
+    {
+        SplashScreen = new SplashForm();
+    }
+}

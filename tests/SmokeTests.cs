@@ -1,0 +1,8 @@
+using Xunit;
+namespace solreVex.Tests;
+
+public class SmokeTests
+{
+    [Fact]
+    public void Runs() => Assert.True(true);
+}

@@ -224,7 +224,7 @@ public class Encoder : IEncoder
         // keeps its previous value.
         ReaderConnected = (ReaderConnection)UniC10Wrapper.CheckReaderConnection();
 
-        if (ReaderConnected == ReaderConnection.Disconnected)
+        if (ReaderConnected == ReaderConnection.ReaderNotConnected)
         {
             return;
         }

@@ -73,7 +73,7 @@ public abstract class DataProviderBase
         {
             await connection.OpenAsync(ct);
 
-            await using var cmd = connection.CreateCommand();
+            using var cmd = connection.CreateCommand();
 
             cmd.CommandText = "SELECT 1";
 
@@ -120,13 +120,13 @@ public abstract class DataProviderBase
             return Array.Empty<PrimaryKey>();
         }
 
-        await using var conn = CreateConnection();
+        using var conn = CreateConnection();
 
         await conn.OpenAsync(ct);
 
         // Passing true selects only the key column and skips paging, so every matching key is
         // returned, not just the current page.
-        await using var cmd = QueryBuilder.PrepareSelectCommand(access, conn, true);
+        using var cmd = QueryBuilder.PrepareSelectCommand(access, conn, true);
 
         cmd.Connection = conn;
 
@@ -175,11 +175,11 @@ public abstract class DataProviderBase
         // This query depends on the filters, so we need to construct the query dynamically
         try
         {
-            await using var conn = CreateConnection();
+            using var conn = CreateConnection();
 
             await conn.OpenAsync(ct);
 
-            await using var cmd = QueryBuilder.PrepareCountCommand(access, conn);
+            using var cmd = QueryBuilder.PrepareCountCommand(access, conn);
 
             Logger.Debug("Exec SQL Command: '{cmd}'", cmd.CommandText);
 
@@ -222,11 +222,11 @@ public abstract class DataProviderBase
 
         try
         {
-            await using var conn = CreateConnection();
+            using var conn = CreateConnection();
 
             await conn.OpenAsync(ct);
 
-            await using var cmd = QueryBuilder.PrepareSelectCommand(access, conn, false);
+            using var cmd = QueryBuilder.PrepareSelectCommand(access, conn, false);
 
             Logger.Debug("Exec SQL Command: '{cmd}'", cmd.CommandText);
 
@@ -301,7 +301,7 @@ public abstract class DataProviderBase
     {
         // The connection is created but not opened here, so DbCommandUtils.UpdateDataAsync has to
         // open it.
-        await using var connection = CreateConnection();
+        using var connection = CreateConnection();
 
         var rows = await DbCommandUtils.UpdateDataAsync(connection, changes, QueryBuilder, ct);
 

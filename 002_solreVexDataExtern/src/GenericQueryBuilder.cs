@@ -473,19 +473,19 @@ public class GenericQueryBuilder
     {
         return condition.Operator switch
         {
-            SimpleConditionOperator.EqualTo =>
+            SimpleConditionOperator.Equals =>
                 condition.Value != null ? "=" :
                 condition.Value == null ? "IS" :
                 throw new ArgumentOutOfRangeException(nameof(condition)),
-            SimpleConditionOperator.NotEqualTo =>
+            SimpleConditionOperator.NotEquals =>
                 condition.Value != null ? "!=" :
                 condition.Value == null ? "IS NOT" :
                 throw new ArgumentOutOfRangeException(nameof(condition)),
             SimpleConditionOperator.GreaterThan => ">",
-            SimpleConditionOperator.GreaterThanOrEqualTo => ">=",
+            SimpleConditionOperator.GreaterEqualsThan => ">=",
             SimpleConditionOperator.LessThan => "<",
-            SimpleConditionOperator.LessThanOrEqualTo => "<=",
-            SimpleConditionOperator.Contains => "LIKE",
+            SimpleConditionOperator.LessEqualsThan => "<=",
+            SimpleConditionOperator.Like => "LIKE",
             _ => throw new ArgumentOutOfRangeException(nameof(condition)),
         };
     }

@@ -23,9 +23,9 @@ public static class ProductionDataUtils
 
         return dc.Provider switch
         {
-            DataProvider.SqlServer => new SqlServerDataProvider(dataSource),
-            DataProvider.Aeos => new AeosDataProvider(dataSource),
-            DataProvider.Sqlite => new SqliteDataProvider(dataSource),
+            DataProvider.MsSql => new SqlServerDataProvider(dataSource),
+            DataProvider.AeosMsSql => new AeosDataProvider(dataSource),
+            DataProvider.SqLite => new SqliteDataProvider(dataSource),
             _ => throw new InvalidEnumArgumentException($"The DbProvider '{dc.Provider}' is not implemented in {nameof(BuildDataProvider)}"),
         };
     }
@@ -42,9 +42,9 @@ public static class ProductionDataUtils
 
         return dc.Provider switch
         {
-            DataProvider.SqlServer => new SqlServerDataProviderDefinition(dc.ConnectionString),
-            DataProvider.Aeos => new AeosDataProviderDefinition(dc.ConnectionString),
-            DataProvider.Sqlite => new SqliteDataProviderDefinition(dc.ConnectionString),
+            DataProvider.MsSql => new SqlServerDataProviderDefinition(dc.ConnectionString),
+            DataProvider.AeosMsSql => new AeosDataProviderDefinition(dc.ConnectionString),
+            DataProvider.SqLite => new SqliteDataProviderDefinition(dc.ConnectionString),
             _ => throw new InvalidEnumArgumentException($"The DbProvider '{dc.Provider}' is not implemented in {nameof(BuildDataProvider)}"),
         };
     }

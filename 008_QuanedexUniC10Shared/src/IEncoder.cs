@@ -13,16 +13,6 @@ namespace Quanedex.UniC10.Shared;
 public interface IEncoder
 {
     /// <summary>
-    /// ASCII: Start of Text. Used as a marker to indicate the start of a text field.
-    /// </summary>
-    public const char STX = '\x02';
-
-    /// <summary>
-    /// ASCII: End of Text. Used as a marker to indicate the end of a text field.
-    /// </summary>
-    public const char ETX = '\x03';
-
-    /// <summary>
     /// Gets the current number of loaded (using <see cref="PrepareCoding(string[])"/>) commissions.
     /// </summary>
     int LoadedCommissionFiles { get; }

@@ -65,7 +65,7 @@ internal static class Program
         }
 
         LicenseState licenseState = await LicenseService.LoadLicenseFromSettingsAsync(ct);
-        if (licenseState != LicenseState.IsValid)
+        if (licenseState != LicenseState.Valid)
         {
             Log.Error("License is invalid (License state: '{licenseState}'). Aborting!", licenseState);
             Environment.Exit(1);
@@ -115,11 +115,10 @@ internal static class Program
         int winWidth = Console.WindowWidth; // Get current terminal width
         var indent = "\t";
         int indentWidth = 4;
-        int contentWidth = winWidth - indentWidth;
+        // Without a terminal (output to a pipe or file) the width is 0: the text is then not split.
+        int contentWidth = winWidth > indentWidth ? winWidth - indentWidth : Math.Max(text.Length, 1);
 
         // Splits the text into chunks of contentWidth characters, each written with a tab indent.
-        // If the window is 4 columns wide or narrower, contentWidth is 0 or less and the loop
-        // never advances.
         for (int i = 0; i < text.Length; i += contentWidth)
         {
             int length = Math.Min(contentWidth, text.Length - i);

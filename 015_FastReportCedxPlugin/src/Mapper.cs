@@ -10,7 +10,7 @@ using Line = GardaRio.Layout.Models.Element.Line;
 using Rectangle = GardaRio.Layout.Models.Element.Rectangle;
 using Type = System.Type;
 
-namespace FastReport.CedxPlugin;
+namespace FastReport.CedxPlugin.Mapping;
 
 internal static class Mapper
 {

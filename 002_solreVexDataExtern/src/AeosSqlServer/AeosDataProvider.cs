@@ -113,6 +113,5 @@ internal partial class AeosDataProvider : DataProviderBase
         return await base.UpdateDataAsync(changes, ct);
     }
 
-    [System.Text.RegularExpressions.GeneratedRegex(@".+\[(\d{4}\.\d)\]")]
-    private static partial System.Text.RegularExpressions.Regex CustomAeosVersionRegex();
+    private static System.Text.RegularExpressions.Regex CustomAeosVersionRegex() => new(@".+\[(\d{4}\.\d)\]");
 }

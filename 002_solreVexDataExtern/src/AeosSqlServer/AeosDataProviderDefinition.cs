@@ -23,7 +23,7 @@ internal class AeosDataProviderDefinition : DataProviderDefinition
 
     public override async Task<List<ColumnDefinition>> GetColumnsAsync(string tableName, string schemaName, CancellationToken ct = default)
     {
-        await using var conn = new SqlConnection(ConnectionString);
+        using var conn = new SqlConnection(ConnectionString);
 
         await conn.OpenAsync(ct);
 
@@ -68,11 +68,11 @@ internal class AeosDataProviderDefinition : DataProviderDefinition
 
     private static async Task<List<string>> GetFreeFieldsAsync(SqlConnection connection, CancellationToken ct)
     {
-        await using var command = connection.CreateCommand();
+        using var command = connection.CreateCommand();
         // Takes every free-field definition without filtering. Each name returned becomes a
         // column.
         command.CommandText = "SELECT [Name] FROM [dbo].[freefielddefinition]";
-        await using var reader = await command.ExecuteReaderAsync(ct);
+        using var reader = await command.ExecuteReaderAsync(ct);
         var list = new List<string>();
         while (await reader.ReadAsync(ct))
         {

@@ -31,8 +31,8 @@ internal static class AeosUtils {
     /// </summary>
     public static async Task<string> GetDbVersionAsync(
         DataConnection connection, CancellationToken ct) {
-        await using SqlConnection conn = new(connection.ConnectionString);
-        await using SqlCommand cmd = conn.CreateCommand();
+        using SqlConnection conn = new(connection.ConnectionString);
+        using SqlCommand cmd = conn.CreateCommand();
         cmd.CommandText = DB_VERSION_QUERY;
         cmd.Parameters.AddWithValue("@key", AeosConstants.SP_AEOS_VERSION);
         if (conn.State != ConnectionState.Open) {

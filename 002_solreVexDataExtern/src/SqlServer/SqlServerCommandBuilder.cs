@@ -35,7 +35,7 @@ internal sealed class SqlServerCommandBuilder : GenericQueryBuilder
         }
 
         // Ordering is left out because a count needs none.
-        SetFilters( command, access, withOrder: false );
+        SetFilters( command, access, wherePresent: false );
         SqlQueryValidator.ValidateSqlCommand( command.CommandText );
         return command;
     }
@@ -49,7 +49,7 @@ internal sealed class SqlServerCommandBuilder : GenericQueryBuilder
 
         // Filters go on before ordering and limits, so the WHERE clause lands ahead of ORDER BY
         // and any paging text.
-        SetFilters( command, access, withOrder: false );
+        SetFilters( command, access, wherePresent: false );
         SetOrder( command, access.OrderConditions );
         // Primary-key-only reads skip paging so every key is returned.
         if ( !onlyPrimaryKeys )

@@ -25,11 +25,10 @@ internal class SqliteDataProvider : DataProviderBase
         string connectionString = new SqliteConnectionStringBuilder
                                   {
                                       ConnectionString = Connection.ConnectionString,
-                                      DefaultTimeout = Timeout,
                                       Mode = SqliteOpenMode.ReadWrite,
                                       BrowsableConnectionString = false,
                                   }.ConnectionString;
 
-        return new SqliteConnection( connectionString );
+        return new SqliteConnection( connectionString ) { DefaultTimeout = Timeout };
     }
 }

@@ -50,7 +50,7 @@ internal static class DbCommandUtils
         }
         try
         {
-            await using var res = await cmd.ExecuteReaderAsync(ct);
+            using var res = await cmd.ExecuteReaderAsync(ct);
             var parser = new DbDataParser<T>(res.GetColumnSchema());
             return parser.Parse(res);
         }
@@ -108,7 +108,7 @@ internal static class DbCommandUtils
         var result = new List<string>();
         try
         {
-            await using var reader = await cmd.ExecuteReaderAsync(ct);
+            using var reader = await cmd.ExecuteReaderAsync(ct);
             while (await reader.ReadAsync(ct))
             {
                 var entry = reader.IsDBNull(0) ? "" : reader.GetString(0);
@@ -163,7 +163,7 @@ internal static class DbCommandUtils
 
         try
         {
-            await using var reader = await cmd.ExecuteReaderAsync(ct);
+            using var reader = await cmd.ExecuteReaderAsync(ct);
             return await reader.ReadAllRowsAsync(ct);
         }
         finally
@@ -243,7 +243,7 @@ internal static class DbCommandUtils
                 connectionOpened = true;
                 await cmd.Connection.OpenAsync(ct);
             }
-            await using var reader = await cmd.ExecuteReaderAsync(ct);
+            using var reader = await cmd.ExecuteReaderAsync(ct);
             table.Load(reader);
             if (primaryKeys is not null && primaryKeys.Count > 0)
             {
@@ -416,7 +416,7 @@ internal static class DbCommandUtils
                     var cmd = builder.PrepareInsertCommand(changes, connection);
                     if (cmd is not null)
                     {
-                        await using (cmd)
+                        using (cmd)
                         {
                             cmd.Transaction = transaction;
                             var affected = await cmd.ExecuteNonQueryAsync(ct);
@@ -430,7 +430,7 @@ internal static class DbCommandUtils
                     var cmd = builder.PrepareUpdateCommand(changes, connection);
                     if (cmd is not null)
                     {
-                        await using (cmd)
+                        using (cmd)
                         {
                             cmd.Transaction = transaction;
                             var affected = await cmd.ExecuteNonQueryAsync(ct);
@@ -444,7 +444,7 @@ internal static class DbCommandUtils
                     var cmd = builder.PrepareDeleteCommand(changes, connection);
                     if (cmd is not null)
                     {
-                        await using (cmd)
+                        using (cmd)
                         {
                             cmd.Transaction = transaction;
                             var affected = await cmd.ExecuteNonQueryAsync(ct);

@@ -104,7 +104,7 @@ namespace Quanedex.PrinterSdk.Printer
         {
             while (!ct.IsCancellationRequested)
             {
-                if (GetPrinterStatus(printerName) == Win32PrinterStatus.Normal)
+                if (GetPrinterStatus(printerName) == Win32PrinterStatus.Ready)
                     return true;
 
                 if (!ct.IsCancellationRequested)
@@ -118,7 +118,7 @@ namespace Quanedex.PrinterSdk.Printer
         {
             while (!ct.IsCancellationRequested)
             {
-                if (GetPrinterStatus(printerName) == Win32PrinterStatus.Normal)
+                if (GetPrinterStatus(printerName) == Win32PrinterStatus.Ready)
                     return true;
 
                 if (!ct.IsCancellationRequested)

@@ -41,9 +41,9 @@ public sealed class ExternalFunction : INamedEntity
     public PrintLayout? PrintLayout { get; set; }
     
     /// <summary>
-    /// PrintLayoutId is required because it is not nullable. Its default of 0 points to no layout.
+    /// PrintLayoutId is optional: null points to no layout.
     /// </summary>
-    public int PrintLayoutId { get; set; }
+    public int? PrintLayoutId { get; set; }
     /// <summary>
     /// Holds the mappings of the function's inputs.
     /// </summary>

@@ -17,7 +17,7 @@ namespace solreVex.Shared.Entities;
 /// </summary>
 [PrimaryKey(nameof(Id))]
 [Index(nameof(Name), nameof(Machine), IsUnique = true)]
-public sealed class HardwareDefinition : IModifyTrackedEntity
+public sealed class HardwareDefinition : INamedEntity, IModifyTrackedEntity
 {
     /// <summary>
     /// Eindeutige Id

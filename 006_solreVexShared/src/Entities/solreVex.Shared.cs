@@ -230,7 +230,7 @@ namespace solreVex.Shared.Conditions
             return true;
         }
 
-        public static Condition FromString(string input)
+        public static Condition FromString(this string input)
         {
             var parser = new ConditionParser(input);
 
@@ -904,14 +904,17 @@ namespace solreVex.Shared.Entities
         [Display(Name = "Druckdatum")] PrintTimestamp,
         [Display(Name = "Hopper")] Hopper,
         [Display(Name = "Fehler")] ErrorMessage,
-        [Display(Name = "RFID-Transponder UID")] TransponderSerialNumber
+        [Display(Name = "RFID-Transponder UID")] TransponderSerialNumber,
+        [Display(Name = "Ausweisnummer")] BadgeNumber
     }
 
     public enum DataProvider
     {
         [Display(Name = "SQLite")] SqLite = 0,
         [Display(Name = "Microsoft SQL Server")] MsSql,
-        [Display(Name =  "AEOS")]AeosMsSql
+        [Display(Name =  "AEOS")]AeosMsSql,
+        [Display(Name = "CSV")] Csv,
+        [Display(Name = "PostgreSQL")] PostgresSQL
     }
 }
 namespace solreVex.Shared.Entities

@@ -49,7 +49,7 @@ public class TableAccessDefinition
         {
             // An Or group is never extended directly. Wrapping it keeps (a OR b) AND c from
             // turning into a OR b OR c.
-            if (composite.Combinator == CompositeCondition.CombinatorType.And)
+            if (composite.Combinator == CombinatorOperator.And)
             {
                 composite.AddCondition(condition);
                 return;

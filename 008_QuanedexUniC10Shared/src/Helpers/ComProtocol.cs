@@ -96,7 +96,7 @@ public static class ComProtocol
         {
             //siehe auch ReadCommandAsync
             //hier wird das Command in das Data Objekt serialisiert
-            var dataObj = new UnicCommand()
+            var dataObj = new UnicRequest()
             {
                 CommandId = (int)commandId
             };

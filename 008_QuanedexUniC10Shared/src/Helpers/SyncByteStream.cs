@@ -88,7 +88,7 @@ public sealed class SyncByteStream : Stream
         finally { _sem.Release(); }
     }
     
-    public override async ValueTask WriteAsync(ReadOnlyMemory<byte> buffer, CancellationToken cancellationToken = new CancellationToken())
+    public async ValueTask WriteAsync(ReadOnlyMemory<byte> buffer, CancellationToken cancellationToken = new CancellationToken())
     {
         // Async writers queue here without blocking a thread; ConfigureAwait(false) avoids
         // resuming on the caller's context.
@@ -132,14 +132,14 @@ public sealed class SyncByteStream : Stream
         base.Close();
     }
 
-    public override async ValueTask DisposeAsync()
+    public async ValueTask DisposeAsync()
     {
         // Same ordering as Close: pending guarded calls complete before the inner stream is
         // disposed.
         await _sem.WaitAsync();
         try   { await _inner.DisposeAsync(); }
         finally { _sem.Release(); _sem.Dispose(); }
-        await base.DisposeAsync();
+        await ((Stream)this).DisposeAsync();
     }
 
     protected override void Dispose(bool disposing)

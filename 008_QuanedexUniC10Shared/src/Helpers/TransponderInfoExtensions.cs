@@ -4,7 +4,7 @@ namespace Quanedex.UniC10.Shared.Helpers;
 
 public static class TransponderInfoExtensions
 {
-    public static List<TransponderInfo> ParseTransponderInfo(string transponderInfos)
+    public static List<TransponderInfo> ParseTransponderInfo(this string transponderInfos)
     {
 
         var infos = new List<TransponderInfo>();

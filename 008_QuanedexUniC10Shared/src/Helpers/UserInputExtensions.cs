@@ -6,7 +6,7 @@ namespace Quanedex.UniC10.Shared.Helpers;
 
 public static class UserInputExtensions
 {
-    public static IEnumerable<UserInput> ParseUserInput(string userInput)
+    public static IEnumerable<UserInput> ParseUserInput(this string userInput)
     {
         const Char startChar = '\x02';
         const Char spltiChar = '\x03';

@@ -24,7 +24,7 @@ public static class VarDataExtensions
     /// <param name="valueSeparator">The char which is used to separate a members name from its value.</param>
     /// <returns>An enumerable <see cref="VarData"/> which was parsed from the given string.</returns>
     /// <exception cref="ArgumentOutOfRangeException">This exception is thrown if a member of the input was invalid.</exception>
-    public static IEnumerable<VarData> ParseVarData(string varData, char separator = '\x02', char valueSeparator = '\x03')
+    public static IEnumerable<VarData> ParseVarData(this string varData, char separator = '\x02', char valueSeparator = '\x03')
     {
         // The result is built eagerly, so a malformed member throws before any element reaches the
         // caller.
@@ -71,7 +71,7 @@ public static class VarDataExtensions
     /// Serializes the elements after validating each one. The first failure is returned at once,
     /// leaving the string holding only the members written before it.
     /// </summary>
-    public static ValidationResult ParseVarData(IEnumerable<VarData> varData, out string varDataString)
+    public static ValidationResult ParseVarData(this IEnumerable<VarData> varData, out string varDataString)
     {
         varDataString = "";
 

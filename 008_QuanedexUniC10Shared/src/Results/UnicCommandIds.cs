@@ -4,7 +4,7 @@ namespace Quanedex.UniC10.Shared.Results;
 /// Request envelope. The JSON contains CommandId as the numeric value of UnicCommandIds, plus Data
 /// when the sender adds it.
 /// </summary>
-public class UnicCommand
+public class UnicRequest
 {
     /// <summary>
     /// OperationCode
@@ -141,15 +141,26 @@ public enum UnicCommandIds
 }
 
 /// <summary>
-/// StatusCode, IsSuccess and StatusMessage are set independently; nothing here forces IsSuccess to
-/// agree with StatusCode.
+/// Setting StatusCode sets IsSuccess (0 is success); an IsSuccess set after it overrides that.
 /// </summary>
 public class UnicResult
 {
-    public int StatusCode { get; init; }
+    private readonly int _statusCode;
+    public int StatusCode
+    {
+        get => _statusCode;
+        init
+        {
+            _statusCode = value;
+            IsSuccess = value == 0;
+        }
+    }
     public bool IsSuccess { get; init; }
     public string StatusMessage { get; init; } = string.Empty;
     public string Command { get; init; } = string.Empty;
+
+    public static implicit operator bool( UnicResult result ) => result.IsSuccess;
+    public override string ToString() => StatusMessage;
 }
 
 public class UnicResult<T> : UnicResult

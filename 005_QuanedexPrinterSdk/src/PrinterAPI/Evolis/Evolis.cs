@@ -142,9 +142,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Evolis
                 case EjectDestination.Eject:
                     position = CardPos.Eject;
                     break;
-                // Retransfer maps to the printer's reject position, not to a separate retransfer
-                // station.
-                case EjectDestination.Retransfer:
+                case EjectDestination.Reject:
                     position = CardPos.Reject;
                     break;
                 default:

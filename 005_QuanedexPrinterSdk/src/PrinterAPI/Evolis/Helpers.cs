@@ -53,175 +53,175 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Evolis
 		};
 
 		/// <summary>
-		/// Each matching minor state adds its flag with OR, so one call can report several
-		/// conditions at once. Unknown is zero, so the starting value contributes no bit.
+		/// The minor state is one value of a sequential enum, so it is compared by equality and
+		/// adds the one flag of its arm; a state not listed gives Unknown.
 		/// </summary>
 		public static DeviceStatus MapMinorState(MinorState minorState)
 		{
 			var deviceStatus = DeviceStatus.Unknown;
-			if (minorState.HasFlag(MinorState.PrinterUnknown))
+			if (minorState == MinorState.PrinterUnknown)
 				deviceStatus |= DeviceStatus.UnsupportedDevice;
-			if (minorState.HasFlag(MinorState.PrinterUnknown))
+			if (minorState == MinorState.PrinterUnknown)
 				deviceStatus |= DeviceStatus.UnsupportedDevice;
-			if (minorState.HasFlag(MinorState.PrinterOffline))
+			if (minorState == MinorState.PrinterOffline)
 				deviceStatus |= DeviceStatus.Offline;
-			if (minorState.HasFlag(MinorState.PrinterStatusDisabled))
+			if (minorState == MinorState.PrinterStatusDisabled)
 				deviceStatus |= DeviceStatus.Offline;
-			if (minorState.HasFlag(MinorState.PrinterReady))
+			if (minorState == MinorState.PrinterReady)
 				deviceStatus |= DeviceStatus.Ready;
-			if (minorState.HasFlag(MinorState.Busy))
+			if (minorState == MinorState.Busy)
 				deviceStatus |= DeviceStatus.Busy;
-			if (minorState.HasFlag(MinorState.InfLamiCleaning))
+			if (minorState == MinorState.InfLamiCleaning)
 				deviceStatus |= DeviceStatus.Busy;
-			if (minorState.HasFlag(MinorState.DefLamiCoverOpen))
+			if (minorState == MinorState.DefLamiCoverOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
-			if (minorState.HasFlag(MinorState.ErrLamiCoverOpen))
+			if (minorState == MinorState.ErrLamiCoverOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
-			if (minorState.HasFlag(MinorState.DefCoverOpen))
+			if (minorState == MinorState.DefCoverOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
-			if (minorState.HasFlag(MinorState.DefReceptacleOpen))
+			if (minorState == MinorState.DefReceptacleOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
-			if (minorState.HasFlag(MinorState.ErrRejectBoxCoverOpen))
+			if (minorState == MinorState.ErrRejectBoxCoverOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
-			if (minorState.HasFlag(MinorState.AvansiaDefCoverOpen))
+			if (minorState == MinorState.AvansiaDefCoverOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
-			if (minorState.HasFlag(MinorState.AvansiaErrCoverOpen))
+			if (minorState == MinorState.AvansiaErrCoverOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
-			if (minorState.HasFlag(MinorState.DefFeederOpen))
+			if (minorState == MinorState.DefFeederOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
-			if (minorState.HasFlag(MinorState.ErrFeederOpen))
+			if (minorState == MinorState.ErrFeederOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
-			if (minorState.HasFlag(MinorState.ErrCoverOpen))
+			if (minorState == MinorState.ErrCoverOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
-			if (minorState.HasFlag(MinorState.DefRejectBoxCoverOpen))
+			if (minorState == MinorState.DefRejectBoxCoverOpen)
 				deviceStatus |= DeviceStatus.DoorOpen;
 			// The cleaning states are reported as Error here, not as Cleaning.
-			if (minorState.HasFlag(MinorState.InfLamiCleaningRunning))
+			if (minorState == MinorState.InfLamiCleaningRunning)
 				deviceStatus |= DeviceStatus.Error;
-			if (minorState.HasFlag(MinorState.InfCleaning))
+			if (minorState == MinorState.InfCleaning)
 				deviceStatus |= DeviceStatus.Error;
-			if (minorState.HasFlag(MinorState.InfCleaningAdvanced))
+			if (minorState == MinorState.InfCleaningAdvanced)
 				deviceStatus |= DeviceStatus.Error;
-			if (minorState.HasFlag(MinorState.InfCleaningRunning))
+			if (minorState == MinorState.InfCleaningRunning)
 				deviceStatus |= DeviceStatus.Error;
-			if (minorState.HasFlag(MinorState.InfFeederNearEmpty))
+			if (minorState == MinorState.InfFeederNearEmpty)
 				deviceStatus |= DeviceStatus.InputLow;
-			if (minorState.HasFlag(MinorState.DefFeederEmpty))
+			if (minorState == MinorState.DefFeederEmpty)
 				deviceStatus |= DeviceStatus.InputEmpty;
-			if (minorState.HasFlag(MinorState.ErrFeederEmpty))
+			if (minorState == MinorState.ErrFeederEmpty)
 				deviceStatus |= DeviceStatus.InputEmpty;
-			if (minorState.HasFlag(MinorState.AvansiaDefFeederEmpty))
+			if (minorState == MinorState.AvansiaDefFeederEmpty)
 				deviceStatus |= DeviceStatus.InputEmpty;
-			if (minorState.HasFlag(MinorState.AvansiaErrFeederEmpty))
+			if (minorState == MinorState.AvansiaErrFeederEmpty)
 				deviceStatus |= DeviceStatus.InputEmpty;
 			// Printing, retransfer and laminating all report Printing, so callers cannot tell
 			// these stages apart from the result.
-			if (minorState.HasFlag(MinorState.InfPrintingRunning))
+			if (minorState == MinorState.InfPrintingRunning)
 				deviceStatus |= DeviceStatus.Printing;
-			if (minorState.HasFlag(MinorState.InfRetransferRunning))
+			if (minorState == MinorState.InfRetransferRunning)
 				deviceStatus |= DeviceStatus.Printing;
-			if (minorState.HasFlag(MinorState.InfLaminatingRunning))
+			if (minorState == MinorState.InfLaminatingRunning)
 				deviceStatus |= DeviceStatus.Printing;
-			if (minorState.HasFlag(MinorState.InfSleepMode))
+			if (minorState == MinorState.InfSleepMode)
 				deviceStatus |= DeviceStatus.PowerSave;
-			if (minorState.HasFlag(MinorState.InfSleepModeFull))
+			if (minorState == MinorState.InfSleepModeFull)
 				deviceStatus |= DeviceStatus.PowerSave;
-			if (minorState.HasFlag(MinorState.InfHeating))
+			if (minorState == MinorState.InfHeating)
 				deviceStatus |= DeviceStatus.WarmingUp;
-			if (minorState.HasFlag(MinorState.DefCooling))
+			if (minorState == MinorState.DefCooling)
 				deviceStatus |= DeviceStatus.CoolingDown;
-			if (minorState.HasFlag(MinorState.ErrClearEnded))
+			if (minorState == MinorState.ErrClearEnded)
 				deviceStatus |= DeviceStatus.Error;
-			if (minorState.HasFlag(MinorState.InfRibbonLow))
+			if (minorState == MinorState.InfRibbonLow)
 				deviceStatus |= DeviceStatus.RibbonLow;
-			if (minorState.HasFlag(MinorState.DefNoRibbon))
+			if (minorState == MinorState.DefNoRibbon)
 				deviceStatus |= DeviceStatus.RibbonEmpty;
-			if (minorState.HasFlag(MinorState.DefRibbonEnded))
+			if (minorState == MinorState.DefRibbonEnded)
 				deviceStatus |= DeviceStatus.RibbonEmpty;
-			if (minorState.HasFlag(MinorState.ErrRibbonEnded))
+			if (minorState == MinorState.ErrRibbonEnded)
 				deviceStatus |= DeviceStatus.RibbonEmpty;
-			if (minorState.HasFlag(MinorState.AvansiaDefRibbonEnded))
+			if (minorState == MinorState.AvansiaDefRibbonEnded)
 				deviceStatus |= DeviceStatus.RibbonEmpty;
-			if (minorState.HasFlag(MinorState.AvansiaErrRibbonEnded))
+			if (minorState == MinorState.AvansiaErrRibbonEnded)
 				deviceStatus |= DeviceStatus.RibbonEmpty;
-			if (minorState.HasFlag(MinorState.AvansiaDefRibbonFilmEnded))
+			if (minorState == MinorState.AvansiaDefRibbonFilmEnded)
 				deviceStatus |= DeviceStatus.RibbonEmpty;
-			if (minorState.HasFlag(MinorState.AvansiaErrRibbonFilmEnded))
+			if (minorState == MinorState.AvansiaErrRibbonFilmEnded)
 				deviceStatus |= DeviceStatus.RibbonEmpty;
-			if (minorState.HasFlag(MinorState.ErrBadRibbon))
+			if (minorState == MinorState.ErrBadRibbon)
 				deviceStatus |= DeviceStatus.RibbonError;
-			if (minorState.HasFlag(MinorState.InfUnknownRibbon1))
+			if (minorState == MinorState.InfUnknownRibbon1)
 				deviceStatus |= DeviceStatus.RibbonError;
-			if (minorState.HasFlag(MinorState.InfUnknownRibbon2))
+			if (minorState == MinorState.InfUnknownRibbon2)
 				deviceStatus |= DeviceStatus.RibbonError;
-			if (minorState.HasFlag(MinorState.InfWrongZoneRibbon))
+			if (minorState == MinorState.InfWrongZoneRibbon)
 				deviceStatus |= DeviceStatus.RibbonError;
-			if (minorState.HasFlag(MinorState.DefRemoveRibbon))
+			if (minorState == MinorState.DefRemoveRibbon)
 				deviceStatus |= DeviceStatus.RibbonError;
-			if (minorState.HasFlag(MinorState.ErrRibbonError))
+			if (minorState == MinorState.ErrRibbonError)
 				deviceStatus |= DeviceStatus.RibbonError;
-			if (minorState.HasFlag(MinorState.AvansiaDefRibbonError))
+			if (minorState == MinorState.AvansiaDefRibbonError)
 				deviceStatus |= DeviceStatus.RibbonError;
-			if (minorState.HasFlag(MinorState.AvansiaErrRibbonError))
+			if (minorState == MinorState.AvansiaErrRibbonError)
 				deviceStatus |= DeviceStatus.RibbonError;
-			if (minorState.HasFlag(MinorState.AvansiaInfUnknownRibbon))
+			if (minorState == MinorState.AvansiaInfUnknownRibbon)
 				deviceStatus |= DeviceStatus.RibbonError;
-			if (minorState.HasFlag(MinorState.DefUnsupportedRibbon))
+			if (minorState == MinorState.DefUnsupportedRibbon)
 				deviceStatus |= DeviceStatus.RibbonError;
-			if (minorState.HasFlag(MinorState.InfLaminateLow))
+			if (minorState == MinorState.InfLaminateLow)
 				deviceStatus |= DeviceStatus.FilmLow;
-			if (minorState.HasFlag(MinorState.AvansiaDefFilmEnded))
+			if (minorState == MinorState.AvansiaDefFilmEnded)
 				deviceStatus |= DeviceStatus.FilmEmpty;
-			if (minorState.HasFlag(MinorState.AvansiaErrFilmEnded))
+			if (minorState == MinorState.AvansiaErrFilmEnded)
 				deviceStatus |= DeviceStatus.FilmEmpty;
-			if (minorState.HasFlag(MinorState.AvansiaDefFilmError))
+			if (minorState == MinorState.AvansiaDefFilmError)
 				deviceStatus |= DeviceStatus.FilmError;
-			if (minorState.HasFlag(MinorState.AvansiaErrFilmError))
+			if (minorState == MinorState.AvansiaErrFilmError)
 				deviceStatus |= DeviceStatus.FilmError;
 			// Feeder, clear, mechanical, track, eject, head-temperature and magnetic-write faults
 			// all collapse into HardwareProblem.
-			if (minorState.HasFlag(MinorState.ErrFeederError))
+			if (minorState == MinorState.ErrFeederError)
 				deviceStatus |= DeviceStatus.HardwareProblem;
-			if (minorState.HasFlag(MinorState.AvansiaErrCardJam))
+			if (minorState == MinorState.AvansiaErrCardJam)
 				deviceStatus |= DeviceStatus.MediaJam;
-			if (minorState.HasFlag(MinorState.ErrClearError))
+			if (minorState == MinorState.ErrClearError)
 				deviceStatus |= DeviceStatus.HardwareProblem;
-			if (minorState.HasFlag(MinorState.Internalerror))
+			if (minorState == MinorState.Internalerror)
 				deviceStatus |= DeviceStatus.HardwareProblem;
-			if (minorState.HasFlag(MinorState.ErrMechanical))
+			if (minorState == MinorState.ErrMechanical)
 				deviceStatus |= DeviceStatus.HardwareProblem;
-			if (minorState.HasFlag(MinorState.ErrBadClear))
+			if (minorState == MinorState.ErrBadClear)
 				deviceStatus |= DeviceStatus.HardwareProblem;
-			if (minorState.HasFlag(MinorState.ErrBlankTrack))
+			if (minorState == MinorState.ErrBlankTrack)
 				deviceStatus |= DeviceStatus.HardwareProblem;
-			if (minorState.HasFlag(MinorState.ErrFeature))
+			if (minorState == MinorState.ErrFeature)
 				deviceStatus |= DeviceStatus.NotAvailable;
-			if (minorState.HasFlag(MinorState.ErrCardOnEject))
+			if (minorState == MinorState.ErrCardOnEject)
 				deviceStatus |= DeviceStatus.HardwareProblem;
-			if (minorState.HasFlag(MinorState.ErrHeadTemp))
+			if (minorState == MinorState.ErrHeadTemp)
 				deviceStatus |= DeviceStatus.HardwareProblem;
-			if (minorState.HasFlag(MinorState.ErrHopperFull))
+			if (minorState == MinorState.ErrHopperFull)
 				deviceStatus |= DeviceStatus.OutputFull;
-			if (minorState.HasFlag(MinorState.ErrMagneticData))
+			if (minorState == MinorState.ErrMagneticData)
 				deviceStatus |= DeviceStatus.Error;
 			// No card inserted reports InputEmpty, the same flag as an empty feeder.
-			if (minorState.HasFlag(MinorState.ErrNoCardInserted))
+			if (minorState == MinorState.ErrNoCardInserted)
 				deviceStatus |= DeviceStatus.InputEmpty;
-			if (minorState.HasFlag(MinorState.ErrNoOption))
+			if (minorState == MinorState.ErrNoOption)
 				deviceStatus |= DeviceStatus.Error;
-			if (minorState.HasFlag(MinorState.ErrReadMagnetic))
+			if (minorState == MinorState.ErrReadMagnetic)
 				deviceStatus |= DeviceStatus.Error;
-			if (minorState.HasFlag(MinorState.ErrRejectBoxFull))
+			if (minorState == MinorState.ErrRejectBoxFull)
 				deviceStatus |= DeviceStatus.RejectFull;
-			if (minorState.HasFlag(MinorState.ErrRetTemperature))
+			if (minorState == MinorState.ErrRetTemperature)
 				deviceStatus |= DeviceStatus.Temperature;
-			if (minorState.HasFlag(MinorState.ErrWriteMagnetic))
+			if (minorState == MinorState.ErrWriteMagnetic)
 				deviceStatus |= DeviceStatus.HardwareProblem;
 			// An unsupported laminate is reported as UnsupportedDevice, the same flag as an
 			// unknown printer.
-			if (minorState.HasFlag(MinorState.DefLaminateUnsupported))
+			if (minorState == MinorState.DefLaminateUnsupported)
 				deviceStatus |= DeviceStatus.UnsupportedDevice;
-			if (minorState.HasFlag(MinorState.InfEncodingRunning))
+			if (minorState == MinorState.InfEncodingRunning)
 				deviceStatus |= DeviceStatus.Encoding;
 			return deviceStatus;
 		}

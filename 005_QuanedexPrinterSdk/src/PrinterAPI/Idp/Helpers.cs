@@ -25,12 +25,12 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
 		}
 
 		/// <summary>
-		/// Only code 0 counts as success; every other code becomes GenericError. The message text
+		/// Only code 0 counts as success (Info); every other code becomes Error. The message text
 		/// still comes from the SDK for both. Status is always Unknown because a return code
 		/// carries no device state.
 		/// </summary>
 		public static Response GetResponse(uint responseCode) => new Response(
-			responseCode == 0 ? ResponseKind.Success : ResponseKind.GenericError,
+			responseCode == 0 ? ResponseKind.Info : ResponseKind.Error,
 			IdpS70Sdk.GetErrorMessage(responseCode),
 			DeviceStatus.Unknown);
 

@@ -28,7 +28,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
         private S70DevConnList _modules;
 
         public IdpS70(string printerName, string driverName, string additionalId)
-            : base(driverName, printerName, supportsJobStatus: true, supportsReprint: true)
+            : base(driverName, printerName, true, true)
         {
             _deviceId = additionalId;
 
@@ -82,7 +82,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
         private S70PrinterInfo GetDeviceInfo(string id)
         {
             Console.WriteLine($"GetDeviceInfo for '{id}'");
-            var result = IdpS70Sdk.GetDeviceInfo(out var info, id);
+            var result = IdpS70Sdk.GetDeviceInfo(out var info, id, IdpS70SdkConsts.SMART70_DEVICELIST_ALL);
 
             Console.WriteLine($" - Result: {result:x8}");
             var basic = info.Standard;
@@ -118,7 +118,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
             // Opening while a handle is still set throws, so a second Connect needs a Disconnect
             // in between.
             CheckHandle(false);
-            var res = IdpS70Sdk.OpenDevice(out var handle, id);
+            var res = IdpS70Sdk.OpenDevice(out var handle, id, IdpS70SdkConsts.SMART70_DEVICELIST_ALL);
 
             _handle = handle;
             // The handle is stored even when the call fails; only a zero result marks the printer
@@ -318,7 +318,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
             CheckHandle();
             RequestPreemption();
 
-            var result = IdpS70Sdk.CardMove2(_handle, sourceId, sourceOpt, targetId, targetOpt);
+            var result = IdpS70Sdk.CardMove2(_handle, sourceId, sourceOpt, targetId, targetOpt, IdpS70SdkConsts.SMART70_COMMAND_WAITFINISH);
 
             // After a failed move the position is reset to 0 rather than kept, so a later eject
             // uses module 0.

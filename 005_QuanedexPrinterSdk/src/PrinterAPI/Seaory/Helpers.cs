@@ -38,14 +38,15 @@ internal static class Helpers
     }
 
     /// <summary>
-    /// Exact-match table with no ranges. Any code not listed throws SwitchExpressionException
-    /// carrying the code, so each new code the SDK can return needs its own arm here. Codes above
+    /// Exact-match table with no ranges; success (0) is Ready. Any code not listed throws
+    /// SwitchExpressionException carrying the code, so each new code needs its own arm. Codes above
     /// 131072, which MapLevel treats as warnings, map to low-supply or generic error statuses.
     /// </summary>
     private static DeviceStatus MapStatus(uint code)
     {
         return code switch
         {
+            0u => DeviceStatus.Ready,
             65537u => DeviceStatus.HardwareProblem,
             65538u => DeviceStatus.HardwareProblem,
             65539u => DeviceStatus.HardwareProblem,

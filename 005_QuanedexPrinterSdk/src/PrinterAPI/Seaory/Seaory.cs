@@ -49,7 +49,7 @@ internal class Seaory : CardPrinter
     {
         uint actionCode = dest switch
         {
-            EjectDestination.Discard => 7u,
+            EjectDestination.Reject => 7u,
             EjectDestination.Eject => 6u,
             _ => throw new ArgumentOutOfRangeException(nameof(dest), dest, null)
         };

@@ -60,8 +60,8 @@ static class EncryptionService
 
         // PBKDF2 yields 48 bytes: the first 32 form the AES-256 key and the last 16 the IV, so the
         // two slices never overlap.
-        aes.Key = keyIvSeed[..32];
-        aes.IV = keyIvSeed[^16..];
+        aes.Key = keyIvSeed.AsSpan()[..32].ToArray();
+        aes.IV = keyIvSeed.AsSpan()[^16..].ToArray();
 
         return aes;
     }

@@ -126,6 +126,24 @@ public abstract partial class SystemDbContext : DbContext
         return Result.Ok($"Set enabled flag to '{enabled}' of HardwareDefinition with Id = {id}.", rows);
     }
 
+    /// <summary>
+    /// Retrieves an array of HardwareViewModels, optionally filtered by name.
+    /// </summary>
+    public async Task<HardwareViewModel[]> GetHardwareDefinitionListAsync(string? filter = null, CancellationToken ct = default)
+    {
+        var queryable = HardwareDefinitions.AsNoTracking();
+        // A null or empty filter returns every hardware definition.
+        if (!String.IsNullOrEmpty(filter))
+        {
+            // This is a substring match: "ab" becomes "%ab%". Any % or _ inside the filter
+            // also acts as a LIKE wildcard.
+            queryable = queryable.Where(p => EF.Functions.Like(p.Name, $"%{filter}%"));
+        }
+        // The result is sorted by name so that filtered and unfiltered lists keep the same
+        // order.
+        return await queryable.OrderBy(p => p.Name).Select(p => new HardwareViewModel(p.Id, p.Name, p.Machine, p.IsDefault, p.IsDeactivated)).ToArrayAsync(ct);
+    }
+
     #endregion
 
     #region PrintLayouts
@@ -142,14 +160,18 @@ public abstract partial class SystemDbContext : DbContext
     public async Task<PrintLayoutViewModel[]> GetPrintLayoutListAsync(CancellationToken ct)
     {
         return await PrintLayouts.AsNoTracking()
-                                 .Select(p => new PrintLayoutViewModel
-                                 {
-                                     Name = p.Name,
-                                     Description = p.Description ?? "",
-                                     Category = p.Category ?? "",
-                                     Id = p.Id,
-                                     Size = p.Data.Length
-                                 }).ToArrayAsync(ct);
+            .Include(p => p.DataSource)
+            .OrderBy(p => p.Category).ThenBy(p => p.Name)
+            .Select(p => new PrintLayoutViewModel(p.Id, p.Name)
+            {
+                Category = p.Category, 
+                DataSourceId = p.DataSourceId,      
+                Description = p.Description, 
+                DataSourceName = p.DataSource!.Name,
+                HasEncodings = PrintLayoutEncodes.Any(e => e.PrintLayoutId == p.Id)
+            }
+            )
+            .ToArrayAsync(ct);
     }
 
     public async Task<PrintLayoutViewModel[]> GetPrintLayoutListAsync(string? filter, CancellationToken ct)
@@ -157,16 +179,25 @@ public abstract partial class SystemDbContext : DbContext
         if (filter == null)
             return await GetPrintLayoutListAsync(ct);
 
-        return await PrintLayouts.AsNoTracking()
-                                 .Where(p => p.Name.Contains(filter) || (p.Category != null && p.Category.Contains(filter)))
-                                 .Select(p => new PrintLayoutViewModel
-                                 {
-                                     Name = p.Name,
-                                     Description = p.Description ?? "",
-                                     Category = p.Category ?? "",
-                                     Id = p.Id,
-                                     Size = p.Data.Length
-                                 }).ToArrayAsync(ct);
+        IQueryable<PrintLayout> request = PrintLayouts.AsNoTracking();
+        // An empty filter returns all layouts. The filter text is wrapped in % for a substring
+        // match on name or category, and any % or _ inside it acts as a wildcard.
+        if (!string.IsNullOrEmpty(filter))
+        {
+            var filterText = $"%{filter}%";
+            request = request.Where(p => EF.Functions.Like(p.Name, filterText) || EF.Functions.Like(p.Category, filterText));
+        }
+        return await request
+            .OrderBy(p => p.Category).ThenBy(p => p.Name)
+            .Select(p => new PrintLayoutViewModel(p.Id, p.Name)
+            {
+                Category = p.Category, 
+                Description = p.Description,
+                DataSourceId = p.DataSourceId,                
+                HasEncodings = PrintLayoutEncodes.Any(e => e.PrintLayoutId == p.Id)
+            }
+            )
+            .ToArrayAsync(ct);
     }
 
     public async Task<Result<PrintLayout?>> GetPrintLayoutAsync(int id, CancellationToken ct)
@@ -180,7 +211,6 @@ public abstract partial class SystemDbContext : DbContext
         }
 
         var layout = await PrintLayouts.Where(p => p.Id == id)
-                                       .Include(p => p.EncodeDefinitions)
                                        .Include(p => p.EncodeVariables)
                                        .Include(p => p.ExternalFunctions)
                                        .ThenInclude(p => p.Variables)
@@ -195,7 +225,7 @@ public abstract partial class SystemDbContext : DbContext
                                            DataSourceId = p.DataSourceId,
                                            ExternalFunctions = p.ExternalFunctions,
                                            Category = p.Category,
-                                           EncodeDefinitions = p.EncodeDefinitions,
+                                           EncodeDefinitions = PrintLayoutEncodes.Where(e => e.PrintLayoutId == p.Id).Select(e => e.EncodeDefinition!).ToList(),
                                            EncodeVariables = p.EncodeVariables
                                        })
                                        .FirstAsync(ct);
@@ -230,7 +260,7 @@ public abstract partial class SystemDbContext : DbContext
                                            DataSourceId = p.DataSourceId,
                                            ExternalFunctions = p.ExternalFunctions,
                                            Category = p.Category,
-                                           EncodeDefinitions = p.EncodeDefinitions,
+                                           EncodeDefinitions = PrintLayoutEncodes.Where(e => e.PrintLayoutId == p.Id).Select(e => e.EncodeDefinition!).ToList(),
                                            EncodeVariables = p.EncodeVariables
                                        })
                                        .Where(p => p.Name == name)
@@ -294,6 +324,12 @@ public abstract partial class SystemDbContext : DbContext
         // layout bytes leaves the stored Data column untouched. When the flag is true, layoutData
         // is written as given, with no null check.
         entry.Property(p => p.Data).IsModified = updateLayoutData;
+
+        // EF Core 3.1 has no many-to-many: the PrintLayoutEncode rows are matched to EncodeDefinitions here.
+        var links = await PrintLayoutEncodes.Where(p => p.PrintLayoutId == entity.Id).ToListAsync(ct);
+        PrintLayoutEncodes.RemoveRange(links.Where(l => entity.EncodeDefinitions?.Any(d => d.Id == l.EncodeDefinitionId) != true));
+        foreach (var definition in entity.EncodeDefinitions?.Where(d => links.All(l => l.EncodeDefinitionId != d.Id)) ?? [])
+            PrintLayoutEncodes.Add(new PrintLayoutEncode { PrintLayout = entity, EncodeDefinitionId = definition.Id });
 
         // Sicherstellen, dass die Slave Entitäten des Printlabels nicht beeinflusst werden.
         var entries = ChangeTracker.Entries();
@@ -365,7 +401,7 @@ public abstract partial class SystemDbContext : DbContext
 
         if (!string.IsNullOrWhiteSpace(logLevel))
         {
-            list = list.Where(p => p.MessageClass == logLevel);
+            list = list.Where(p => p.Level == logLevel);
         }
 
         // The total is counted with the same filters but before paging, so the caller gets the

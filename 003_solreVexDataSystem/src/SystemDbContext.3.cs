@@ -202,6 +202,7 @@ public abstract partial class SystemDbContext : DbContext
     protected override void OnModelCreating(ModelBuilder modelBuilder)
     {
         modelBuilder.ApplyConfigurationsFromAssembly(typeof(SystemDbContext).Assembly);
+        modelBuilder.ApplyKeyAndIndexAttributes();
 
         // Runs after the assembly configurations so that every entity type they add is covered.
         // Only properties whose CLR type is exactly DateTime match; a DateTime? property has a
@@ -465,11 +466,7 @@ public abstract partial class SystemDbContext : DbContext
         // loaded.
         return await Set<T>()
             .AsNoTracking()
-            .Select(p => new EntityViewModel
-            {
-                Id = p.Id,
-                Name = p.Name
-            })
+            .Select(p => new EntityViewModel(p.Id, p.Name))
             .ToArrayAsync(ct);
     }
 
@@ -504,16 +501,13 @@ public abstract partial class SystemDbContext : DbContext
         // model.
         var query = await Set<T>()
             .Where(p => p.Name == name)
-            .Select(p => new EntityViewModel
-            {
-                Id = p.Id,
-                Name = p.Name
-            })
+            .Select(p => new EntityViewModel(p.Id, p.Name))
             .FirstOrDefaultAsync(ct);
 
         var wellKnownName = typeof(T).Name;
 
-        if (query == null)
+        // An Id of 0 is treated as "not found" (EntityViewModel is a struct).
+        if (query.Id == 0)
         {
             _logger.Error("Could not find {entity} with Name {name}", wellKnownName, name);
 
@@ -535,16 +529,12 @@ public abstract partial class SystemDbContext : DbContext
     {
         var query = await Set<T>()
             .Where(p => p.Id == id)
-            .Select(p => new EntityViewModel
-            {
-                Id = p.Id,
-                Name = p.Name
-            })
+            .Select(p => new EntityViewModel(p.Id, p.Name))
             .FirstOrDefaultAsync(ct);
 
         var wellKnownName = typeof(T).Name;
 
-        if (query == null)
+        if (query.Id == 0)
         {
             _logger.Error("Could not find {entity} with Id {id}", wellKnownName, id);
 
@@ -568,10 +558,10 @@ public abstract partial class SystemDbContext : DbContext
 
         // Check for a duplicate name
         {
-            // Looks up any row that already has this name. The key is used as the hit marker
+            // Looks up any other row that already has this name. The key is used as the hit marker
             // because FirstOrDefaultAsync on an int yields 0 when nothing matches.
             var query = await Set<T>()
-                .Where(p => p.Name == entity.Name)
+                .Where(p => p.Name == entity.Name && p.Id != entity.Id)
                 .Select(p => p.Id)
                 .FirstOrDefaultAsync(ct);
 

@@ -5,6 +5,7 @@ using solreVex.Shared.Entities;
 using solreVex.Shared.Models;
 using solreVex.Shared.Utils;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Query;
 using Serilog;
 namespace solreVex.Data.System;
 public abstract partial class SystemDbContext : DbContext

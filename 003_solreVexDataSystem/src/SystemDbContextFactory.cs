@@ -12,8 +12,8 @@ namespace solreVex.Data.System
             // values throw InvalidEnumArgumentException, so the two cases can be told apart.
             return AppSettings.SystemDataProvider switch
             {
-                DataProvider.SQLite => new SqlLiteSystemDb(AppSettings.ConnectionString),
-                DataProvider.SQLServer => new SqlServerSystemDb(AppSettings.ConnectionString),
+                DataProvider.SqLite => new SqlLiteSystemDb(AppSettings.ConnectionString),
+                DataProvider.MsSql => new SqlServerSystemDb(AppSettings.ConnectionString),
                 DataProvider.PostgresSQL =>  throw new NotSupportedException($"The DbProvider '{AppSettings.SystemDataProvider}' is not supported in {nameof(SystemDbContextFactory)}"),
                 _ => throw new InvalidEnumArgumentException($"The DbProvider '{AppSettings.SystemDataProvider}' is not implemented in {nameof(SystemDbContextFactory)}")
             };

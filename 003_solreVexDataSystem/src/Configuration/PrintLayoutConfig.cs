@@ -15,10 +15,12 @@ internal sealed class PrintLayoutConfig : IEntityTypeConfiguration<PrintLayout>
             .HasForeignKey(f => f.DataSourceId)
             .OnDelete(DeleteBehavior.SetNull);
 
-        // PrintLayoutEncode serves as the join entity for this many-to-many link.
-        builder
-            .HasMany(p => p.EncodeDefinitions)
-            .WithMany(p => p.PrintLayouts)
-            .UsingEntity<PrintLayoutEncode>();
+        // PrintLayoutEncode serves as the join entity for this many-to-many link. EF Core 3.1 has no
+        // many-to-many: the join entity is mapped by itself and the context fills and saves
+        // EncodeDefinitions through it.
+        builder.HasMany<PrintLayoutEncode>()
+            .WithOne(p => p.PrintLayout!)
+            .HasForeignKey(p => p.PrintLayoutId)
+            .OnDelete(DeleteBehavior.Cascade);
     }
 }

@@ -22,6 +22,9 @@ namespace solreVex.Data.System.Migrations.SQLite
                 name: "ExternalFunctionMapping");
 
             migrationBuilder.DropTable(
+                name: "HardwareDefinitions");
+
+            migrationBuilder.DropTable(
                 name: "PrintLayoutEncodes");
 
             migrationBuilder.DropTable(

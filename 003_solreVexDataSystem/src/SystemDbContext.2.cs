@@ -249,7 +249,9 @@ public abstract partial class SystemDbContext : DbContext
     {
         // Unlike the lookup by Id, this relies on FirstOrDefaultAsync instead of a separate
         // existence check. With duplicate names, whichever row the database returns first wins.
-        var layout = await PrintLayouts.Select(p => new PrintLayout
+        var layout = await PrintLayouts.Include(p => p.ExternalFunctions)
+                                       .ThenInclude(p => p.Variables)
+                                       .Select(p => new PrintLayout
                                        {
                                            Id = p.Id,
                                            Hidden = p.Hidden,

@@ -1,19 +1,16 @@
 using CommandLine;
 
-using solreVex.ProductionData;
-using solreVex.ProductionData.Aeos;
-using solreVex.SystemData;
-using solreVex.SystemData.Models;
+using solreVex.Data.System;
 using solreVex.Gui.WinForms.Forms;
 using solreVex.Services.License;
 using solreVex.Services.Settings;
-using solreVex.Shared;
+using solreVex.Services.Users;
+using solreVex.Shared.Logging;
+using solreVex.Shared.Settings;
 using solreVex.Shared.Options;
 
 using Microsoft.EntityFrameworkCore;
 using Microsoft.VisualBasic.ApplicationServices;
-
-using Serilog.Events;
 
 namespace solreVex.Gui.WinForms;
 
@@ -48,9 +45,10 @@ internal class ApplicationBase : WindowsFormsApplicationBase
             .ParseArguments<BaseOptions>(eventArgs.CommandLine)
             .WithParsed(p => debug = p.Debug);
 
-        AppConfig.ReadConfig(_rootPath);
-        AppConfig.CreateLogger(debug ? LogEventLevel.Debug : LogEventLevel.Information, "program.log");
-        _connectionString = AppConfig.ConnectionString;
+        // The settings were read and the logger created by AppSettings.Init in Program.Main.
+        if (debug)
+            AppLogger.CreateDefaultLogger("debug");
+        _connectionString = AppSettings.ConnectionString;
         // An empty connection string means first run, so OnRun skips all database work and the
         // setup form is shown.
         _settingsNeedUpdate = _connectionString == "";
@@ -69,11 +67,12 @@ internal class ApplicationBase : WindowsFormsApplicationBase
             c.Database.Migrate();
 
             // Settings Datenbank hat eventuell eine ältere Version.
-            var settingsService = new SettingsService();
-            settingsService.UpdateDatabaseVersion();
+            SettingsService.InitSettingsAsync(CancellationToken.None).AsTask().GetAwaiter().GetResult();
+            RoleManager.SeedRoles(CancellationToken.None).AsTask().GetAwaiter().GetResult();
 
             // Licence
-            _licenseValid = _settingsNeedUpdate == false && LicenseService.CheckLicense();
+            _licenseValid = _settingsNeedUpdate == false
+                && LicenseService.LoadLicenseFromSettingsAsync(CancellationToken.None).AsTask().GetAwaiter().GetResult() == LicenseState.Valid;
         }
 
         // Calling the base afterwards keeps the splash screen and main form creation after the
@@ -86,7 +85,7 @@ internal class ApplicationBase : WindowsFormsApplicationBase
         // Setup takes priority over licence; without a connection string the licence was never
         // checked.
         if (_settingsNeedUpdate)
-            MainForm = new SetupForm(AppConfig.ConnectionString);
+            MainForm = new SetupForm(AppSettings.ConnectionString);
         else if (_licenseValid == false)
             MainForm = new LicenseForm();
         else

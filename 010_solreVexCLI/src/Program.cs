@@ -149,7 +149,7 @@ internal static class Program
             throw new InvalidOperationException("Malformed primary key argument.");
 
         var task = PrintService.RunAsync(
-            new PrintJob(new PrimaryKey(primaryKey[0], primaryKey[1]), JobIssuer.Cli)
+            new PrintJob(new PrimaryKey(primaryKey[0], primaryKey[1]), JobIssuer.Manual)
             {
                 LayoutName = layoutName,
                 PrinterName = printerName

@@ -29,7 +29,7 @@ public static class ExceptionUtils
     /// </summary>
     /// <param name="exception">The exception.</param>
     /// <returns>A formatted message.</returns>
-    public static string FormatExceptionMessage(Exception exception)
+    public static string FormatExceptionMessage(this Exception exception)
     {
         string message;
 

@@ -8,7 +8,7 @@ using FastReport.Export.Pdf;
 
 namespace FastReport;
 
-public class Report
+public partial class Report
 {
     /// <summary>Folder that Print() writes to (one PDF per printer name); "print" in the working directory if unset.</summary>
     public const string PrintFolderVariable = "REPORT_PRINT_FOLDER";

@@ -133,7 +133,7 @@ internal partial class CompositeConditionControl : UserControl
     {
         // A new condition starts with an empty field name and a null value. It is added to the
         // model before its control, so the panel order follows the model order.
-        var simpleCondition = new SimpleCondition("", SimpleConditionOperator.Equal, null);
+        var simpleCondition = new SimpleCondition("", SimpleConditionOperator.Equals, null);
         Condition.AddCondition(simpleCondition);
 
         AddSimpleCondition(simpleCondition);

@@ -161,7 +161,7 @@ internal partial class ConnectionStringControl : UserControl
     }
 
     [GeneratedRegex("Initial Catalog=(\\w+);*")]
-    private static partial Regex Regex_ReplaceDataBase();
+    private static Regex Regex_ReplaceDataBase() => new("Initial Catalog=(\\w+);*");
 
     /// <summary>
     /// Only the Windows radio button is handled; the password button is always its inverse.

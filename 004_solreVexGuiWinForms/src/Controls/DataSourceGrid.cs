@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using solreVex.Gui.WinForms.Utils;
 using solreVex.Shared.Entities;
+using solreVex.Shared.Utils;
 
 namespace solreVex.Gui.WinForms.Controls
 {
@@ -32,10 +33,32 @@ namespace solreVex.Gui.WinForms.Controls
             dataGrid.CellValidating += OnCellValidating;
             dataGrid.CellValueChanged += OnCellValueChanged;
             dataGrid.CellFormatting += OnCellFormating;
+            dataGrid.DataError += OnDataError;
+        }
+
+        /// <summary>
+        /// Mono's combo cells show the value's name and parse the chosen text with the enum's
+        /// converter instead of looking it up in their items: the function column is shown by its
+        /// display name here, and the chosen item's value is written to the column in OnDataError.
+        /// </summary>
+        private void OnDataError(object? sender, DataGridViewDataErrorEventArgs e)
+        {
+            if(dataGrid.EditingControl is not ComboBox { SelectedItem: Models.EnumViewModel item } ||
+                dataGrid.Rows[e.RowIndex].DataBoundItem is not ColumnDefinition column)
+                return;
+
+            column.Function = (ColumnFunction)item.ValueMember;
+            dataGrid.CancelEdit();
         }
 
         private void OnCellFormating(object? sender, DataGridViewCellFormattingEventArgs e)
         {
+            if(e.Value is ColumnFunction function)
+            {
+                e.Value = function.GetDisplayName();
+                e.FormattingApplied = true;
+            }
+
             var cell = dataGrid[e.ColumnIndex, e.RowIndex];
             var row = cell.OwningRow;
 

@@ -25,35 +25,34 @@ internal partial class DataSourceTreeView : TreeViewControlBase
 
     private void NewConnectionClick(object sender, EventArgs e)
     {
-        // SafeInvokeAsync runs the async handler without blocking the UI thread. The returned task
-        // is discarded on purpose. The control's cancellation token lets pending work stop when
-        // the control goes away.
-        _ = this.SafeInvokeAsync(NewConnectionAsync, ControlCancellationSource.Token);
+        // SafeInvokeAsync runs the async handler without blocking the UI thread. The control's
+        // cancellation token lets pending work stop when the control goes away.
+        this.SafeInvokeAsync(NewConnectionAsync, ControlCancellationSource.Token);
     }
 
     private void EditConnectionClick(object sender, EventArgs e)
     {
-        _ = this.SafeInvokeAsync(EditConnectionAsync, ControlCancellationSource.Token);
+        this.SafeInvokeAsync(EditConnectionAsync, ControlCancellationSource.Token);
     }
 
     private void DeleteConnectionClick(object sender, EventArgs e)
     {
-        _ = this.SafeInvokeAsync(DeleteConnectionAsync, ControlCancellationSource.Token);
+        this.SafeInvokeAsync(DeleteConnectionAsync, ControlCancellationSource.Token);
     }
 
     private void NewDataSourceClick(object sender, EventArgs e)
     {
-        _ = this.SafeInvokeAsync(NewDataSourceAsync, ControlCancellationSource.Token);
+        this.SafeInvokeAsync(NewDataSourceAsync, ControlCancellationSource.Token);
     }
 
     private void EditDataSourceClick(object sender, EventArgs e)
     {
-        _ = this.SafeInvokeAsync(EditDataSourceAsync, ControlCancellationSource.Token);
+        this.SafeInvokeAsync(EditDataSourceAsync, ControlCancellationSource.Token);
     }
 
     private void DeleteDataSourceClick(object sender, EventArgs e)
     {
-        _ = this.SafeInvokeAsync(DeleteDataSourceAsync, ControlCancellationSource.Token);
+        this.SafeInvokeAsync(DeleteDataSourceAsync, ControlCancellationSource.Token);
     }
 
     protected override async ValueTask ReloadDataAsync(CancellationToken ct)
@@ -170,7 +169,7 @@ internal partial class DataSourceTreeView : TreeViewControlBase
 
     private async ValueTask NewConnectionAsync(CancellationToken ct)
     {
-        var result = await DataConnectionFormUtils.NewDataConnectionAsync(DataProvider.SqlServer, ct);
+        var result = await DataConnectionFormUtils.NewDataConnectionAsync(DataProvider.MsSql, ct);
         if (!result.HasValue)
             return;
 

@@ -1,5 +1,6 @@
 using solreVex.Data.System;
 using solreVex.Gui.WinForms.Forms.Edit;
+using solreVex.Gui.WinForms.Forms.Settings;
 using solreVex.Gui.WinForms.Properties;
 using solreVex.Gui.WinForms.Utils;
 using solreVex.Shared.Entities;

@@ -1,3 +1,5 @@
+using solreVex.Shared.Entities;
+
 namespace solreVex.Gui.WinForms.Controls;
 
 partial class PrintTriggerTreeView

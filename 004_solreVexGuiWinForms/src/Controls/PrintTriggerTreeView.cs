@@ -118,7 +118,7 @@ internal partial class PrintTriggerTreeView : TreeViewControlBase
 
         var result = await FormUtils.EditPrintTriggerAsync(current.Name, false, ct);
         // A cancelled dialog returns early with no reload.
-        if (result.Level == ResultLevel.Cancel) return;
+        if (result.Level == ResultLevel.Abort) return;
         if (result.Level == ResultLevel.Error)
         {
             MessageBox.Show(result.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);

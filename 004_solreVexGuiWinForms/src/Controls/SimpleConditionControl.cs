@@ -22,7 +22,7 @@ internal partial class SimpleConditionControl : UserControl
         InitializeComponent();
 
         // Used by the designer; the condition starts with a "<None>" field, Equal and no value.
-        Condition = new SimpleCondition("<None>", SimpleConditionOperator.Equal, null);
+        Condition = new SimpleCondition("<None>", SimpleConditionOperator.Equals, null);
         UpdateBindings();
     }
 
@@ -34,7 +34,7 @@ internal partial class SimpleConditionControl : UserControl
         InitializeComponent();
 
         DataSource = dataSource;
-        Condition = condition ?? new SimpleCondition("<None>", SimpleConditionOperator.Equal, null);
+        Condition = condition ?? new SimpleCondition("<None>", SimpleConditionOperator.Equals, null);
         UpdateBindings();
     }
 

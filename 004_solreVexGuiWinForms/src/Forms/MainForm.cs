@@ -3,10 +3,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms.VisualStyles;
-using solreVex.Data.Extern.Extensions;
 using solreVex.Data.System;
 using solreVex.Gui.WinForms.Controls;
-using solreVex.Gui.WinForms.Extensions;
+using solreVex.Gui.WinForms.Forms.Settings;
 using solreVex.Gui.WinForms.Forms.Edit;
 using solreVex.Gui.WinForms.Forms.Rfid;
 using solreVex.Gui.WinForms.Models;
@@ -18,7 +17,7 @@ using solreVex.Services.Print;
 using solreVex.Services.Rfid;
 using solreVex.Services.Settings;
 using solreVex.Services.Users;
-using solreVex.Shared.Enums;
+using solreVex.Shared.Entities;
 using solreVex.Shared.Models;
 using solreVex.Shared.Settings;
 using solreVex.Shared.ViewModels;
@@ -74,8 +73,8 @@ internal class MainForm : Form
     private void MainForm_Close(object sender, FormClosingEventArgs e)
     {
         // The close is not cancelled or delayed here, so the async save runs alongside the form
-        // closing.
-        this.SafeInvokeAsync(FormCloseAsync, cts.Token);
+        // closing; not with cts.Token, which the form's disposal cancels before the save runs.
+        this.SafeInvokeAsync(FormCloseAsync, CancellationToken.None);
     }
 
     protected override CreateParams CreateParams
@@ -386,6 +385,7 @@ internal class MainForm : Form
                     Image = Resources.Print,
                     Size = new Size(180, 22)
                 };
+                hardwareMenuItem.Click += (_, _) => PrintRecord(name);
                 menu_Print.DropDownItems.Add(hardwareMenuItem);
             }
         }
@@ -607,7 +607,7 @@ internal class MainForm : Form
             if (pkCell.Value == null)
                 continue;
             
-            var printJob = new PrintJob(new PrimaryKey(model.DataSource.PrimaryKeyColumnName, pkCell.Value), JobIssuer.User)
+            var printJob = new PrintJob(new PrimaryKey(model.DataSource.PrimaryKeyColumnName, pkCell.Value), JobIssuer.Manual)
             {
                 LayoutName = layoutName,
                 PrinterName = printer,
@@ -894,11 +894,11 @@ internal class MainForm : Form
                     return;
                 }
 
-                // True feeds a card through MoveCard to the feeder, and false ejects one to the
-                // feeder.
+                // True feeds a card in through MoveCard (to the contactless encoding position), and
+                // false ejects it.
                 tmp = directionIn ?
-                    cardPrinter.MoveCard(MoveDestination.Feeder) :
-                    cardPrinter.EjectCard(EjectDestination.Feeder);
+                    cardPrinter.MoveCard(MoveDestination.ContactlessEncoding) :
+                    cardPrinter.EjectCard(EjectDestination.Eject);
                 
                 if (tmp.IsSuccess())
                     logger.Information("Printer MoveCard: {msg}", tmp.Message);

@@ -1,3 +1,5 @@
+using solreVex.Gui.WinForms.Properties;
+
 namespace solreVex.Gui.WinForms.Forms;
 
 partial class SetupForm

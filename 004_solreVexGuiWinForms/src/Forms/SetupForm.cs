@@ -1,5 +1,6 @@
 using solreVex.Gui.WinForms.Properties;
-using solreVex.Shared;
+using solreVex.Shared.Entities;
+using solreVex.Shared.Settings;
 
 namespace solreVex.Gui.WinForms.Forms;
 
@@ -37,8 +38,8 @@ public partial class SetupForm : Form
         {
             // The new connection is only saved here; the running process keeps the old
             // configuration until restart, as the form's label asks.
-            AppConfig.SetConnectionString(connectionStringControl1.ConnectionString);
-            AppConfig.SaveConfig();
+            AppSettings.SetConnectionString(DataProvider.MsSql, connectionStringControl1.ConnectionString);
+            AppSettings.SaveAppSettingsFile();
 
             Close();
         }

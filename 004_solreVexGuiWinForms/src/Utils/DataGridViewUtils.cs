@@ -1,10 +1,8 @@
 using System.Windows.Forms;
 
-using solreVex.Gui.WinForms.Services;
 using solreVex.Shared.Entities;
 using solreVex.Shared.Models;
 
-using Quanedex.UniC10.Shared.Services.Database;
 
 using SortOrder = solreVex.Shared.Entities.SortOrder;
 
@@ -44,7 +42,7 @@ public static class DataGridViewUtils
     };
 
     // Flat modern grid
-    public static void ApplyStyle(DataGridView grid)
+    public static void ApplyStyle(this DataGridView grid)
     {
         // CellStyles
         grid.DefaultCellStyle = DefaultCellStyle;

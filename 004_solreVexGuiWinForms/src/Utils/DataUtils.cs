@@ -1,16 +1,8 @@
 using solreVex.Data.System;
-using solreVex.Gui.WinForms.Mcp;
 using solreVex.Shared.Entities;
-using solreVex.Shared.Entities.Extern;
-using solreVex.Shared.Entities.Extern.Interfaces;
-using solreVex.Shared.Entities.Interfaces;
-using solreVex.Shared.Entities.System;
-using solreVex.Shared.Events;
 using solreVex.Shared.Models;
-using solreVex.Shared.Services;
 using solreVex.Shared.ViewModels;
 
-using Quanedex.UniC10.Shared.Services.Database;
 
 using Microsoft.EntityFrameworkCore;
 

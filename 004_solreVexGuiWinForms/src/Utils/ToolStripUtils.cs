@@ -1,6 +1,5 @@
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using solreVex.Gui.WinForms.Utils.Extensions;
 
 namespace solreVex.Gui.WinForms.Utils;
 
@@ -9,7 +8,7 @@ static class ToolStripUtils
     /// <summary>
     /// Hides the grip and installs the custom renderer on top of professional render mode.
     /// </summary>
-    public static void ApplyStyle(ToolStrip strip)
+    public static void ApplyStyle(this ToolStrip strip)
     {
         strip.Renderer = new CustomToolStripSystemRenderer {};
         strip.RenderMode = ToolStripRenderMode.Professional;

@@ -11,7 +11,7 @@ static class TreeNodeUtils
     /// Layouts with a category go under a category node keyed by the category name; others are
     /// added at the root unsorted.
     /// </summary>
-    public static void AddPrintLayoutNode(TreeView root, PrintLayoutViewModel printLayout, ContextMenuStrip menu)
+    public static void AddPrintLayoutNode(this TreeView root, PrintLayoutViewModel printLayout, ContextMenuStrip menu)
     {
         // Image index 2 marks layouts with encodings, 1 those without; both normal and selected
         // images match.

@@ -23,7 +23,7 @@ namespace solreVex.Services.ExternalFunctions
             // resolve any variables for the function
             foreach (ExternalFunctionMapping variable in func.Variables)
             {
-                if (variable.Type == MappingType.StaticInput
+                if (variable.Type == MappingType.InputData
                     && variable.Value != null)
                 {
                     // Values starting with '{' refer to a column; only the part after the last dot
@@ -61,9 +61,9 @@ namespace solreVex.Services.ExternalFunctions
             var result = RunAssembly(func, inVars);
 
             // Handle outputs
-            if (result.Status != Status.Fail)
+            if (result.Status != Status.Error)
             {
-                // Outputs are applied for any status other than Fail.
+                // Outputs are applied for any status other than Error.
                 HandleOutput(metadata, result.ResultValues);
             }
 
@@ -141,7 +141,6 @@ namespace solreVex.Services.ExternalFunctions
             return instance.Result;
         }
 
-        [GeneratedRegex(@"{(\w+)}")]
-        private static partial Regex ColumnNameRegex();
+        private static Regex ColumnNameRegex() => new(@"{(\w+)}");
     }
 }

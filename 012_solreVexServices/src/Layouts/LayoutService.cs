@@ -190,6 +190,27 @@ namespace solreVex.Services.Layouts
             return CreateDataConnection(report, viewData);
         }
 
+        /// <summary>
+        /// Registers the data table as the report's only data source, under the name every loaded
+        /// layout's first source is renamed to, so its [PrintData.Column] expressions resolve.
+        /// </summary>
+        /// <param name="report">The fast report instance.</param>
+        /// <param name="dataTable">The rows to print.</param>
+        /// <returns>The number of newly created data connections.</returns>
+        public static int CreateDataConnection(Report report, DataTable dataTable)
+        {
+            report.Dictionary.DataSources.Clear();
+            report.RegisterData(dataTable, DEFAULT_DS_NAME);
+            DataSourceBase dataSource = report.GetDataSource(DEFAULT_DS_NAME)!;
+            dataSource.Enabled = true;
+            foreach (FastReport.Data.Column column in dataSource.Columns)
+            {
+                column.Alias = column.Name;
+            }
+
+            return 1;
+        }
+
         private static byte[] ToByteArray(Stream stream)
         {
             // Rewinds first because the caller has just written the report and left the position
@@ -399,7 +420,7 @@ namespace solreVex.Services.Layouts
 
                     // Rewinds because Report.FromStream has read the stream to its end.
                     stream.Position = 0;
-                    await using (var file = File.Open(filePath, FileMode.Create))
+                    using (var file = File.Open(filePath, FileMode.Create))
                     {
                         await stream.CopyToAsync(file, ct);
                     }
@@ -622,7 +643,6 @@ namespace solreVex.Services.Layouts
         /// Matches "[" followed by word characters or hyphens and a dot, i.e. the data source
         /// prefix of a bracketed expression.
         /// </summary>
-        [GeneratedRegex(@"\[[\d\w_-]+\.")]
-        private static partial Regex ReplaceDataSourceNameRegex();
+        private static Regex ReplaceDataSourceNameRegex() => new(@"\[[\d\w_-]+\.");
     }
 }

@@ -21,6 +21,7 @@ public class PrintLayoutDto : PrintLayout
         ModifyDate = p.ModifyDate;
         CreateDate = p.CreateDate;
         DataSourceId = p.DataSourceId;
+        DataSource = p.DataSource;
         ExternalFunctions = p.ExternalFunctions;
         Category = p.Category;
         EncodeDefinitions = p.EncodeDefinitions;
@@ -47,7 +48,7 @@ public class PrintLayoutDto : PrintLayout
 
     public bool HasEncoding => EncodeDefinitions.Count > 0;
 
-    public bool HasPrePrintExternalFunctions => ExternalFunctions != null ? ExternalFunctions.Any(f => f.Target == Target.PrePrint) : false;
+    public bool HasPrePrintExternalFunctions => ExternalFunctions != null ? ExternalFunctions.Any(f => f.Target == Target.BeforePrint) : false;
 
-    public bool HasPostPrintExternalFunctions => ExternalFunctions != null ? ExternalFunctions.Any(f => f.Target == Target.PostPrint) : false;
+    public bool HasPostPrintExternalFunctions => ExternalFunctions != null ? ExternalFunctions.Any(f => f.Target == Target.AfterPrint) : false;
 }

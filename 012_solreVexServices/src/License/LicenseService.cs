@@ -150,7 +150,7 @@ public static class LicenseService
             throw new Exception("Key length is less than " + keyLength);
         }
 
-        aesAlg.Key = key[..keyLength];
+        aesAlg.Key = key.Take(keyLength).ToArray();
         
         aesAlg.IV = new byte[keyLength];
         return aesAlg.DecryptCbc(cipherText, aesAlg.IV, PaddingMode.PKCS7);

@@ -52,7 +52,7 @@ internal sealed class CardTransportService
             // The S70 driver needs a two-module descriptor "a;b", each part a number or a number
             // range such as "1-2;3"; other printers, or an empty descriptor, move to the RFID
             // encoder position.
-            if (additionalMoveInfo != "" && printer.DriverName.StartsWith("Idp S70 Smart Printer"))
+            if (additionalMoveInfo != "" && printer.DriverName.StartsWith("IDP SMART-70 Card Printer"))
             {
                 // printer type with two modules that needs a module descriptor
                 var match = Regex.Match(additionalMoveInfo, @"(?<a>\d+(-\d+){0,1});(?<b>\d+(-\d+){0,1})");
@@ -69,7 +69,7 @@ internal sealed class CardTransportService
             }
             else
             {
-                var response = printer.MoveCard(MoveDestination.RfidEncoderPosition);
+                var response = printer.MoveCard(MoveDestination.ContactlessEncoding);
                 if (response.IsError())
                 {
                     return _logger.Fail($"Could not move card into printer {metadata.PrinterName}'. {response.Message}");
@@ -88,7 +88,7 @@ internal sealed class CardTransportService
         _logger.Information("Eject card from printer...");
         return WithPrinter(metadata.PrinterName, printer =>
         {
-            var response = printer.EjectCard(EjectDestination.CardExit);
+            var response = printer.EjectCard(EjectDestination.Eject);
             if (response.IsError())
             {
                 return _logger.Fail($"Could not eject card from printer {metadata.PrinterName}'. {response.Message}");

@@ -15,7 +15,7 @@ internal sealed class PrintJobMetadata
         DataSource = dataSource;
         DataProvider = dataSource.DataConnection.Provider;
         // Only SQL Server sources may stay writable; every other provider is forced read-only.
-        DataSource.IsReadOnly = DataProvider != DataProvider.MicrosoftSqlServer && DataSource.IsReadOnly;
+        DataSource.IsReadOnly = DataProvider != DataProvider.MsSql && DataSource.IsReadOnly;
     }
 
     public bool IsExportJob => HardwareSettings?.Export.Active ?? false;

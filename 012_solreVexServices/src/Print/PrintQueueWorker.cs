@@ -65,7 +65,8 @@ public static class PrintQueueWorker
         // has RetryCount 1, which is why PrepareAsync logs a retry only above 1.
         job.RetryCount++;
 
-        var completion = new TaskCompletionSource<bool>();
+        // Awaiting callers continue on the thread pool, never on (and blocking) the queue's thread.
+        var completion = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
         var wrapper = new JobWrapper(job, completion);
         _jobQueue.Add(wrapper);
 

@@ -112,11 +112,11 @@ internal static class PrintPrepareService
                 // Retrieve the printer name from the dataset
                 // If no printer is supplied, explicitly check for the column function, because PrinterName is not
                 // a data field, and would thus return an error.
-                if (dataSource.Columns.Any(c => c.Function == ColumnFunction.PrinterName))
+                if (dataSource.Columns.Any(c => c.Function == ColumnFunction.Printer))
                 {
                     // The printer name is taken even when the lookup reports an error, as long as
                     // a value came back. The error is then returned right after.
-                    var lookup = metadata.TryGetFirstDataField<string>(ColumnFunction.PrinterName, out var dataPrinterName);
+                    var lookup = metadata.TryGetFirstDataField<string>(ColumnFunction.Printer, out var dataPrinterName);
                     if (!string.IsNullOrEmpty(dataPrinterName))
                     {
                         job.PrinterName = dataPrinterName;

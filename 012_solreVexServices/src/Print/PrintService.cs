@@ -7,7 +7,6 @@ using solreVex.Shared.Models;
 using FastReport;
 using FastReport.Utils.Config;
 using System.Data;
-using IResult = solreVex.Shared.IResult;
 using Result = solreVex.Shared.Result;
 
 namespace solreVex.Services.Print;
@@ -180,7 +179,7 @@ public sealed class PrintService
             if (!readyResult.IsSuccess) return readyResult;
 
             // A missing RFID command is not an error here. An empty string is passed to FeedCard.
-            metadata.TryGetFirstDataField<string>(ColumnFunction.RfidCommand, out var rfidCommand);
+            metadata.TryGetFirstDataField<string>(ColumnFunction.Hopper, out var rfidCommand);
             var feedResult = _transportService.FeedCard(metadata, rfidCommand ?? "");
             if (!feedResult.IsSuccess) return feedResult;
 
@@ -286,7 +285,7 @@ public sealed class PrintService
             var result = _funcService.RunExternalFunction(function, metadata);
             _logger.LogExternalResult(result);
 
-            if (result.Status == Status.Failed)
+            if (result.Status == Status.Error)
                 return Result.Error(result.Message);
         }
 
@@ -363,13 +362,13 @@ public sealed class PrintService
         if (jobSucceeded)
         {
             // Only update the LastPrintDate if the job completed successfully
-            var datUpdate = metadata.UpdateDataField(ColumnFunction.LastPrintDate, DateTime.Now);
+            var datUpdate = metadata.UpdateDataField(ColumnFunction.PrintTimestamp, DateTime.Now);
             if (!datUpdate.IsSuccess)
                 _logger.Warning(datUpdate.Message);
 
             if (metadata.ShouldEncode)
             {
-                var encUpdate = metadata.UpdateDataField(ColumnFunction.RfidUid, metadata.TransponderSerialNumber);
+                var encUpdate = metadata.UpdateDataField(ColumnFunction.TransponderSerialNumber, metadata.TransponderSerialNumber);
                 if (!encUpdate.IsSuccess)
                     _logger.Warning(encUpdate.Message);
             }
@@ -381,9 +380,9 @@ public sealed class PrintService
 
         // The PrinterName field is cleared only for database sources, whether the job succeeded or
         // failed.
-        if (metadata.DataProvider == DataProvider.Database)
+        if (metadata.DataProvider != DataProvider.Csv)
         {
-            var printerResetResult = metadata.UpdateDataField(ColumnFunction.PrinterName, "");
+            var printerResetResult = metadata.UpdateDataField(ColumnFunction.Printer, "");
 
             if (!printerResetResult.IsSuccess)
                 _logger.Warning(printerResetResult.Message);

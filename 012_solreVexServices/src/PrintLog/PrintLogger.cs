@@ -99,21 +99,21 @@ internal sealed class PrintLogger : IDisposable
         _databaseLogger.Dispose();
     }
 
-    public void LogExternalResult(ExternalFunctions.ExternalResult result)
+    public void LogExternalResult(solreVex.ExternalFunctions.ExternalResult result)
     {
         switch(result.Status)
         {
-            case ExternalFunctions.Status.Success:
+            case solreVex.ExternalFunctions.Status.Success:
             {
                 Information("External Function returned : '{m}'", result.Message);
                 break;
             }
-            case ExternalFunctions.Status.Warning:
+            case solreVex.ExternalFunctions.Status.Warning:
             {
                 Warning("External Function returned : '{m}'", result.Message);
                 break;
             }
-            case ExternalFunctions.Status.Error:
+            case solreVex.ExternalFunctions.Status.Error:
             {
                 Error("External Function returned : '{m}'", result.Message);
                 break;
@@ -157,6 +157,8 @@ internal sealed class SystemDbLogEventSink : IBatchedLogEventSink
             throw new Exception($"Tried to save {batch.Count} log events, but {result} rows where changed in the database.");
         }
     }
+
+    public Task OnEmptyBatchAsync() => Task.CompletedTask;
 
     private static int PropertyValueToInt(string name, IReadOnlyDictionary<string, LogEventPropertyValue> properties)
     {

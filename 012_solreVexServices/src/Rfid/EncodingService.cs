@@ -90,7 +90,7 @@ public partial class EncodingService : IDisposable
 
     private bool IsEncoderConnected()
     {
-        return _encoder.CheckReaderConnection() == ReaderConnection.Connected;
+        return _encoder.CheckReaderConnection() == ReaderConnection.ReaderConnected;
     }
 
     public string[] GetMasterTokens()
@@ -126,7 +126,7 @@ public partial class EncodingService : IDisposable
 
     public EncodingResult PrepareEncoding(string filePath)
     {
-        var result = _encoder.PrepareCoding(filePath);
+        var result = _encoder.PrepareCoding([filePath]);
         return GetEncodingResult(result);
     }
 
@@ -148,7 +148,7 @@ public partial class EncodingService : IDisposable
         }
 
         string configurationFile = BuildCommissionFilePath(encodeDefinition.Id);
-        var prepareResult = _encoder.PrepareCoding(configurationFile);
+        var prepareResult = _encoder.PrepareCoding([configurationFile]);
         // Data is taken before the success check; it is only used after the check passes.
         var commission = prepareResult.Data!;
         if (!prepareResult)
@@ -188,9 +188,9 @@ public partial class EncodingService : IDisposable
                 .VarData
                 .FirstOrDefault(p => p.Name == variable.FieldName);
 
-            // FirstOrDefault on a struct list yields a default entry with an empty Name when
-            // nothing matches, so an empty Name means "not in the commission".
-            if (string.IsNullOrEmpty(commissionVariable.Name))
+            // FirstOrDefault yields null when nothing matches, so a missing entry or an empty Name
+            // means "not in the commission".
+            if (string.IsNullOrEmpty(commissionVariable?.Name))
             {
                 Logger.Warning("The EncodeVariable '{name}' is not present in the loaded commission and will be ignored.", variable.FieldName);
                 continue;
@@ -219,7 +219,7 @@ public partial class EncodingService : IDisposable
         // Replaces the whole VarData list, so fields from an earlier run never carry over.
         _lastCodingData.VarData = datafields;
         var codingResult = _encoder.SyncCode(_lastCodingData);
-        return GetEncodingResult(codingResult);
+        return new(codingResult.IsSuccess, codingResult.StatusMessage) { Uid = codingResult.Data?.CardUid ?? "" };
     }
 
     /// <summary>
@@ -397,7 +397,7 @@ public partial class EncodingService : IDisposable
         var encodeDefinition = await LoadEncodeDefinitionAsync(encodeId, ct);
         // Loading first ensures the cache file exists before the encoder analyses the path.
         var path = BuildCommissionFilePath(encodeDefinition.Id);
-        var result = encoder.AnalyzeCodingMask(path);
+        var result = encoder.AnalyzeCodingMask([path]);
         if (result.IsSuccess) 
         {
             Logger.Information("Successfully analysed the encode definition '{name}'.", encodeDefinition.Name);

@@ -168,7 +168,7 @@ public static class SettingsService
 	{
 		var version = new VersionInfo();
 		try {
-			version.ApplicationVersion = Assembly.GetCallingAssembly().GetName().Version;
+			version.ApplicationVersion = Assembly.GetEntryAssembly()!.GetName().Version;
 			version.DatabaseVersion = Version.Parse(await GetDatabaseVersionAsync(ct));
 		} catch(Exception e) {
 			Logger.Error(e, "Exception while checking DB version. Message = '{msg}'", e.Message);

@@ -202,8 +202,7 @@ public class UserManager
 	{
 		var ctx = SystemDbContextFactory.Build();
 		try {
-			var result = await ctx.GetUserAsync(data.Name, ct);
-			var user = result.Value;
+			var user = await ctx.FindAsync<User>([data.Id], ct);
 			if(user is null)
 				return EditUserResult.UserNotFound;
 

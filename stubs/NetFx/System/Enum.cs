@@ -5,6 +5,9 @@ public static class EnumExtensions
 {
     extension(Enum)
     {
+        public static TEnum Parse<TEnum>(string value) where TEnum : struct =>
+            (TEnum)Enum.Parse(typeof(TEnum), value);
+
         public static TEnum Parse<TEnum>(string value, bool ignoreCase) where TEnum : struct =>
             (TEnum)Enum.Parse(typeof(TEnum), value, ignoreCase);
 

@@ -118,8 +118,8 @@ internal partial class ConnectionForm : Form
         panel1.Controls.Clear();
         Control c = _model!.Provider switch
         {
-            DataProvider.Sqlite => new SqLiteConnectionStringControl(_model.ConnectionString),
-            DataProvider.MsSqlLocalDb or DataProvider.MsSql => new MsSqlConnectionStringControl(_model.ConnectionString),
+            DataProvider.SqLite => new SqLiteConnectionStringControl(_model.ConnectionString),
+            DataProvider.AeosMsSql or DataProvider.MsSql => new MsSqlConnectionStringControl(_model.ConnectionString),
             _ => throw new ArgumentOutOfRangeException("Provider"),
         };
 
@@ -196,7 +196,7 @@ internal partial class ConnectionForm : Form
             };
 
             // The connection is disposed when the test ends, whether it succeeds or throws.
-            await using DbConnection conn = connection;
+            using DbConnection conn = connection;
             long elapsed = await DataProviderBase.TestConnectionAsync(connection, ct);
             tbMessage.Text = $@"Verbindung erfolgreich in {elapsed} ms aufgebaut.";
         }

@@ -50,8 +50,8 @@ namespace solreVex.Gui.WinForms.Forms.Edit
             dgv_ColType.DataSource = EnumViewModel.GetEnumViewModels<MappingType>();
             dgv_ColType.DisplayMember = nameof(EnumViewModel.DisplayMember);
             dgv_ColType.ValueMember = nameof(EnumViewModel.ValueMember);
-            cb_PrintLayout.DisplayMember = nameof(EnumViewModel.DisplayMember);
-            cb_PrintLayout.ValueMember = nameof(EnumViewModel.ValueMember);
+            cb_PrintLayout.DisplayMember = nameof(PrintLayout.Name);
+            cb_PrintLayout.ValueMember = nameof(PrintLayout.Id);
             // Stays disabled until name, assembly and print layout are all filled in.
             btn_Ok.Enabled = false;
             // The BindingList wraps the model's own list, so rows added, edited or deleted in the
@@ -89,7 +89,7 @@ namespace solreVex.Gui.WinForms.Forms.Edit
 
         private async ValueTask LoadData(CancellationToken ct)
         {
-            var printLayoutVms = await DataUtils.GetEntityViewModelListAsync<ExternalFunction>(ct);
+            var printLayoutVms = await DataUtils.GetEntityViewModelListAsync<PrintLayout>(ct);
 
             cb_PrintLayout.DataSource = printLayoutVms;
         }

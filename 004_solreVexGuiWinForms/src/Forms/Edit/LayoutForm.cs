@@ -10,7 +10,6 @@ using solreVex.Services.Rfid;
 using solreVex.Shared.Entities;
 using FastReport;
 using Quanedex.UniC10.Shared.DataStructures;
-using Quanedex.UniC10.Shared.Models;
 using Serilog;
 
 namespace solreVex.Gui.WinForms.Forms.Edit;
@@ -359,7 +358,7 @@ internal class LayoutForm : Form
     private async ValueTask CreateThumbnail(CancellationToken ct)
     {
         if (_layout?.Report == null) return;
-        await using var thumbnail = await LayoutService.CreateThumbnailAsync(_layout, null, ct);
+        using var thumbnail = await LayoutService.CreateThumbnailAsync(_layout, null, ct);
 
         // An empty stream means no preview was rendered, and the designer's placeholder card stays
         // visible.

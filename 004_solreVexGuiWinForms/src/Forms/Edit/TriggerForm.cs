@@ -153,7 +153,7 @@ internal class TriggerForm : Form
         }
         catch (Exception ex)
         {
-            Log.Error(ex.AsMessage());
+            Log.Error(ex.Message);
         }
         finally
         {

@@ -58,7 +58,7 @@ internal partial class AddCommissionForm : Form
     _neededTransponders.Clear();
     _varDataList.Clear();
 
-    var result = _encoder.AnalyzeCodingMask(filePath);
+    var result = _encoder.AnalyzeCodingMask([filePath]);
 
     if (!result.IsSuccess)
     {
@@ -77,7 +77,7 @@ internal partial class AddCommissionForm : Form
 
     // The card number is listed as the first variable, ahead of the scheme's own ones.
     if (commission.HasCardId)
-      _varDataList.Add(new VarData { Name = "Ausweisnummer", MaxValue = commission.MaxCardId, Type = VarDataType.Int });
+      _varDataList.Add(new VarData { Name = "Ausweisnummer", MaxValue = commission.MaxCardId, Type = VarDataType.Dec });
     foreach (var varData in commission.VarData)
       _varDataList.Add(varData);
 
@@ -89,7 +89,7 @@ internal partial class AddCommissionForm : Form
 
   private void btn_Save_Click(object sender, EventArgs e)
   {
-    this.SafeInvokeAsync((innerCt)=> SaveButtonClickAsync(innerCt), token: _cts.Token);
+    this.SafeInvokeAsync((innerCt)=> SaveButtonClickAsync(innerCt), cancellationToken: _cts.Token);
   }
 
   private async ValueTask SaveButtonClickAsync(CancellationToken ct)

@@ -55,7 +55,8 @@ internal partial class AddMasterTokensForm
     lb_Tokens.FormattingEnabled = true;
     lb_Tokens.Location = new Point(12, 62);
     lb_Tokens.Name = "lb_Tokens";
-    lb_Tokens.SelectionMode = SelectionMode.None;
+    // Mono's ListBox refuses a DataSource with SelectionMode.None; the list is only read.
+    lb_Tokens.SelectionMode = SelectionMode.One;
     lb_Tokens.Size = new Size(430, 124);
     lb_Tokens.TabIndex = 3;
     // 

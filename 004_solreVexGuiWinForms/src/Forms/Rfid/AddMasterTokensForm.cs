@@ -97,7 +97,7 @@ internal partial class AddMasterTokensForm : Form
     // This runs on the UI thread because it edits _tokens, which is bound to lb_Tokens. The
     // encoder calls run there too.
     if (this.lb_Tokens.InvokeRequired)
-      return this.lb_Tokens.Invoke(() => this.CheckMasterState(service, file));
+      return (bool)this.lb_Tokens.Invoke(() => this.CheckMasterState(service, file));
 
     // The scheme is prepared once per form. If that fails, the loop ends.
     if (!this._commissionLoaded)

@@ -92,6 +92,10 @@ partial class HardwareForm
         label4 = new Label();
         label7 = new Label();
         label8 = new Label();
+        lb_Name = new Label();
+        tb_Name = new TextBox();
+        lb_Machine = new Label();
+        tb_Machine = new TextBox();
         ((System.ComponentModel.ISupportInitialize)numAfterPrintDelay).BeginInit();
         ((System.ComponentModel.ISupportInitialize)numAfterCardMoveDelay).BeginInit();
         groupBox3.SuspendLayout();
@@ -914,11 +918,43 @@ partial class HardwareForm
         label8.TabIndex = 40;
         label8.Text = "Wartezeit in Millisekunden, die immer gewartet wird nachdem ein Druckauftrag für den Drucker erzeugt wurde.";
         // 
+        // lb_Name
+        // 
+        lb_Name.AutoSize = true;
+        lb_Name.Location = new Point(397, 405);
+        lb_Name.Name = "lb_Name";
+        lb_Name.Text = "Name:";
+        // 
+        // tb_Name
+        // 
+        tb_Name.Location = new Point(470, 402);
+        tb_Name.Name = "tb_Name";
+        tb_Name.Size = new Size(294, 23);
+        tb_Name.TabIndex = 26;
+        // 
+        // lb_Machine
+        // 
+        lb_Machine.AutoSize = true;
+        lb_Machine.Location = new Point(397, 434);
+        lb_Machine.Name = "lb_Machine";
+        lb_Machine.Text = "Hostname:";
+        // 
+        // tb_Machine
+        // 
+        tb_Machine.Location = new Point(470, 431);
+        tb_Machine.Name = "tb_Machine";
+        tb_Machine.Size = new Size(294, 23);
+        tb_Machine.TabIndex = 27;
+        // 
         // HardwareForm
         // 
         AutoScaleDimensions = new SizeF(7F, 15F);
         AutoScaleMode = AutoScaleMode.Font;
         ClientSize = new Size(776, 529);
+        Controls.Add(lb_Name);
+        Controls.Add(tb_Name);
+        Controls.Add(lb_Machine);
+        Controls.Add(tb_Machine);
         Controls.Add(groupBox2);
         Controls.Add(tabControl3);
         Controls.Add(tabControl2);
@@ -1033,4 +1069,8 @@ partial class HardwareForm
     private Label label4;
     private Label label8;
     private Label label7;
+    private Label lb_Name;
+    private TextBox tb_Name;
+    private Label lb_Machine;
+    private TextBox tb_Machine;
 }

@@ -1,34 +1,35 @@
-using solreVex.Gui.WinForms.Extensions;
+using solreVex.Shared.Entities;
 using solreVex.Gui.WinForms.Forms.Rfid;
 using solreVex.Gui.WinForms.Models;
 using solreVex.Gui.WinForms.Utils;
 using solreVex.Shared.Models;
 using Quanedex.UniC10.Direct;
 using Quanedex.UniC10.Shared.DataStructures;
-using Quanedex.UniC10.Shared.Models;
 using Quanedex.UniC10.Shared.Results;
-using libCardPrinter;
-using libCardPrinter.Enums;
+using Quanedex.PrinterSdk;
+using Quanedex.PrinterSdk.Enums;
 using System.ComponentModel;
 using System.Drawing.Printing;
 using System.IO.Ports;
-using WinForms.Extensions;
+using Printer = Quanedex.PrinterSdk.Printer;
 
 namespace solreVex.Gui.WinForms.Forms.Settings;
 
 internal partial class HardwareForm : Form
 {
     private const string SDK_AUTOMATIC = "<Automatic>";
-    private readonly HardwareSettings _hardwareSettings;
+    private readonly HardwareDefinition _hardware;
     private readonly Encoder _encoder = new();
-    private readonly SettingsViewModel _model = new();
+    private readonly HardwareFormViewModel _model = new();
     private Task? _encodeTask;
 
-    public HardwareForm(HardwareSettings hardwareSettings)
+    /// <param name="lockHost">The host name can't be changed (the definition of this computer).</param>
+    public HardwareForm(HardwareDefinition hardware, bool lockHost)
     {
-        _hardwareSettings = hardwareSettings;
+        _hardware = hardware;
 
         InitializeComponent();
+        tb_Machine.ReadOnly = lockHost;
 
         BuildDataBindings();
 
@@ -47,6 +48,10 @@ internal partial class HardwareForm : Form
 
     private void BuildDataBindings()
     {
+        HardwareConfiguration config = _hardware.HardwareConfiguration;
+        tb_Name.DataBindings.Add("Text", _hardware, nameof(HardwareDefinition.Name));
+        tb_Machine.DataBindings.Add("Text", _hardware, nameof(HardwareDefinition.Machine));
+
         //Transponder Types
         cb_TransType.Items.Add("<All>");
         foreach (string transType in TransponderInfo.TransponderTypes)
@@ -73,7 +78,7 @@ internal partial class HardwareForm : Form
         // stored value.
         cb_StopBits.SelectedIndex = cb_StopBits.Items.Count - 1;
 
-        cb_ReaderModels.Text = _hardwareSettings.EncoderName;
+        cb_ReaderModels.Text = config.Encoder.EncoderName;
 
         bt_Connect.DataBindings.Add("Enabled", _model, "EncoderNotConnected");
         bt_Disconnect.DataBindings.Add("Enabled", _model, "EncoderConnected");
@@ -87,31 +92,39 @@ internal partial class HardwareForm : Form
         cb_StopBits.DataBindings.Add("Enabled", _model, "EncoderComSettingsActive");
         cb_ComPort.DataBindings.Add("Enabled", _model, "EncoderComSettingsActive");
         tb_BaudRate.DataBindings.Add("Enabled", _model, "EncoderComSettingsActive");
+        // Mono's bindings follow <Name>Changed events only, not INotifyPropertyChanged: the
+        // model's bindings are read again whenever it changes.
+        _model.PropertyChanged += (_, _) =>
+        {
+            foreach (Binding binding in BindingContext[_model].Bindings)
+                binding.ReadValue();
+        };
         grid_VarData.DataSource = _model.VarDataList;
         lb_CommTransponders.DataSource = _model.NeededTransponders;
 
         //EncoderModels
-        foreach (string readerName in _encoder.GetRegisteredReaderNames(includePcsc: true))
+        foreach (string readerName in _encoder.GetRegisteredReaderNames(includeAutoconnect: true))
         {
             cb_ReaderModels.Items.Add(readerName);
         }
         // This binding is added only after the reader names are loaded, so the stored EncoderName
-        // can match an existing item.
-        cb_ReaderModels.DataBindings.Add("SelectedItem", _hardwareSettings, "EncoderName", true, DataSourceUpdateMode.OnPropertyChanged);
-        cb_ComPort.DataBindings.Add("Text", _hardwareSettings, "EncoderPort");
-        tb_BaudRate.DataBindings.Add("Text", _hardwareSettings, "BaudRate");
-        cb_ParityBits.DataBindings.Add("Text", _hardwareSettings, "Parity");
-        cb_StopBits.DataBindings.Add("Text", _hardwareSettings, "StopBits");
-        cb_DeactivateEncode.DataBindings.Add("Checked", _hardwareSettings, "DisableEncoding");
+        // can match an existing item. ComboBox has no SelectedItemChanged event, so the value is
+        // written on validation (Mono writes OnPropertyChanged bindings only on that event).
+        cb_ReaderModels.DataBindings.Add("SelectedItem", config.Encoder, "EncoderName", true, DataSourceUpdateMode.OnValidation);
+        cb_ComPort.DataBindings.Add("Text", config.Encoder, "EncoderPort");
+        tb_BaudRate.DataBindings.Add("Text", config.Encoder, "BaudRate");
+        cb_ParityBits.DataBindings.Add("Text", config.Encoder, "Parity");
+        cb_StopBits.DataBindings.Add("Text", config.Encoder, "StopBits");
+        AddInverseBinding(cb_DeactivateEncode, config.Encoder, "Active");
 
         //Printers
         foreach (string printerName in PrinterSettings.InstalledPrinters)
         {
             cb_PrinterName.Items.Add(printerName);
         }
-        numAfterPrintDelay.DataBindings.Add("Value", _hardwareSettings, "DelayAfterPrint");
-        numAfterCardMoveDelay.DataBindings.Add("Value", _hardwareSettings, "DelayAfterCardMove");
-        numSdkTimeout.DataBindings.Add("Value", _hardwareSettings, "WaitTimeout");
+        numAfterPrintDelay.DataBindings.Add("Value", config.Printer, "DelayAfterPrint");
+        numAfterCardMoveDelay.DataBindings.Add("Value", config.Printer, "DelayAfterCardMove");
+        numSdkTimeout.DataBindings.Add("Value", config.Printer, "WaitTimeout");
 
         //FIlldata
         foreach (string dest in Enum.GetNames<MoveDestination>())
@@ -129,7 +142,7 @@ internal partial class HardwareForm : Form
         cb_EjectDest.SelectedIndex = 1;
 
         //BIND
-        cb_PrinterName.DataBindings.Add("Text", _hardwareSettings, "PrinterName");
+        cb_PrinterName.DataBindings.Add("Text", config.Printer, "PrinterName");
 
         bt_PrinterConnect.DataBindings.Add("Enabled", _model, "PrinterNotConnected");
         bt_PrinterDisconnect.DataBindings.Add("Enabled", _model, "PrinterConnected");
@@ -137,10 +150,20 @@ internal partial class HardwareForm : Form
         bt_EjectCard.DataBindings.Add("Enabled", _model, "PrinterConnected");
 
         //Export
-        cb_DisablePrint.DataBindings.Add("Checked", _hardwareSettings, "DisablePrint");
-        cb_UseExport.DataBindings.Add("Checked", _hardwareSettings, "UseExport");
-        tb_ExportPath.DataBindings.Add("Text", _hardwareSettings, "ExportPath", true);
-        cb_ExportType.DataBindings.Add("Text", _hardwareSettings, "ExportType", true);
+        AddInverseBinding(cb_DisablePrint, config.Printer, "Active");
+        cb_UseExport.DataBindings.Add("Checked", config.Export, "Active");
+        tb_ExportPath.DataBindings.Add("Text", config.Export, "ExportPath", true);
+        cb_ExportType.DataBindings.Add("Text", config.Export, "ExportType", true);
+    }
+
+    /// <summary>
+    /// The boxes say "deactivate", the configuration says "Active".
+    /// </summary>
+    private static void AddInverseBinding(CheckBox checkBox, object dataSource, string dataMember)
+    {
+        Binding binding = checkBox.DataBindings.Add("Checked", dataSource, dataMember);
+        binding.Format += (_, e) => e.Value = !(bool)e.Value;
+        binding.Parse += (_, e) => e.Value = !(bool)e.Value;
     }
 
     private void AddLogEntry<T>(UnicResult<T> result)
@@ -176,7 +199,7 @@ internal partial class HardwareForm : Form
     }
 
     /// <summary>
-    /// The settings controls are data-bound to _hardwareSettings, so closing is all that is left.
+    /// The settings controls are data-bound to _hardware, so closing is all that is left.
     /// The designer assigns DialogResult.OK to this button.
     /// </summary>
     private void bt_Save_Click(object sender, EventArgs e)
@@ -218,23 +241,23 @@ internal partial class HardwareForm : Form
         _model.NeededTransponders.Clear();
         _model.VarDataList.Clear();
 
-        _model.CommissionFile = new CommissionFile(filePath);
+        _model.CommissionFile = filePath;
 
-        UnicResult<CommissionFile> result = _encoder.AnalyzeCodingMask(_model.CommissionFile);
+        UnicResult<Commission> result = _encoder.AnalyzeCodingMask([_model.CommissionFile]);
         AddLogEntry(result);
 
-        foreach (string transponderType in _model.CommissionFile.TransponderTypes)
+        foreach (string transponderType in result.Data!.TransponderTypes)
         {
             _model.NeededTransponders.Add(transponderType);
         }
-        foreach (VarData varData in _model.CommissionFile.VarData)
+        foreach (VarData varData in result.Data.VarData)
         {
             _model.VarDataList.Add(varData);
         }
 
         bt_PrepareCoding.Enabled = _model.CommissionFile != null;
         // The card ID box is usable only when the loaded commission carries a card ID.
-        tb_CardId.Enabled = _model.CommissionFile?.HasCardId ?? false;
+        tb_CardId.Enabled = result.Data.HasCardId;
     }
 
     private void bt_Connect_Click(object sender, EventArgs e)
@@ -378,8 +401,8 @@ internal partial class HardwareForm : Form
         UpdateButtonState(false);
         bt_Encode.Enabled = false;
 
-        UnicResult<CommissionFile> result = _encoder.PrepareCoding(_model.CommissionFile);
-        AddLogEntry($"{result.Command}: {result.StatusMessage} - {Path.GetFileName(_model.CommissionFile.File)}");
+        UnicResult<Commission> result = _encoder.PrepareCoding([_model.CommissionFile]);
+        AddLogEntry($"{result.Command}: {result.StatusMessage} - {Path.GetFileName(_model.CommissionFile)}");
 
         // Encode becomes available only after a successful prepare.
         bt_Encode.Enabled = result.IsSuccess;
@@ -471,7 +494,7 @@ internal partial class HardwareForm : Form
         // states.
         if (_model.CommissionFile is not null)
         {
-            using AddMasterTokensForm legicMasterTokenForm = new(_hardwareSettings, _model.CommissionFile.File);
+            using AddMasterTokensForm legicMasterTokenForm = new(_model.CommissionFile, _hardware.HardwareConfiguration.Encoder);
             legicMasterTokenForm.ShowDialog(this);
         }
 
@@ -556,13 +579,13 @@ internal partial class HardwareForm : Form
     /// PrepareCoding must succeed before SyncCode is called. A failed prepare logs the result and
     /// returns false without encoding.
     /// </summary>
-    private bool EncodeCommission(CommissionFile file)
+    private bool EncodeCommission(string file)
     {
         UpdateButtonState(false);
 
-        AddLogEntry($"Prepare - {Path.GetFileName(file.File)}");
+        AddLogEntry($"Prepare - {Path.GetFileName(file)}");
 
-        UnicResult<CommissionFile> preparecommission = _encoder.PrepareCoding(file);
+        UnicResult<Commission> preparecommission = _encoder.PrepareCoding([file]);
         AddLogEntry(preparecommission);
         if (!preparecommission.IsSuccess)
         {
@@ -570,7 +593,7 @@ internal partial class HardwareForm : Form
             return false;
         }
 
-        AddLogEntry($"Encode  - {Path.GetFileName(file.File)}");
+        AddLogEntry($"Encode  - {Path.GetFileName(file)}");
 
         // Only the card ID is passed in; it is empty when tb_CardId was left blank.
         CodingData codingData = new()
@@ -594,7 +617,7 @@ internal partial class HardwareForm : Form
 
             // The settings object and the text box are both set, so the value is visible at once,
             // without waiting for binding validation.
-            _hardwareSettings.ExportPath = folderBrowserDialog.SelectedPath;
+            _hardware.HardwareConfiguration.Export.ExportPath = folderBrowserDialog.SelectedPath;
             tb_ExportPath.Text = folderBrowserDialog.SelectedPath;
         }
     }

@@ -98,7 +98,7 @@ internal partial class EditUserForm : Form
         ShowErrorMessage(result);
 
         // Entscheidung über Fortsetzung der Eingabe/Schließen
-        if (result != EditUserResult.Ok)
+        if (result != EditUserResult.Success)
         {
             return;
         }
@@ -117,12 +117,12 @@ internal partial class EditUserForm : Form
     {
         lb_Error.Text = result switch
         {
-            EditUserResult.Error => "Der Benutzer konnte nicht aktualisiert werden.",
-            EditUserResult.UserNameAlreadyExists => "Ein Benutzer mit diesem Namen existiert bereits.",
-            EditUserResult.InvalidUserRole => "Die ausgewählte Benutzerrolle existiert nicht.",
-            EditUserResult.PasswordInvalid => "Das gewählte Passwort entspricht nicht der Richtlinie.",
+            EditUserResult.Fail => "Der Benutzer konnte nicht aktualisiert werden.",
+            EditUserResult.NewUsernameIsUsed => "Ein Benutzer mit diesem Namen existiert bereits.",
+            EditUserResult.InvalidRoleName => "Die ausgewählte Benutzerrolle existiert nicht.",
+            EditUserResult.InvalidPassword => "Das gewählte Passwort entspricht nicht der Richtlinie.",
             EditUserResult.UserNotFound => "Der Benutzer wurde nicht gefunden.",
-            EditUserResult.Ok => string.Empty,
+            EditUserResult.Success => string.Empty,
             _ => lb_Error.Text
         };
     }

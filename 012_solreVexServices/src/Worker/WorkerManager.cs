@@ -38,13 +38,14 @@ public sealed class WorkerManager
 
 		await PublishServiceWorkerAsync(_cts.Token);
 
-		if(ct.IsCancellationRequested)
+		if(_cts.IsCancellationRequested)
 			return;
 
-		while(!ct.IsCancellationRequested) {
+		// The linked source also ends the loop when StopManager cancels it.
+		while(!_cts.IsCancellationRequested) {
 			try {
 				await ScheduleWorkerTasks(_cts.Token);
-				if(ct.IsCancellationRequested)
+				if(_cts.IsCancellationRequested)
 					break;
 				await Task.Delay(_pollDelay, _cts.Token);
 			} catch(OperationCanceledException) {

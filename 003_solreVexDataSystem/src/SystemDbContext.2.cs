@@ -334,7 +334,8 @@ public abstract partial class SystemDbContext : DbContext
             PrintLayoutEncodes.Add(new PrintLayoutEncode { PrintLayout = entity, EncodeDefinitionId = definition.Id });
 
         // Sicherstellen, dass die Slave Entitäten des Printlabels nicht beeinflusst werden.
-        var entries = ChangeTracker.Entries();
+        // Listed first: changing a state while the tracker is being enumerated fails.
+        var entries = ChangeTracker.Entries().ToList();
         // Every tracked entry other than PrintLayout, PrintLayoutEncode and EncodeVariable is
         // reset to Unchanged, so related entities reached through navigations (data sources,
         // external functions and the like) are not inserted or updated by this save. Encodings and

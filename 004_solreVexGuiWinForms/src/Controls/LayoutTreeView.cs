@@ -190,11 +190,11 @@ internal partial class LayoutTreeView : TreeViewControlBase
 			return;
 		}
 
-		// The clone is added under the target before the original is removed, so the node is never
-		// out of the tree between the two steps.
-		category.Nodes.Add((TreeNode)layoutNode.Clone());
-		category.Expand();
+		// The node itself is moved: a ModelTreeNode can't be cloned (TreeNode.Clone needs a
+		// parameterless constructor).
 		layoutNode.Remove();
+		category.Nodes.Add(layoutNode);
+		category.Expand();
 	}
 
 	private void treeView_MouseDown(object sender, MouseEventArgs e)

@@ -36,8 +36,10 @@ static class TreeNodeUtils
             // category.
             if (!root.Nodes.ContainsKey(category))
             {
-                categoryNode = new(category)
+                // A category node, so LayoutTreeView can drop layouts onto it.
+                categoryNode = new ModelTreeNode(category, ModelTreeNodeType.LayoutCategory)
                 {
+                    ModelName = category,
                     ImageIndex = 0,
                     SelectedImageIndex = 0,
                     Name = category,

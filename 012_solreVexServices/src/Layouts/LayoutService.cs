@@ -625,6 +625,8 @@ namespace solreVex.Services.Layouts
             // The report's data connection is replaced as a side effect; the layout's report stays
             // bound to this row afterwards.
             await report.PrepareAsync(ct);
+            // The cache folder exists only once a stored layout was loaded.
+            Directory.CreateDirectory("cache");
             report.Export(imageExport, cacheFile);
             return File.OpenRead(cacheFile);
         }

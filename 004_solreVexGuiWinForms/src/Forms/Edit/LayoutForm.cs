@@ -363,7 +363,9 @@ internal class LayoutForm : Form
         // An empty stream means no preview was rendered, and the designer's placeholder card stays
         // visible.
         if (thumbnail.Length < 1) return;
-        _image = Image.FromStream(thumbnail);
+        // Copied: GDI+ reads the image from its stream, which is closed when this method ends.
+        using var image = Image.FromStream(thumbnail);
+        _image = new Bitmap(image);
         if (_image != null) picture_Layout.Image = _image;
     }
 

@@ -236,10 +236,11 @@ internal class TriggerForm : Form
         await using var ctx = SystemDbContextFactory.Build();
 
         // Reads only LastExecution from the database; the binding on tbLastExecution then shows
-        // the fresh value.
+        // the fresh value (read again: the trigger raises no change events).
         var result = await ctx.GetEntityValueAsync<PrintTrigger, DateTime>(_model.Id, p => p.LastExecution, CancellationToken.None);
         if (result.HasValue)
             _model.LastExecution = result.Value;
+        tbLastExecution.DataBindings[0].ReadValue();
     }
 
     private async ValueTask UpdateResetTrigger(CancellationToken ct)

@@ -188,6 +188,7 @@ internal partial class DataSourceTreeView : TreeViewControlBase
         if(result.HasValue)
         {
             node.Text = result.Value.Name;
+            node.ModelName = result.Value.Name;
         }
     }
 
@@ -240,6 +241,7 @@ internal partial class DataSourceTreeView : TreeViewControlBase
 
         var dataSource = result.Value;
         node.Text = dataSource.Name;
+        node.ModelName = dataSource.Name;
     }
 
     private async ValueTask DeleteDataSourceAsync(CancellationToken ct)

@@ -156,16 +156,15 @@ namespace solreVex.Gui.WinForms.Controls
                 return;
             }
 
-            // The editor is looked up by the stored name, which is not updated here after a
-            // rename.
+            // The editor is looked up by the stored name, which follows a rename below.
             var funcResult = await FormUtils.EditExternalFunctionAsync(node.ModelName, ct);
             if (!funcResult.HasValue)
             {
                 return;
             }
 
-            // Only the display text changes; ModelName keeps the old name.
             node.Text = funcResult.Value.Name;
+            node.ModelName = funcResult.Value.Name;
         }
 
         private async ValueTask DeleteExtFunctionAsync(CancellationToken ct)

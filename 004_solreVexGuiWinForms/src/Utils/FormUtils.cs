@@ -146,6 +146,8 @@ static class FormUtils
                     return dsRes;
                 }
                 externalFunction = dsRes.Value;
+                // The name lookup loads no mappings; the dialog edits them.
+                await context.Entry(externalFunction).Collection(p => p.Variables!).LoadAsync(ct);
             }
             catch (Exception ex)
             {

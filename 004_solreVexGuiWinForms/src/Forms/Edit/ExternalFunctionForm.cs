@@ -116,6 +116,10 @@ namespace solreVex.Gui.WinForms.Forms.Edit
         {
             DialogResult = DialogResult.OK;
 
+            // Rows the grid added when its new row was only entered (Mono keeps them, .NET drops them).
+            foreach (var blank in _model.Variables.Where(p => string.IsNullOrEmpty(p.Name)).ToList())
+                _model.Variables.Remove(blank);
+
             foreach (var mapping in _model.Variables)
             {
                 // Rows added in the grid have no back-reference yet, so each is linked to this

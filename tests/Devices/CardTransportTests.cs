@@ -73,7 +73,6 @@ public class CardTransportTests : ServicesTestBase, IDisposable
     [Fact]
     public async Task PrintJobEncodesTheFedCardAndWritesBackItsUid()
     {
-        await solreVex.Services.Settings.SettingsService.InitSettingsAsync(Ct);
         var (source, layoutId) = await SetUpPrintingAsync();
         Sql("ALTER TABLE cardholder ADD COLUMN uid TEXT");
         using (var db = Db())

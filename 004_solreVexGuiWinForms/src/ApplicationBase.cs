@@ -62,9 +62,17 @@ internal class ApplicationBase : WindowsFormsApplicationBase
         // read those databases.
         if (_settingsNeedUpdate == false)
         {
-            // System DB wird auf die neueste Version aktualisiert.
+            // System DB wird auf die neueste Version aktualisiert, wenn der Benutzer zustimmt.
             using var c = SystemDbContextFactory.Build();
-            c.Database.Migrate();
+            string[] pending = c.Database.GetPendingMigrations().ToArray();
+            if (pending.Length > 0)
+            {
+                using var migrationForm = new ApplyDatabaseMigrationForm(pending);
+                // Abort ends the program before any database work.
+                if (migrationForm.ShowDialog() != DialogResult.Yes)
+                    return;
+                c.Database.Migrate();
+            }
 
             // Settings Datenbank hat eventuell eine ältere Version.
             SettingsService.InitSettingsAsync(CancellationToken.None).AsTask().GetAwaiter().GetResult();

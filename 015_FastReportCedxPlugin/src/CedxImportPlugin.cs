@@ -64,11 +64,13 @@ namespace FastReport.CedxPlugin
             {
                 // Columns sharing a DatabaseName are collected into one data source, created on
                 // first use.
-                var dataSource = (TableDataSource?)report.Dictionary.FindByName(column.DatabaseName);
+                // Named without the database prefix, as the objects' expressions name it.
+                var sourceName = Utils.SanitizeDatabaseName(column.DatabaseName);
+                var dataSource = (TableDataSource?)report.Dictionary.FindByName(sourceName);
 
                 if (dataSource == null)
                 {
-                    dataSource = new TableDataSource { Name = column.DatabaseName };
+                    dataSource = new TableDataSource { Name = sourceName };
                     report.Dictionary.AddChild(dataSource);
                 }
 

@@ -45,6 +45,26 @@ public class CedxImportTests
             report.Dictionary.DataSources.Cast<TableDataSource>().Select(s => s.Name + ":" + string.Join(",", s.Columns.Select(c => c.Name + "=" + c.DataType))));
     }
 
+    [Fact]
+    public void ImportedCardPreviewsItsRow()
+    {
+        var report = new Report();
+        new CedxImportPlugin().LoadReport(report, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Cedx", "card.cedx"));
+        var table = new System.Data.DataTable();
+        table.Columns.Add("FirstName");
+        table.Columns.Add("Born", typeof(DateTime));
+        table.Rows.Add("Ann", new DateTime(1990, 2, 1));
+        // the row the designer's data connection would give the source the card names
+        ((TableDataSource)report.Dictionary.FindByName("Persons")!).Table = table;
+
+        report.Prepare();
+        var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+        report.Export(new FastReport.Export.Pdf.PDFExport(), file);
+
+        Assert.Contains("Born:01.02.1990", File.ReadAllText(file));
+        File.Delete(file);
+    }
+
     [Theory]
     [InlineData("", typeof(ArgumentOutOfRangeException))]
     [InlineData("<cedBarcode2D Symbology2D=\"Aztec\" />", typeof(ArgumentOutOfRangeException))]

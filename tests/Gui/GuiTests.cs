@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore;
 using System.Windows.Forms;
 using solreVex.Data.System;
 using solreVex.Gui.WinForms;
@@ -32,7 +33,7 @@ public class GuiTests : ServicesTestBase
     }
 
     [Fact]
-    public async Task StartMigratesSeedsAndOpensOnlyTheLicenceDialog()
+    public async Task StartAsksToMigrateThenSeedsAndOpensOnlyTheLicenceDialog()
     {
         // A folder of its own that the start has to migrate (the base class's database stays unused).
         string dir = Path.Combine(Dir, "start");
@@ -40,23 +41,38 @@ public class GuiTests : ServicesTestBase
         File.Copy(Path.Combine(Dir, "appsettings.json"), Path.Combine(dir, "appsettings.json"));
         Directory.SetCurrentDirectory(dir);
 
-        string[] opened = [];
-        RunSta(() =>
+        // Starts the program, answers the migration dialog with the button and closes the licence
+        // dialog; gives the forms shown besides the splash.
+        List<string> Start(string button)
         {
-            Application.Idle += (_, _) =>
+            var opened = new List<string>();
+            EventHandler idle = (_, _) =>
             {
-                if (Application.OpenForms.OfType<LicenseForm>().FirstOrDefault() is not { Visible: true } form)
-                    return;
-                opened = Application.OpenForms.Cast<Form>().Where(f => f.Visible).Select(f => f.GetType().Name).ToArray();
-                form.Close();
+                opened.AddRange(Application.OpenForms.Cast<Form>().Where(f => f.Visible).Select(f => f.GetType().Name).Except(opened).ToList());
+                if (Application.OpenForms.OfType<ApplyDatabaseMigrationForm>().FirstOrDefault() is { Visible: true } migration)
+                    ((Button)migration.Controls.Find(button, true).Single()).PerformClick();
+                else if (Application.OpenForms.OfType<LicenseForm>().FirstOrDefault() is { Visible: true } licence)
+                    licence.Close();
             };
-            new ApplicationBase(dir).Run(["--portable"]);
-        });
+            RunSta(() =>
+            {
+                Application.Idle += idle;
+                try { new ApplicationBase(dir).Run(["--portable"]); }
+                finally { Application.Idle -= idle; }
+            });
+            return opened.Where(f => f != nameof(SplashForm)).ToList();
+        }
 
-        Assert.Contains(nameof(LicenseForm), opened);
-        Assert.DoesNotContain(nameof(MainForm), opened);
-        using var db = SystemDbContextFactory.Build();
-        Assert.Equal(["Admin", "User"], (await db.GetUserRolesAsync(Ct)).OrderBy(r => r));
+        Assert.Equal([nameof(ApplyDatabaseMigrationForm)], Start("btn_Abort"));
+        using (var db = SystemDbContextFactory.Build())
+            Assert.Empty(db.Database.GetAppliedMigrations());
+
+        var opened = Start("btn_Apply");
+
+        Assert.Equal([nameof(ApplyDatabaseMigrationForm), nameof(LicenseForm)], opened);
+        using var migrated = SystemDbContextFactory.Build();
+        Assert.Empty(migrated.Database.GetPendingMigrations());
+        Assert.Equal(["Admin", "User"], (await migrated.GetUserRolesAsync(Ct)).OrderBy(r => r));
         Assert.NotEmpty(await SettingsService.GetSeedAsync(Ct));
     }
 

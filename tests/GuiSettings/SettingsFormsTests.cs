@@ -171,6 +171,36 @@ public class SettingsFormsTests : ServicesTestBase
     }
 
     [Fact]
+    public async Task ExternalFunctionSavedUntouchedKeepsItsLayout()
+    {
+        var (source, _) = await SetUpPrintingAsync();
+        var visitor = await SaveLayoutAsync("Visitor", source.Id, WriteFrx());
+        using (var db = Db())
+        {
+            db.Add(new ExternalFunction { Name = "Stamp", Assembly = "stamp.dll", PrintLayoutId = visitor });
+            await db.SaveChangesAsync(Ct);
+        }
+
+        Drive(() => new Form(), async host =>
+        {
+            Task<solreVex.Shared.Result<ExternalFunction>>? editing = null;
+            Post(host, () => editing = FormUtils.EditExternalFunctionAsync("Stamp", Ct));
+            var form = await Open(nameof(ExternalFunctionForm));
+            await Until(() => Find<ComboBox>(form, "cb_PrintLayout").Items.Count == 2);
+            // edited, but not the combo
+            Find<TextBox>(form, "tb_Name").Text = "Stamp 2";
+            form.ValidateChildren();
+            Find<Button>(form, "btn_Ok").PerformClick();
+            await Until(() => editing != null);
+            var saved = await editing!;
+            Assert.True(saved.IsSuccess, saved.Message);
+        });
+
+        using var check = Db();
+        Assert.Equal(visitor, (await check.GetExternalFunctionAsync("Stamp 2", Ct)).Value.PrintLayoutId);
+    }
+
+    [Fact]
     public async Task UserManagementCreatesAndDeletesAUser()
     {
         await SettingsService.InitSettingsAsync(Ct);

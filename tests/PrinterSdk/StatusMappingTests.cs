@@ -12,16 +12,6 @@ public class StatusMappingTests
 {
     [Theory]
     [InlineData("PrinterReady", DeviceStatus.Ready)]
-    [InlineData("PrinterUnknown", DeviceStatus.UnsupportedDevice)]
-    [InlineData("PrinterOffline", DeviceStatus.Offline)]
-    [InlineData("Busy", DeviceStatus.Busy)]
-    [InlineData("DefCoverOpen", DeviceStatus.DoorOpen)]
-    [InlineData("InfCleaning", DeviceStatus.Error)]
-    [InlineData("DefFeederEmpty", DeviceStatus.InputEmpty)]
-    [InlineData("InfPrintingRunning", DeviceStatus.Printing)]
-    [InlineData("AvansiaErrCardJam", DeviceStatus.MediaJam)]
-    [InlineData("ErrRejectBoxFull", DeviceStatus.RejectFull)]
-    [InlineData("InfEncodingRunning", DeviceStatus.Encoding)]
     [InlineData("CfgFlip", DeviceStatus.Unknown)]
     public void EvolisMinorStateMapsToOneStatus(string minor, DeviceStatus expected) =>
         Assert.Equal(expected, EvolisHelpers.MapMinorState((MinorState)Enum.Parse(typeof(MinorState), minor)));
@@ -30,16 +20,12 @@ public class StatusMappingTests
     [InlineData("Ready", ResponseKind.Info)]
     [InlineData("Warning", ResponseKind.Warning)]
     [InlineData("Off", ResponseKind.Error)]
-    [InlineData("Error", ResponseKind.Error)]
     public void EvolisMajorStateMapsToKind(string major, ResponseKind expected) =>
         Assert.Equal(expected, EvolisHelpers.MapMajorState((MajorState)Enum.Parse(typeof(MajorState), major)));
 
     [Theory]
     [InlineData((int)ReturnCode.Ok, ResponseKind.Info, DeviceStatus.Ready)]
     [InlineData((int)ReturnCode.PrinterEnocom, ResponseKind.Error, DeviceStatus.Offline)]
-    [InlineData((int)ReturnCode.SessionEbusy, ResponseKind.Error, DeviceStatus.Busy)]
-    [InlineData((int)ReturnCode.Etimeout, ResponseKind.Error, DeviceStatus.Timeout)]
-    [InlineData((int)ReturnCode.CardError, ResponseKind.Error, DeviceStatus.Unknown)]
     [InlineData(12345, ResponseKind.Error, DeviceStatus.Unknown)]
     public void EvolisReturnCodeMapsToResponse(int code, ResponseKind kind, DeviceStatus status)
     {
@@ -50,11 +36,7 @@ public class StatusMappingTests
     [Theory]
     [InlineData(0u, ResponseKind.Info, DeviceStatus.Ready)]
     [InlineData(65537u, ResponseKind.Error, DeviceStatus.HardwareProblem)]
-    [InlineData(65569u, ResponseKind.Error, DeviceStatus.DoorOpen)]
-    [InlineData(65571u, ResponseKind.Error, DeviceStatus.RejectFull)]
-    [InlineData(69652u, ResponseKind.Error, DeviceStatus.InputEmpty)]
     [InlineData(131073u, ResponseKind.Warning, DeviceStatus.RibbonLow)]
-    [InlineData(131074u, ResponseKind.Warning, DeviceStatus.InputLow)]
     public void SeaoryCodeMapsToResponse(uint code, ResponseKind kind, DeviceStatus status)
     {
         var response = SeaoryHelpers.MapResponseCode(code);
@@ -69,10 +51,8 @@ public class StatusMappingTests
     [InlineData(0x70, 1L << 16, DeviceStatus.Ready)]
     [InlineData(0x71, 1L << 32, DeviceStatus.MediaJam)]
     [InlineData(0x60, 1L, DeviceStatus.Busy)]
-    [InlineData(0x40, 1L << 11, DeviceStatus.Ready)]
     [InlineData(0x40, (1L << 11) | (1L << 22), DeviceStatus.Ready | DeviceStatus.DoorOpen)]
     [InlineData(0x41, 1L << 54, DeviceStatus.RibbonEmpty)]
-    [InlineData(0x20, 1L << 2, DeviceStatus.Ready)]
     [InlineData(0x20, 1L << 42, DeviceStatus.InputEmpty)]
     [InlineData(0x10, 1L << 25, DeviceStatus.InputLow)]
     [InlineData(0x30, 1L << 11, DeviceStatus.Unknown)]

@@ -1,5 +1,6 @@
 using FastReport;
 using solreVex.Services.Layouts;
+using solreVex.Shared.Entities;
 using solreVex.Shared.Models;
 using solreVex.Tests.Shared;
 using Xunit;
@@ -51,5 +52,42 @@ public class LayoutTests : ServicesTestBase
 
         Assert.Equal(imported, service.LoadLayoutFromFile(layout, file));
         Assert.Equal(imported, layout.Report?.Pages.Count > 0);
+    }
+
+    [Fact]
+    public async Task DuplicateCopiesTheEncodeVariablesAndKeepsTheDefinitions()
+    {
+        var (_, layoutId) = await SetUpPrintingAsync();
+        var definition = new EncodeDefinition { Name = "Badge", Definition = "<x/>" };
+        using (var db = Db())
+        {
+            db.Add(definition);
+            await db.SaveChangesAsync(Ct);
+            db.AddRange(new PrintLayoutEncode { PrintLayoutId = layoutId, EncodeDefinitionId = definition.Id },
+                new EncodeVariable { PrintLayoutId = layoutId, EncodeDefinitionId = definition.Id, FieldName = "CardId", FieldValue = "id" },
+                new EncodeVariable { PrintLayoutId = layoutId, EncodeDefinitionId = definition.Id, FieldName = "Name", FieldValue = "name" });
+            await db.SaveChangesAsync(Ct);
+        }
+
+        using (var db = Db())
+        {
+            var service = new LayoutService(db);
+            var copy = await service.LoadLayoutAsync(layoutId, true, Ct);
+            var result = await service.SavePrintLayoutAsync(copy, Ct);
+            Assert.True(result.IsSuccess, result.Message);
+        }
+
+        using (var db = Db())
+        {
+            var original = (await new LayoutService(db).LoadLayoutAsync("Badge", false, Ct))!;
+            var copy = (await new LayoutService(db).LoadLayoutAsync("Badge Kopie", false, Ct))!;
+            Assert.NotEqual(original.Id, copy.Id);
+            foreach (var layout in new[] { original, copy })
+            {
+                Assert.Equal([definition.Id], layout.EncodeDefinitions!.Select(d => d.Id));
+                Assert.Equal(["CardId", "Name"], layout.EncodeVariables!.Where(v => v.PrintLayoutId == layout.Id).Select(v => v.FieldName).OrderBy(n => n));
+            }
+            Assert.Empty(original.EncodeVariables!.Select(v => v.Id).Intersect(copy.EncodeVariables!.Select(v => v.Id)));
+        }
     }
 }

@@ -30,6 +30,8 @@ public class PrintTests : ServicesTestBase
         Assert.Equal(("", "Success"), (row["printer"], row["error"]));
         Assert.Equal(DBNull.Value, Row(2)["printed"]);
         Assert.Contains("Print job successfully finished.", await JobLogAsync(job));
+        using var db = Db();
+        Assert.All(await db.GetJobLogsAsync(job.JobNo, Ct), e => Assert.Equal(hardware, e.PrinterName));
     }
 
     [Theory]

@@ -42,19 +42,22 @@ public abstract class ServicesTestBase : IDisposable
         Directory.Delete(Dir, true);
     }
 
-    protected DataRow Sql(string sql)
+    /// <summary>Runs SQL on holders.db; values are bound as $0, $1, ….</summary>
+    protected DataRow Sql(string sql, params object[] values)
     {
         using var conn = new SqliteConnection("Data Source=" + Path.Combine(Dir, "holders.db"));
         conn.Open();
         using var cmd = conn.CreateCommand();
         cmd.CommandText = sql;
+        for (var i = 0; i < values.Length; i++)
+            cmd.Parameters.AddWithValue("$" + i, values[i]);
         var table = new DataTable();
         using (var reader = cmd.ExecuteReader())
             table.Load(reader);
         return table.Rows.Count > 0 ? table.Rows[0] : table.NewRow();
     }
 
-    protected DataRow Row(long id) => Sql("SELECT * FROM cardholder WHERE id = " + id);
+    protected DataRow Row(long id) => Sql("SELECT * FROM cardholder WHERE id = $0", id);
 
     protected static SystemDbContext Db() => SystemDbContextFactory.Build();
 

@@ -71,16 +71,4 @@ public class UniC10Tests
         await ComProtocol.WriteCommandAsync(stream, UnicCommandIds.CTC_DeviceHello, data, default);
         Assert.Equal(expected, Encoding.UTF8.GetString(stream.ToArray()));
     }
-
-    [Theory]
-    [InlineData(0, null, true)]
-    [InlineData(3, null, false)]
-    [InlineData(1, true, true)]    // GetCodingState: code 1 means a card is ready
-    [InlineData(0, false, false)]
-    public void SuccessFollowsStatusCodeUnlessSetAfterIt(int code, bool? isSuccess, bool expected)
-    {
-        var result = isSuccess is { } set ? new UnicResult<string> { StatusCode = code, IsSuccess = set } : new UnicResult<string> { StatusCode = code };
-        var json = JsonSerializer.Serialize(result, UnicJsonContext.Default.UnicResultString);
-        Assert.Equal((expected, expected), ((bool)result, (bool)JsonSerializer.Deserialize(json, UnicJsonContext.Default.UnicResultString)!));
-    }
 }

@@ -152,7 +152,7 @@ namespace solreVex.Gui.WinForms.Controls
             else
                 dataGrid.DataSource = new BindingSource
                 {
-                    DataSource = _columns.Where(p => p.ColumnName.Contains(tbSearch.Text, StringComparison.InvariantCultureIgnoreCase)),
+                    DataSource = _columns.Where(p => p.ColumnName.Contains(tbSearch.Text, StringComparison.InvariantCultureIgnoreCase)).ToList(),
                 };
 
             btClearSearch.Enabled = !string.IsNullOrEmpty(tbSearch.Text);

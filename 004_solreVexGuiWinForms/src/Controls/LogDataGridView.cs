@@ -285,23 +285,23 @@ internal class LogDataGridView : UserControl
         PerformLayout();
     }
 
-    private ToolStrip toolStrip;
-    private ToolStripLabel lbTitle;
-    private ToolStripComboBox cbLevel;
-    private ToolStripButton btRefresh;
-    private ToolStripSeparator toolStripSeparator1;
-    private ToolStripButton btFirst;
-    private ToolStripButton btPrev;
-    private ToolStripLabel lbPage;
-    private ToolStripButton btNext;
-    private ToolStripButton btLast;
-    private DataGridView dataGrid;
-    private DataGridViewTextBoxColumn colTimeStamp;
-    private DataGridViewTextBoxColumn colLevel;
-    private DataGridViewTextBoxColumn colJobNo;
-    private DataGridViewTextBoxColumn colLayout;
-    private DataGridViewTextBoxColumn colPrinter;
-    private DataGridViewTextBoxColumn colKey;
-    private DataGridViewTextBoxColumn colMessage;
-    private DataGridViewTextBoxColumn colUser;
+    private ToolStrip toolStrip = null!;
+    private ToolStripLabel lbTitle = null!;
+    private ToolStripComboBox cbLevel = null!;
+    private ToolStripButton btRefresh = null!;
+    private ToolStripSeparator toolStripSeparator1 = null!;
+    private ToolStripButton btFirst = null!;
+    private ToolStripButton btPrev = null!;
+    private ToolStripLabel lbPage = null!;
+    private ToolStripButton btNext = null!;
+    private ToolStripButton btLast = null!;
+    private DataGridView dataGrid = null!;
+    private DataGridViewTextBoxColumn colTimeStamp = null!;
+    private DataGridViewTextBoxColumn colLevel = null!;
+    private DataGridViewTextBoxColumn colJobNo = null!;
+    private DataGridViewTextBoxColumn colLayout = null!;
+    private DataGridViewTextBoxColumn colPrinter = null!;
+    private DataGridViewTextBoxColumn colKey = null!;
+    private DataGridViewTextBoxColumn colMessage = null!;
+    private DataGridViewTextBoxColumn colUser = null!;
 }

@@ -10,17 +10,17 @@ namespace solreVex.Gui.WinForms.Forms;
 /// </summary>
 internal class JobFailedDialog : Form
 {
-    private IContainer components = null;
-    private Panel panelHeader;
-    private Panel headerDivider;
-    private PictureBox picIcon;
-    private Label lbHeaderTitle;
-    private Label lbJob;
-    private GroupBox gbError;
-    private TextBox tbMessage;
-    private Button btnAbort;
-    private Button btnRetry;
-    private Button btnIgnore;
+    private IContainer? components;
+    private Panel panelHeader = null!;
+    private Panel headerDivider = null!;
+    private PictureBox picIcon = null!;
+    private Label lbHeaderTitle = null!;
+    private Label lbJob = null!;
+    private GroupBox gbError = null!;
+    private TextBox tbMessage = null!;
+    private Button btnAbort = null!;
+    private Button btnRetry = null!;
+    private Button btnIgnore = null!;
 
     private JobFailedDialog(PrintJob job)
     {

@@ -83,6 +83,12 @@ internal class LicenseForm : Form
             tbFile.Text = dialog.FileName;
     }
 
+    private void btnCancel_Click(object sender, EventArgs e)
+    {
+        // At start this is the main form, which a DialogResult does not close.
+        Close();
+    }
+
     private void btnOk_Click(object sender, EventArgs e)
     {
         this.SafeInvokeAsync(SaveLicenseAsync, _cts.Token);
@@ -299,6 +305,7 @@ internal class LicenseForm : Form
         btnCancel.TabIndex = 3;
         btnCancel.Text = "Abbrechen";
         btnCancel.UseVisualStyleBackColor = true;
+        btnCancel.Click += btnCancel_Click;
         // 
         // LicenseForm
         // 

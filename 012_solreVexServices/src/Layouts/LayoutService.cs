@@ -260,16 +260,17 @@ namespace solreVex.Services.Layouts
                 layout.Id = 0;
                 layout.Name += " Kopie";
 
-                _context.Add<PrintLayoutDto>(layout);
-                _context.AddRange(layout.EncodeVariables);
-
                 foreach (var variable in layout.EncodeVariables)
                 {
-                    // Variables are reset to Id 0 and marked Added so they are copied as new rows
-                    // for the duplicate.
+                    // Variables (tracked by the load) are detached, reset to Id 0 and marked Added
+                    // so they are copied as new rows for the duplicate.
+                    _context.Entry<EncodeVariable>(variable).State = EntityState.Detached;
                     variable.Id = 0;
                     _context.Entry<EncodeVariable>(variable).State = EntityState.Added;
                 }
+
+                _context.Add<PrintLayoutDto>(layout);
+                _context.AddRange(layout.EncodeVariables);
 
                 foreach (var definition in layout.EncodeDefinitions)
                 {
@@ -318,14 +319,15 @@ namespace solreVex.Services.Layouts
                 layout.Id = 0;
                 layout.Name += " Kopie";
 
-                _context.Add<PrintLayoutDto>(layout);
-                _context.AddRange(layout.EncodeVariables);
-
                 foreach (var variable in layout.EncodeVariables)
                 {
+                    _context.Entry<EncodeVariable>(variable).State = EntityState.Detached;
                     variable.Id = 0;
                     _context.Entry<EncodeVariable>(variable).State = EntityState.Added;
                 }
+
+                _context.Add<PrintLayoutDto>(layout);
+                _context.AddRange(layout.EncodeVariables);
 
                 foreach (var definition in layout.EncodeDefinitions)
                 {

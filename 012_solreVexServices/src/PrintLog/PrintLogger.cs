@@ -139,6 +139,7 @@ internal sealed class SystemDbLogEventSink : IBatchedLogEventSink
                 JobNo          = PropertyValueToInt   ("JobNo",              logEvent.Properties),
                 DataSource     = PropertyValueToString("DataSource",         logEvent.Properties),
                 PrintLayout    = PropertyValueToString("PrintLayout",        logEvent.Properties),
+                PrinterName    = PropertyValueToString("PrinterName",        logEvent.Properties),
                 PrimaryKeys    = PropertyValueToString("PrimaryKeys",        logEvent.Properties),
                 HostName       = PropertyValueToString("MachineName",        logEvent.Properties),
                 UserName       = PropertyValueToString("EnvironmentUserName",logEvent.Properties),

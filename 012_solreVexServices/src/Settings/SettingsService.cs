@@ -161,7 +161,7 @@ public static class SettingsService
 	}
 
 	/// <summary>
-	///   compares version number of the db with the version number of this assembly
+	///   compares version number of the db with the version number of the entry assembly (the running program)
 	/// </summary>
 	/// <param name="ct">Cancellation token for aborting task</param>
 	public static async Task<VersionInfo> CheckDbVersionAsync (CancellationToken ct)

@@ -91,7 +91,11 @@ namespace solreVex.Gui.WinForms.Forms.Edit
         {
             var printLayoutVms = await DataUtils.GetEntityViewModelListAsync<PrintLayout>(ct);
 
+            // Filling the list selects its first layout: the function's own one (none for a new
+            // function) is selected again, as the binding could not before the list was there.
+            var layoutIndex = Array.FindIndex(printLayoutVms, p => p.Id == _model.PrintLayoutId);
             cb_PrintLayout.DataSource = printLayoutVms;
+            cb_PrintLayout.SelectedIndex = layoutIndex;
         }
 
         private void UpdateOkButtonEnabledState()

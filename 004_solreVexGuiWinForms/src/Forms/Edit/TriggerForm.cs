@@ -1,6 +1,7 @@
 using solreVex.Data.System;
 using solreVex.Gui.WinForms.Controls;
 using solreVex.Gui.WinForms.Utils;
+using solreVex.Services;
 using solreVex.Shared;
 using solreVex.Shared.Conditions;
 using solreVex.Shared.Entities;
@@ -153,7 +154,7 @@ internal class TriggerForm : Form
         }
         catch (Exception ex)
         {
-            Log.Error(ex.Message);
+            Log.Error(ex.FormatExceptionMessage());
         }
         finally
         {

@@ -21,7 +21,7 @@ public class CardTransportTests : ServicesTestBase, IDisposable
 
     public CardTransportTests()
     {
-        Environment.SetEnvironmentVariable("WINSPOOL_PRINTERS", "Evo=Evolis Primacy;Busy=Evolis Primacy,busy;Idp=IDP SMART-70 Card Printer");
+        Environment.SetEnvironmentVariable("WINSPOOL_PRINTERS", "Evo=Evolis Primacy;Busy=Evolis Primacy,busy;Idp=IDP SMART-70 Card Printer;Cx=CX 7000 USB;Soy=Seaory S21");
         _logger = new PrintLogger(_job);
         _transport = new CardTransportService(_job, _logger);
     }
@@ -39,10 +39,13 @@ public class CardTransportTests : ServicesTestBase, IDisposable
             HardwareSettings = new() { Printer = new() { PrinterName = printer, WaitTimeout = timeout }, Encoder = new() { Active = true } },
         };
 
-    [Fact]
-    public async Task WaitsForAReadyPrinterFeedsTheCardAndEjectsIt()
+    [Theory]
+    [InlineData("Evo")]
+    [InlineData("Cx")]  // JVC
+    [InlineData("Soy")] // Seaory
+    public async Task WaitsForAReadyPrinterFeedsTheCardAndEjectsIt(string printer)
     {
-        var metadata = Metadata("Evo");
+        var metadata = Metadata(printer);
 
         Assert.True((await _transport.WaitForPrinterReadyAsync(metadata, Ct)).IsSuccess);
         Assert.True(_transport.FeedCard(metadata).IsSuccess);

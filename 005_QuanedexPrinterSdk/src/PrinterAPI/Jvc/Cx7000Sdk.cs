@@ -109,8 +109,8 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Jvc
 
         private static readonly Dictionary<string, string> Devices = new()
         {
-            { "CX-7000 USB", "PCP21CT" },
-            { "CX-7000 NET", "PCP22CT" },
+            { "CX 7000 USB", "PCP21CT" },
+            { "CX 7000 NET", "PCP22CT" },
             { "CX 7600 USB", "PCP25CT" },
             { "CX 7600 NET", "PCP26CT" },
             { "CX 7650 USB", "PDR43CX" },
@@ -146,7 +146,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Jvc
             LoadLibrary(LoadedDll);
             var productName = LibInfo.ProductName;
             // Drops the last four characters, the " USB" or " NET" suffix that GetDeviceName adds,
-            // so "CX-7000 USB" is checked as "CX-7000" against the library's product name.
+            // so "CX 7000 USB" is checked as "CX 7000" against the library's product name.
             var check = DeviceName[..^4];
             if (!productName.StartsWith(check))
             {
@@ -171,7 +171,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Jvc
         private static string GetDeviceName(string driverName)
         {
             // Finds the first uppercase 'U', which is taken to start "USB". The model part before
-            // it keeps its trailing space, so "CX-7000 USB..." becomes "CX-7000 USB", matching the
+            // it keeps its trailing space, so "CX 7000 USB..." becomes "CX 7000 USB", matching the
             // keys in Devices. A 'U' at index 0 does not count.
             var usbIndex = driverName.IndexOf('U');
             if (usbIndex > 0)

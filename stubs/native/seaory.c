@@ -29,8 +29,6 @@
 enum { INFO_MODEL_NAME = 1, INFO_CARD_POSITION = 4 };
 enum { CARD_POS_OUT_OF_PRINTER = 0, CARD_POS_CONTACT = 9, CARD_POS_CONTACTLESS = 10 };
 
-typedef uint16_t wchar16;
-
 struct device
 {
     char name[SPOOLER_NAME_MAX];
@@ -41,29 +39,11 @@ struct device
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static struct device *devices;
 
-static void to_utf16(const char *s, wchar16 *out)
-{
-    while ((*out++ = (unsigned char)*s++)) {}
-}
-
-/* Finds the printer (UTF-16 name, BMP) and gives its state code; *device is its kept state. */
+/* Finds the printer (UTF-16 name) and gives its state code; *device is its kept state. */
 static uint32_t lookup(const wchar16 *printer, struct spooler_printer *pr, struct device **device)
 {
     char name[SPOOLER_NAME_MAX];
-    size_t o = 0;
-    for (; printer && *printer && o + 3 < sizeof name; printer++)
-    {
-        unsigned c = *printer;
-        if (c < 0x80) name[o++] = (char)c;
-        else if (c < 0x800) { name[o++] = (char)(0xc0 | c >> 6); name[o++] = (char)(0x80 | (c & 0x3f)); }
-        else
-        {
-            name[o++] = (char)(0xe0 | c >> 12);
-            name[o++] = (char)(0x80 | (c >> 6 & 0x3f));
-            name[o++] = (char)(0x80 | (c & 0x3f));
-        }
-    }
-    name[o] = 0;
+    to_utf8(printer, name, sizeof name);
     if (!spooler_find(name, pr) || strncasecmp(pr->driver, "Seaory", 6) != 0) return SOY_NO_TASK;
     pthread_mutex_lock(&lock);
     struct device *d = devices;
@@ -109,7 +89,7 @@ uint32_t SOY_PR_GetPrinterInfoW(const wchar16 *printer, uint32_t infoType, wchar
     if (infoType == INFO_MODEL_NAME) strcpy(text, pr.driver);
     else if (infoType == INFO_CARD_POSITION) snprintf(text, sizeof text, "%u", d->card);
     else return SOY_BAD_PARAM;
-    to_utf16(text, info);
+    to_utf16(text, info, SPOOLER_NAME_MAX);
     return SOY_OK;
 }
 
@@ -136,6 +116,6 @@ uint32_t SOY_PR_GetPrinterWarningW(const wchar16 *printer, uint32_t *warning)
 
 uint32_t SOY_PR_SdkVersionW(wchar16 *version)
 {
-    to_utf16("stand-in 1.0", version);
+    to_utf16("stand-in 1.0", version, 32);
     return SOY_OK;
 }

@@ -13,6 +13,7 @@
 #ifndef STUB_SPOOLER_H
 #define STUB_SPOOLER_H
 
+#include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
@@ -99,6 +100,42 @@ static inline int spooler_find(const char *name, struct spooler_printer *out)
         p = *end ? end + 1 : end;
     }
     return 0;
+}
+
+/* The SDKs' wide strings (CharSet.Unicode): UTF-16, converted from and to the spooler's UTF-8 names;
+   n is the size of out in units, the end included. */
+typedef uint16_t wchar16;
+
+static inline void to_utf8(const wchar16 *s, char *out, size_t n)
+{
+    size_t o = 0;
+    for (; s && *s && o + 4 < n; s++)
+    {
+        uint32_t c = *s;
+        if (c >= 0xd800 && c < 0xdc00 && s[1] >= 0xdc00 && s[1] < 0xe000)
+            c = 0x10000 + ((c - 0xd800) << 10) + (*++s - 0xdc00);
+        if (c < 0x80) out[o++] = (char)c;
+        else if (c < 0x800) { out[o++] = (char)(0xc0 | c >> 6); out[o++] = (char)(0x80 | (c & 0x3f)); }
+        else if (c < 0x10000) { out[o++] = (char)(0xe0 | c >> 12); out[o++] = (char)(0x80 | (c >> 6 & 0x3f)); out[o++] = (char)(0x80 | (c & 0x3f)); }
+        else { out[o++] = (char)(0xf0 | c >> 18); out[o++] = (char)(0x80 | (c >> 12 & 0x3f)); out[o++] = (char)(0x80 | (c >> 6 & 0x3f)); out[o++] = (char)(0x80 | (c & 0x3f)); }
+    }
+    out[o] = 0;
+}
+
+static inline void to_utf16(const char *s, wchar16 *out, size_t n)
+{
+    const unsigned char *u = (const unsigned char *)s;
+    size_t o = 0;
+    while (*u && o + 2 < n)
+    {
+        uint32_t c = *u++;
+        if (c >= 0xf0) { c = (c & 0x07) << 18 | (u[0] & 0x3f) << 12 | (u[1] & 0x3f) << 6 | (u[2] & 0x3f); u += 3; }
+        else if (c >= 0xe0) { c = (c & 0x0f) << 12 | (u[0] & 0x3f) << 6 | (u[1] & 0x3f); u += 2; }
+        else if (c >= 0xc0) { c = (c & 0x1f) << 6 | (u[0] & 0x3f); u += 1; }
+        if (c >= 0x10000) { c -= 0x10000; out[o++] = (wchar16)(0xd800 + (c >> 10)); out[o++] = (wchar16)(0xdc00 + (c & 0x3ff)); }
+        else out[o++] = (wchar16)c;
+    }
+    out[o] = 0;
 }
 
 enum spooler_state { SPOOLER_READY, SPOOLER_BUSY, SPOOLER_ERROR, SPOOLER_OFFLINE };

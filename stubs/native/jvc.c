@@ -43,14 +43,9 @@ static struct device *devices;
 /* The printer at place *id of the spooler list, or with *id 0 the first, when it is this model. */
 static int printer_at(int *id, struct spooler_printer *pr)
 {
-    const char *p = getenv("WINSPOOL_PRINTERS"), *end, *eq;
-    for (int i = 1; p && *p; i++, p = *end ? end + 1 : end)
+    for (int i = *id ? *id : 1; spooler_lookup(NULL, i, pr); i++)
     {
-        if (!(end = strchr(p, ';'))) end = p + strlen(p);
-        if ((*id && *id != i) || !(eq = memchr(p, '=', (size_t)(end - p)))) continue;
-        char name[SPOOLER_NAME_MAX];
-        spooler_copy_trimmed(name, p, eq);
-        if (spooler_find(name, pr) && strncasecmp(pr->driver, MODEL, strlen(MODEL)) == 0) return *id = i;
+        if (strncasecmp(pr->driver, MODEL, strlen(MODEL)) == 0) return *id = i;
         if (*id) return 0;
     }
     return 0;

@@ -73,12 +73,14 @@ static inline unsigned spooler_parse_status(const char *from, const char *to)
     return status;
 }
 
-/* Looks a printer up by name (case ignored, as the spooler does). Returns 1 when found. */
-static inline int spooler_find(const char *name, struct spooler_printer *out)
+/* Looks a printer up by name (case ignored, as the spooler does), or with name NULL the one at
+   place index (from 1) of the list. Returns its place when found, else 0. */
+static inline int spooler_lookup(const char *name, int index, struct spooler_printer *out)
 {
     const char *list = getenv("WINSPOOL_PRINTERS");
-    if (!name || !list) return 0;
+    if (!list) return 0;
     const char *p = list;
+    int i = 0;
     while (*p)
     {
         const char *end = strchr(p, ';');
@@ -91,15 +93,22 @@ static inline int spooler_find(const char *name, struct spooler_printer *out)
             spooler_copy_trimmed(pr.name, p, eq);
             spooler_copy_trimmed(pr.driver, eq + 1, comma ? comma : end);
             pr.status = comma ? spooler_parse_status(comma + 1, end) : 0;
-            if (strcasecmp(pr.name, name) == 0)
+            i++;
+            if (name ? strcasecmp(pr.name, name) == 0 : i == index)
             {
                 if (out) *out = pr;
-                return 1;
+                return i;
             }
         }
         p = *end ? end + 1 : end;
     }
     return 0;
+}
+
+/* Looks a printer up by name. Returns 1 when found. */
+static inline int spooler_find(const char *name, struct spooler_printer *out)
+{
+    return name && spooler_lookup(name, 0, out);
 }
 
 /* The SDKs' wide strings (CharSet.Unicode): UTF-16, converted from and to the spooler's UTF-8 names;

@@ -270,7 +270,6 @@ namespace solreVex.Services.Layouts
                 }
 
                 _context.Add<PrintLayoutDto>(layout);
-                _context.AddRange(layout.EncodeVariables);
 
                 foreach (var definition in layout.EncodeDefinitions)
                 {
@@ -327,7 +326,6 @@ namespace solreVex.Services.Layouts
                 }
 
                 _context.Add<PrintLayoutDto>(layout);
-                _context.AddRange(layout.EncodeVariables);
 
                 foreach (var definition in layout.EncodeDefinitions)
                 {

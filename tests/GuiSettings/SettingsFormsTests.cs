@@ -171,23 +171,34 @@ public class SettingsFormsTests : ServicesTestBase
     }
 
     [Fact]
-    public async Task ExternalFunctionSavedUntouchedKeepsItsLayout()
+    public async Task ExternalFunctionCreatedWithItsLayoutKeepsItOnEdit()
     {
         var (source, _) = await SetUpPrintingAsync();
         var visitor = await SaveLayoutAsync("Visitor", source.Id, WriteFrx());
-        using (var db = Db())
-        {
-            db.Add(new ExternalFunction { Name = "Stamp", Assembly = "stamp.dll", PrintLayoutId = visitor });
-            await db.SaveChangesAsync(Ct);
-        }
 
         Drive(() => new Form(), async host =>
         {
+            // new, as the tree's button calls it: the layout chosen last
             Task<solreVex.Shared.Result<ExternalFunction>>? editing = null;
-            Post(host, () => editing = FormUtils.EditExternalFunctionAsync("Stamp", Ct));
+            Post(host, () => editing = FormUtils.EditExternalFunctionAsync("", Ct));
             var form = await Open(nameof(ExternalFunctionForm));
-            await Until(() => Find<ComboBox>(form, "cb_PrintLayout").Items.Count == 2);
+            var layouts = Find<ComboBox>(form, "cb_PrintLayout");
+            await Until(() => layouts.Items.Count == 2);
+            Find<TextBox>(form, "tb_Name").Text = "Stamp";
+            Find<TextBox>(form, "tb_Assembly").Text = "stamp.dll";
+            layouts.SelectedIndex = layouts.Items.Cast<EntityViewModel>().ToList().FindIndex(l => l.Id == visitor);
+            form.ValidateChildren();
+            Assert.True(Find<Button>(form, "btn_Ok").Enabled);
+            Find<Button>(form, "btn_Ok").PerformClick();
+            await Until(() => editing != null);
+            var created = await editing!;
+            Assert.True(created.IsSuccess, created.Message);
+
             // edited, but not the combo
+            editing = null;
+            Post(host, () => editing = FormUtils.EditExternalFunctionAsync("Stamp", Ct));
+            form = await Open(nameof(ExternalFunctionForm));
+            await Until(() => Find<ComboBox>(form, "cb_PrintLayout").Items.Count == 2);
             Find<TextBox>(form, "tb_Name").Text = "Stamp 2";
             form.ValidateChildren();
             Find<Button>(form, "btn_Ok").PerformClick();

@@ -72,6 +72,8 @@ namespace solreVex.Gui.WinForms.Forms.Edit
             // This also fires when loading the data source changes the selection, so OK can become
             // enabled without the user doing anything.
             cb_PrintLayout.TextChanged += (_, _) => UpdateOkButtonEnabledState();
+            // Mono raises no TextChanged when the user picks another layout in the drop-down list.
+            cb_PrintLayout.SelectedIndexChanged += (_, _) => UpdateOkButtonEnabledState();
 
             if (!DesignMode)
             {

@@ -37,7 +37,7 @@ public abstract class EncoderServer(ILogger logger) : IDisposable
 			catch (Exception ex)
 			{
 				Logger.LogInformation("Exception in server: {0}", ex.Message);
-				break;
+				continue;
 			}
 			finally
 			{

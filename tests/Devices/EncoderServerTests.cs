@@ -24,7 +24,21 @@ public class EncoderServerTests
         using var cts = new CancellationTokenSource();
         var server = new EncoderTcpStreamServer(NullLogger.Instance, "127.0.0.1", port);
         var run = server.RunAsync(cts.Token);
-        using (var client = new TcpClient("127.0.0.1", port))
+        async Task<TcpClient> Connect()
+        {
+            for (var i = 0; ; i++)
+                try { return new TcpClient("127.0.0.1", port); }
+                catch (SocketException) when (i < 50) { await Task.Delay(100); }
+        }
+
+        // a command that throws drops only its own client; the server waits for the next one
+        using (var bad = await Connect())
+        {
+            await SerializationHelper.WriteAsync(bad.GetStream(), new UnicCommand { FunctionName = "Nope", Parameters = [] }, cts.Token);
+            Assert.Equal(0, await bad.GetStream().ReadAsync(new byte[1], 0, 1));
+        }
+        await Task.Delay(500); // the server stops that client's listener before it opens the next one
+        using (var client = await Connect())
         {
             var stream = client.GetStream();
             async Task<T> Call<T>(string function, params object[] parameters)

@@ -15,7 +15,7 @@ internal abstract class AeosAbstractQueryProvider {
                     [{AeosConstants.TBL_ALIAS_TOKEN_ASSIGNMENT}].[carrierobjectid] = [{AeosConstants.TBL_CARRIER}].[{AeosConstants.PRIMARY_KEY}] AND 
                     [{AeosConstants.TBL_ALIAS_TOKEN_ASSIGNMENT}].[withdrawn] = 0
                 LEFT JOIN [{AeosConstants.SCHEMA_NAME}].[token] AS [{AeosConstants.TBL_ALIAS_TOKEN}] ON
-                    [{AeosConstants.TBL_ALIAS_TOKEN}].[{AeosConstants.PRIMARY_KEY}] = [{AeosConstants.TBL_ALIAS_TOKEN_ASSIGNMENT}].[{AeosConstants.PRIMARY_KEY}] AND
+                    [{AeosConstants.TBL_ALIAS_TOKEN}].[{AeosConstants.PRIMARY_KEY}] = [{AeosConstants.TBL_ALIAS_TOKEN_ASSIGNMENT}].[identifierobjectid] AND
                     [{AeosConstants.TBL_ALIAS_TOKEN}].[status] = 1 AND
                     [{AeosConstants.TBL_ALIAS_TOKEN}].[blocked] = 0
                 LEFT JOIN [{AeosConstants.SCHEMA_NAME}].[identifiertype] AS [{AeosConstants.TBL_ALIAS_IDENTIFIER_TYPE}] ON

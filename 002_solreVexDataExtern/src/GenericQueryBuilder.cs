@@ -119,23 +119,24 @@ public class GenericQueryBuilder
                     .First();
             }
 
-            // Unlike the count command, this query ignores TableSchema, so the table is looked up
-            // in the connection's default schema.
-            queryText = "SELECT " + selectors + " FROM " + QuoteIdentifier(access.DataSource.TableName);
+            // Like the count command, this query prefixes the table with TableSchema when one is set.
+            queryText = "SELECT " + selectors + " FROM ";
+
+            if (!String.IsNullOrWhiteSpace(access.DataSource.TableSchema))
+                queryText += QuoteIdentifier(access.DataSource.TableSchema) + ".";
+
+            queryText += QuoteIdentifier(access.DataSource.TableName);
         }
         else
         {
-            // query based data source, for primary keys only:
+            // query based data source, wrapped as a subquery:
             // e.g. Microsoft pubs example:
             // SELECT * FROM sales
             // ->
             // SELECT <primary key> FROM (SELECT * FROM sales) AS __subquery__
             queryText = access.DataSource.QueryText + Environment.NewLine;
 
-            if (onlyPrimaryKeys)
-            {
-                queryText = RewriteSelectQuery(queryText, access.DataSource.PrimaryKeyColumnName);
-            }
+            queryText = RewriteSelectQuery(queryText, onlyPrimaryKeys ? access.DataSource.PrimaryKeyColumnName : "*");
         }
 
         return queryText;
@@ -559,11 +560,11 @@ public class GenericQueryBuilder
             return;
         }
 
-        // With no columns listed, paging is skipped too, because there is no column to build a
-        // default ORDER BY from.
-        if (!access.ColumnNames.Any())
+        // With no columns listed there is no column to build a default ORDER BY from, so a
+        // constant sort expression is used instead.
+        if (!access.ColumnNames.Any() && !cmd.CommandText.Contains("ORDER BY"))
         {
-            return;
+            cmd.CommandText += " ORDER BY (SELECT NULL)";
         }
 
         if (!cmd.CommandText.Contains("ORDER BY"))

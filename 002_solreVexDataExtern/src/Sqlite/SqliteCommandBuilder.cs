@@ -33,7 +33,7 @@ internal sealed class SqliteCommandBuilder : GenericQueryBuilder
             cmd.CommandText += " ORDER BY [" + access.ColumnNames.First() + "]";
         }
 
-        cmd.CommandText += $" LIMIT {access.Take} Offset {access.Skip}";
+        cmd.CommandText += $" LIMIT {(access.Take > 0 ? access.Take : -1)} Offset {access.Skip}";
     }
 
     public SqliteCommand BuildGetObjectsCommand( SqliteConnection connection )

@@ -158,7 +158,7 @@ internal class SqliteDataProviderDefinition : DataProviderDefinition
 
     private static Type GetLocalType( string dbType )
     {
-        return dbType switch
+        return dbType.Split( '(' )[0].Trim().ToUpperInvariant() switch
                {
                    "TEXT" => typeof(string),
                    "INTEGER" => typeof(long),

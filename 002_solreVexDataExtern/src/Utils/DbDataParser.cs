@@ -19,7 +19,8 @@ internal sealed class DbDataParser<T> where T : new()
     {
         var columns = schema
             .Where(c => !string.IsNullOrEmpty(c.ColumnName) && c.ColumnOrdinal is not null)
-            .ToDictionary(c => c.ColumnName, c => c.ColumnOrdinal!.Value, StringComparer.OrdinalIgnoreCase);
+            .GroupBy(c => c.ColumnName, StringComparer.OrdinalIgnoreCase)
+            .ToDictionary(g => g.Key, g => g.First().ColumnOrdinal!.Value, StringComparer.OrdinalIgnoreCase);
 
         foreach (var prop in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanWrite))
         {

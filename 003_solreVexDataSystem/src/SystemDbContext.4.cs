@@ -122,13 +122,13 @@ public abstract partial class SystemDbContext : DbContext
             }
 
             TValue? value = await query.Where(p => p.Id == id).Select(expr).FirstOrDefaultAsync(ct);
-            if (value is not null)
+            if (value is null)
             {
                 _logger.Information("Successfully retrieved property '{field}' on {entity} with Id {id}, unset previous value.", propertyName, entityName, id);
                 return Result.Ok($"Successfully retrieved property '{propertyName}' on {entityName} with Id {id}, unset previous value.", default(TValue));
             }
 
-            if (value is TObject)
+            if (value is not null)
             {
                 _logger.Information("Successfully retrieved and updated property '{field}' on {entity} with Id {id}.", propertyName, entityName, id);
                 return Result.Ok($"Successfully updated property '{propertyName}' on {entityName} with Id {id}.", value);

@@ -34,7 +34,12 @@ public abstract partial class SystemDbContext : DbContext
 	}
 	public async Task<DataConnection[]> GetDataConnectionsListAsync(CancellationToken ct)
 	{
-		return await DataConnections.Include((DataConnection p) => p.DataSources).ToArrayAsync(ct);
+		DataConnection[] list = await DataConnections.Include((DataConnection p) => p.DataSources).ToArrayAsync(ct);
+		foreach (DataConnection connection in list)
+		{
+			await DecryptConnectionStringAsync(connection, ct);
+		}
+		return list;
 	}
 	public async Task<Result<int>> SaveDataConnectionAsync(DataConnection value, CancellationToken ct)
 	{
@@ -45,11 +50,18 @@ public abstract partial class SystemDbContext : DbContext
 			_logger.Error("DataConnection with name '{name}' already exists.", value.Name);
 			throw new InvalidOperationException("DataConnection with name '" + value.Name + "' already exists.");
 		}
-		// Encryption happens on the tracked entity just before SaveChangesAsync, so after the call
-		// the caller's instance holds the encrypted text, not the one it passed in.
+		// Encryption happens on the tracked entity just before SaveChangesAsync; after the call
+		// the caller's instance holds the plain text it passed in again.
 		string dbSeed = await GetDatabaseSeedAsync(ct);
-		value.ConnectionString = EncryptionService.Encrypt(value.ConnectionString, dbSeed);
+		string plainText = value.ConnectionString;
+		value.ConnectionString = EncryptionService.Encrypt(plainText, dbSeed);
 		int affectedRows = await SaveChangesAsync(ct);
+		value.ConnectionString = plainText;
+		if (Entry(value).State != EntityState.Detached)
+		{
+			Entry(value).Property((DataConnection a) => a.ConnectionString).OriginalValue = plainText;
+			Entry(value).Property((DataConnection a) => a.ConnectionString).IsModified = false;
+		}
 		if (affectedRows == 0)
 		{
 			_logger.Warning("No changes were made to the Database, while trying to save DataConnection with name '{name}'.", value.Name);
@@ -84,6 +96,11 @@ public abstract partial class SystemDbContext : DbContext
 			// cause.
 			connection.ConnectionString = "";
 			_logger.Error(ex, "{name} while decrypting connection string.", ex.GetType().Name);
+		}
+		if (Entry(connection).State != EntityState.Detached)
+		{
+			Entry(connection).Property((DataConnection a) => a.ConnectionString).OriginalValue = connection.ConnectionString;
+			Entry(connection).Property((DataConnection a) => a.ConnectionString).IsModified = false;
 		}
 	}
 	public async Task<Result<DataSource>> GetDataSourceAsync(int id, CancellationToken ct)

@@ -98,6 +98,13 @@ public class SystemDbContextTests : IDisposable
         Assert.NotEqual("Data Source=holders.db", stored.Value);
         Assert.Equal("Data Source=holders.db", (await Db().GetDataConnectionAsync("Holders", _ct)).Value!.ConnectionString);
 
+        // A data source loaded and saved again through one context leaves its connection encrypted.
+        var db = Db();
+        var loaded = (await db.GetDataSourceAsync(source.Id, _ct)).Value!;
+        loaded.Name = "Staff 2";
+        Assert.True((await db.SaveDataSourceAsync(loaded, _ct)).IsSuccess);
+        Assert.Equal(stored.Value, (await Db().GetEntityValueAsync<DataConnection, string>(source.DataConnectionId, p => p.ConnectionString, _ct)).Value);
+
         // A plain text written by hand is read as it is and stored encrypted from then on.
         await Db().SetEntityValueAsync<DataConnection, string>(source.DataConnectionId, p => p.ConnectionString, "Data Source=other.db", _ct);
         Assert.Equal("Data Source=other.db", (await Db().GetDataConnectionAsync(source.DataConnectionId, _ct)).Value!.ConnectionString);

@@ -67,8 +67,8 @@ namespace solreVex.Gui.WinForms.Controls
                 return;
 
             // The key check comes first, so a primary key that is also in the fixed list shows the
-            // key colour. Read-only is set again on every formatting pass, so both lists decide
-            // editability.
+            // key colour. Read-only is set again on every formatting pass, so both lists and the
+            // Ignore flag decide editability.
             if(column.IsPrimaryKey)
             {
                 cell.Style.BackColor = PrimaryKeyCellBackColor;
@@ -82,7 +82,7 @@ namespace solreVex.Gui.WinForms.Controls
             else
             {
                 cell.Style.BackColor = DefaultCellBackColor;
-                cell.ReadOnly = false;
+                cell.ReadOnly = cell.OwningColumn == colIsHidden && (row.Cells[colIgnore.Index].Value as bool? ?? false);
             }
         }
 
@@ -105,10 +105,11 @@ namespace solreVex.Gui.WinForms.Controls
                 return;
 
             string? text = e.FormattedValue as string;
-            // An alias is refused when it equals any column's name or alias, compared
+            // An alias is refused when it equals any column's name or another row's alias, compared
             // case-sensitively, and this is checked against the full list even while a search
             // filter is active. Cancelling keeps the cell in edit mode until the text is unique.
-            if(_columns.Any(p => p.ColumnName == text || p.AliasName == text))
+            var own = dataGrid.Rows[e.RowIndex].DataBoundItem as ColumnDefinition;
+            if(_columns.Any(p => p.ColumnName == text || (!ReferenceEquals(p, own) && p.AliasName == text)))
                 e.Cancel = true;
         }
 

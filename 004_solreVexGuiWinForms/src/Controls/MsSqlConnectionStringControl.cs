@@ -71,9 +71,9 @@ internal partial class MsSqlConnectionStringControl : UserControl
         btnRefreshDatabases.Enabled = false;
 
         _refreshDatabaseWorker = new BackgroundWorker();
-        _refreshDatabaseWorker.DoWork += (_, _) =>
+        _refreshDatabaseWorker.DoWork += (_, args) =>
         {
-            _databaseNames.Clear();
+            List<string> names = new List<string>();
             using SqlConnection connection = new SqlConnection(_builder.ConnectionString);
             connection.Open();
             using SqlCommand command = connection.CreateCommand();
@@ -82,10 +82,11 @@ internal partial class MsSqlConnectionStringControl : UserControl
 
             while (reader.Read())
             {
-                _databaseNames.Add(reader.GetString("name"));
+                names.Add(reader.GetString("name"));
             }
 
             connection.Close();
+            args.Result = names;
         };
         _refreshDatabaseWorker.RunWorkerCompleted += (_, e) =>
         {
@@ -98,6 +99,11 @@ internal partial class MsSqlConnectionStringControl : UserControl
             else
             {
                 // The combo box re-reads the list only once the fetch has finished.
+                _databaseNames.Clear();
+                foreach (string name in (List<string>)e.Result!)
+                {
+                    _databaseNames.Add(name);
+                }
                 _databaseNames.ResetBindings();
                 // A database already chosen is kept; an empty list leaves the choice empty.
                 if (_builder.InitialCatalog == "")

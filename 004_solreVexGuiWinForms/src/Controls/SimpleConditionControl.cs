@@ -63,7 +63,7 @@ internal partial class SimpleConditionControl : UserControl
         }
 
         // current value
-        comboBoxColumn.SelectedText = Condition.Field;
+        comboBoxColumn.Text = Condition.Field;
         comboBoxOperator.SelectedItem = Condition.Operator.GetDisplayName();
         // A null value is shown as the "<null>" placeholder text.
         textBoxValue.Text = Condition.Value?.ToString() ?? "<null>";

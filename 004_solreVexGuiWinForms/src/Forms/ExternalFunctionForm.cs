@@ -95,7 +95,7 @@ namespace solreVex.Gui.WinForms.Forms
 
         private async ValueTask LoadData(CancellationToken ct)
         {
-            EntityViewModel[] types = await DataUtils.GetEntityViewModelListAsync<ExternalFunction>(ct);
+            EntityViewModel[] types = await DataUtils.GetEntityViewModelListAsync<PrintLayout>(ct);
             cb_PrintLayout.DataSource = types;
         }
 

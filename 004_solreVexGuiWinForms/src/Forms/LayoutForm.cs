@@ -247,7 +247,9 @@ internal partial class LayoutForm : Form
             MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
         if (result == DialogResult.Yes)
         {
-            DialogResult = DialogResult.OK;
+            // The save runs asynchronously; the dialog closes once it has succeeded.
+            e.Cancel = true;
+            this.SafeInvokeAsync(OnOkButtonClickAsync, _cts.Token);
             return;
         }
 

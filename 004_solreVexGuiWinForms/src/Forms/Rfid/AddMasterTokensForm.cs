@@ -19,6 +19,7 @@ internal partial class AddMasterTokensForm : Form
   private readonly BindingList<MasterInfo> _tokens = [];
   private BackgroundWorker _backgroundWorker;
   private bool _commissionLoaded;
+  private string _prepareMessage;
 
   public AddMasterTokensForm(string filePath, EncoderConfiguration configuration)
   {
@@ -64,9 +65,10 @@ internal partial class AddMasterTokensForm : Form
 
   private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
   {
-    // Whatever the outcome, the list ends with a single "Fertig" entry.
+    // The list ends with a single entry: the error or failure message, or "Fertig" on success.
     this._tokens.Clear();
-    this._tokens.Add(new MasterInfo { Type = "Fertig" });
+    var message = e.Error?.Message ?? (e.Result as string) ?? "Fertig";
+    this._tokens.Add(new MasterInfo { Type = message });
 
     this.progressBar.SetPropValue("Style", ProgressBarStyle.Continuous);
     this.progressBar.Value = 100;
@@ -78,7 +80,7 @@ internal partial class AddMasterTokensForm : Form
     var connectResult = encodingService.ConnectEncoder();
     if (!connectResult.Success)
     {
-      this._tokens.Add(new MasterInfo { Type = connectResult.Message });
+      e.Result = connectResult.Message;
       return;
     }
 
@@ -90,6 +92,9 @@ internal partial class AddMasterTokensForm : Form
       // The percentage is ignored. This only triggers a repaint of the list on the UI thread.
       this._backgroundWorker.ReportProgress(0);
     }
+
+    if (!this._commissionLoaded)
+      e.Result = this._prepareMessage;
   }
 
   private bool CheckMasterState(EncodingService service, string file)
@@ -104,7 +109,10 @@ internal partial class AddMasterTokensForm : Form
     {
       var prepareResult = service.PrepareEncoding(file);
       if (!prepareResult.Success)
+      {
+        this._prepareMessage = prepareResult.Message;
         return false;
+      }
 
       this._commissionLoaded = true;
     }

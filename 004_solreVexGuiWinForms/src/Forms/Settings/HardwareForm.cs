@@ -365,12 +365,23 @@ internal partial class HardwareForm : Form
         }
 
         // The work runs off the UI thread so the dialog stays responsive during SyncCode.
-        _encodeTask = Task.Run(RunEncode);
+        _encodeTask = Task.Run(() =>
+        {
+            try
+            {
+                RunEncode();
+            }
+            catch (Exception ex)
+            {
+                AddLogEntry(ex.Message);
+                UpdateButtonState(true);
+            }
+        });
     }
 
     /// <summary>
     /// This runs on a worker thread. It touches controls only through UpdateButtonState,
-    /// AddLogEntry and SetPropValue.
+    /// AddLogEntry and SetPropValue, and reads tb_CardId through Invoke.
     /// </summary>
     private void RunEncode()
     {
@@ -598,7 +609,7 @@ internal partial class HardwareForm : Form
         // Only the card ID is passed in; it is empty when tb_CardId was left blank.
         CodingData codingData = new()
         {
-            CardId = tb_CardId.Text
+            CardId = (string)tb_CardId.Invoke(new Func<string>(() => tb_CardId.Text))
         };
 
         UnicResult<CodingData> encodeResult = _encoder.SyncCode(codingData, true);

@@ -37,11 +37,11 @@ namespace solreVex.Gui.WinForms.Forms
                 foreach (var ds in datasources)
                     cbDataSource.Items.Add(ds);
 
-                // First throws if the stored DataSourceId no longer exists in the list. Setting
+                // A stored DataSourceId that no longer exists in the list leaves the selection empty. Setting
                 // SelectedItem raises SelectedIndexChanged, which rebuilds the condition control
                 // for this data source.
                 if (_model.DataSourceId > 0)
-                    cbDataSource.SelectedItem = datasources.First(p => p.Id == _model.DataSourceId);
+                    cbDataSource.SelectedItem = datasources.FirstOrDefault(p => p.Id == _model.DataSourceId);
 
                 cbLayout.Items.Clear();
                 var layout = await ctx.GetEntityModelListAsync<PrintLayout>(ct);
@@ -53,9 +53,9 @@ namespace solreVex.Gui.WinForms.Forms
                     cbLayout.Items.Add(lay);
 
                 // An Id of 0 or less falls back to the "no layout" entry; a positive Id that is
-                // missing from the list makes First throw.
+                // missing from the list leaves the selection empty.
                 if (_model.PrintLayoutId > 0)
-                    cbLayout.SelectedItem = layout.First(p => p.Id == _model.PrintLayoutId);
+                    cbLayout.SelectedItem = layout.FirstOrDefault(p => p.Id == _model.PrintLayoutId);
                 else
                     cbLayout.SelectedIndex = 0;
                 
@@ -148,10 +148,10 @@ namespace solreVex.Gui.WinForms.Forms
             // when a control exists and its condition is empty.
             if (!(_compositeConditionControl?.Condition.IsEmpty() ?? false))
             {
-                _model.FilterCondition = (Condition?)_compositeConditionControl?.Condition;
+                _model.FilterCondition = (Condition?)_compositeConditionControl?.Condition ?? _model.FilterCondition;
                 // TriggerCondition holds the text form of FilterCondition; both are set together
                 // or cleared together.
-                _model.TriggerCondition = _model.FilterCondition.ToString();
+                _model.TriggerCondition = _model.FilterCondition?.ToString() ?? _model.TriggerCondition;
             }
             else
             {

@@ -10,8 +10,7 @@ namespace Quanedex.PrinterSdk.Printer
 	}
 
 	/// <summary>
-	/// Bits are declared out of numeric order but each name has its own shift, apart from Error and
-	/// Cleaning, which both use 1 &lt;&lt; 10. Statuses combine with OR.
+	/// Bits are declared out of numeric order but each name has its own shift. Statuses combine with OR.
 	/// </summary>
 	[Flags]
 	public enum DeviceStatus
@@ -49,7 +48,7 @@ namespace Quanedex.PrinterSdk.Printer
 		Printing = 1 << 9,
 		WarmingUp = 1 << 17,
 		CoolingDown = 1 << 18,
-		Cleaning = 1 << 10,
+		Cleaning = 1 << 31,
 		Encoding = 1 << 28,
 		InvalidCommand = 1 << 29,
 		InvalidParameter = 1 << 30,

@@ -293,9 +293,12 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
 
             CheckHandle();
             // Each move takes the preemption and gives it back right after, so the device is
-            // reserved for one command at a time. Its result is not checked here, and an exception
-            // from the SDK call would leave the preemption held.
-            RequestPreemption();
+            // reserved for one command at a time. A refused preemption throws before the move, and
+            // an exception from the SDK call would leave the preemption held.
+            if (!RequestPreemption())
+            {
+                throw new InvalidOperationException("Could not request preemption.");
+            }
 
             // This overload does not update _cardPosition; only the two-module move and eject do.
             var result = IdpS70Sdk.CardMovePosition(_handle, _cardPosition, (byte)target);
@@ -316,7 +319,10 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
         private Response MoveCard(byte sourceId, byte sourceOpt, byte targetId, byte targetOpt)
         {
             CheckHandle();
-            RequestPreemption();
+            if (!RequestPreemption())
+            {
+                throw new InvalidOperationException("Could not request preemption.");
+            }
 
             var result = IdpS70Sdk.CardMove2(_handle, sourceId, sourceOpt, targetId, targetOpt, IdpS70SdkConsts.SMART70_COMMAND_WAITFINISH);
 
@@ -331,7 +337,10 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
         private Response EjectCard(byte sourceId)
         {
             CheckHandle();
-            RequestPreemption();
+            if (!RequestPreemption())
+            {
+                throw new InvalidOperationException("Could not request preemption.");
+            }
 
             var result = IdpS70Sdk.CardEject(_handle, sourceId);
 

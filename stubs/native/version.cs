@@ -1,7 +1,7 @@
 // Stand-in (plain) for the Windows version resource of the vendor DLLs that the code reads with
 // FileVersionInfo: SeaorySDK.dll and the 64-bit JVC PCP21CT64.dll / PCP25CT64.dll (ExtLibrary's
 // LibPath, named by the kernel32 stand-in; Cx7000Sdk checks that ProductName starts with the
-// model) and SmartComm70.dll (IdpS70Sdk.GetSdkVersion, read from the working directory). Compiled
+// model) and SmartComm70.dll (IdpS70Sdk.GetSdkVersion, read from the application folder). Compiled
 // by the Makefile with mcs once per file, -define:<file name>; the assembly only carries the
 // resource, the calls go to lib<name>.so (Mono skips this file when it loads the library).
 using System.Reflection;

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
 using Quanedex.PrinterSdk.PrinterAPI.Idp.Data;
@@ -287,11 +288,11 @@ internal sealed class IdpS70Sdk
 	/// <summary> SDK's DLL file version is extracted from the library file. </summary>	
 	public static string GetSdkVersion()
 	{
-		// A bare file name is resolved against the process's current working directory, not the
-		// native DLL search path, so this can fail when the working directory differs from the
-		// folder holding the library. If no file is found there, GetVersionInfo throws
+		// The file name is resolved against the application folder rather than the process's
+		// current working directory, so the lookup does not depend on where the process was
+		// started. If no file is found there, GetVersionInfo throws
 		// FileNotFoundException rather than returning an empty result.
-		var info = FileVersionInfo.GetVersionInfo(DLL_NAME);
+		var info = FileVersionInfo.GetVersionInfo(Path.Combine(AppContext.BaseDirectory, DLL_NAME));
 		// FileVersion comes from the file's version resource and is null when the file has no such
 		// resource, so callers should not assume a non-null string.
 		return info.FileVersion;

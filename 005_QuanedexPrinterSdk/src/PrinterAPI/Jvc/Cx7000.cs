@@ -55,9 +55,8 @@ internal class Cx7000 : CardPrinter
         var ret = 0;
 
         // A slot and id of 0 together mean no address is known yet, so the printer is located
-        // first. After Disconnect both are -1, so a later Connect skips the scan and checks that
-        // address.
-        if (_slot == 0 && _id == 0)
+        // first. After Disconnect both are -1, so a later Connect scans again as well.
+        if ((_slot == 0 && _id == 0) || (_slot == -1 && _id == -1))
         {
             ret = _sdk.ScanPrinter(ref _slot, ref _id);
         }

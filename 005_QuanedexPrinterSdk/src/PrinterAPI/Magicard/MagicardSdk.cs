@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
 
 namespace Quanedex.PrinterSdk.PrinterAPI.Magicard;
@@ -62,6 +63,12 @@ internal static class MagicardSdk
     [DllImport("gdi32.dll", EntryPoint = "CreateDC")]
     private static extern IntPtr CreateDC(string driver, string device, string output, IntPtr initData);
 
+    [DllImport("gdi32.dll", EntryPoint = "DeleteDC")]
+    private static extern bool DeleteDC(IntPtr hdc);
+
+    // Device contexts stay alive for as long as their session is open.
+    private static readonly ConcurrentDictionary<nint, IntPtr> SessionDcs = new();
+
     public static int OpenSession(string printerName, out nint session)
     {
         const byte flags = 0x00;
@@ -69,7 +76,12 @@ internal static class MagicardSdk
         // If CreateDC fails, a zero hdc is passed on and the SDK's return code reports the
         // failure.
         var hdc = CreateDC("WINSPOOL", printerName, null, IntPtr.Zero);
-        return OpenSession(hdc, out session, flags);
+        var result = OpenSession(hdc, out session, flags);
+        if (result == RETURN_SUCCESS)
+            SessionDcs[session] = hdc;
+        else if (hdc != IntPtr.Zero)
+            DeleteDC(hdc);
+        return result;
     }
 
     [DllImport(DLL_NAME, EntryPoint = "ID_FeedCard")]
@@ -85,7 +97,15 @@ internal static class MagicardSdk
     public static extern int MoveCard(nint session, [In, MarshalAs(UnmanagedType.U1)] CardPosition position);
 
     [DllImport(DLL_NAME, EntryPoint = "ID_CloseSession")]
-    public static extern int CloseSession(nint session);
+    private static extern int NativeCloseSession(nint session);
+
+    public static int CloseSession(nint session)
+    {
+        var result = NativeCloseSession(session);
+        if (SessionDcs.TryRemove(session, out var hdc) && hdc != IntPtr.Zero)
+            DeleteDC(hdc);
+        return result;
+    }
 
     [DllImport(DLL_NAME, EntryPoint = "ID_PrinterStatus")]
     public static extern int PrinterStatus(nint session);

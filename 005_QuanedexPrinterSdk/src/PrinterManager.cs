@@ -151,7 +151,7 @@ namespace Quanedex.PrinterSdk
             {
                 if (driverName.StartsWith("CX-D80")) return Enums.PrinterSdk.Jvc;
                 if (driverName.StartsWith("CX 7")) return Enums.PrinterSdk.Jvc;
-                if (driverName.StartsWith("XID 8")) return Enums.PrinterSdk.Jvc;
+                if (driverName.StartsWith("XID 8") || driverName.StartsWith("XID8")) return Enums.PrinterSdk.Jvc;
                 if (driverName.StartsWith("K30")) return Enums.PrinterSdk.Jvc;
                 if (driverName.StartsWith("K60")) return Enums.PrinterSdk.Jvc;
                 if (driverName.StartsWith("K65")) return Enums.PrinterSdk.Jvc;

@@ -20,6 +20,7 @@ internal class Cx7000 : CardPrinter
             && !driverName.StartsWith("K60", StringComparison.CurrentCultureIgnoreCase)
             && !driverName.StartsWith("K65", StringComparison.CurrentCultureIgnoreCase)
             && !driverName.StartsWith("XID 8", StringComparison.CurrentCultureIgnoreCase)
+            && !driverName.StartsWith("XID8", StringComparison.CurrentCultureIgnoreCase)
             && !driverName.StartsWith("SR-CP", StringComparison.CurrentCultureIgnoreCase))
         {
             throw new InvalidOperationException($"The Cx7000 SDK is incompatible with '{DriverName}' devices.");

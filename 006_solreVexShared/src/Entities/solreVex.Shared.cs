@@ -290,15 +290,29 @@ namespace solreVex.Shared.Conditions
                 expression.Value);
 
         /// <summary>
-        /// A member only carries its name; ConvertBinary takes the Field from the left side, so
+        /// A parameter member carries its name, and true when it is a bare boolean; a member of a
+        /// captured variable is evaluated to its value. ConvertBinary takes the Field from the left side, so
         /// comparisons must put the member on the left: x =&gt; x.Age &gt; 3 works, x =&gt; 3 &lt;
         /// x.Age takes the constant's field name.
         /// </summary>
         Condition ConvertMemberAccess(MemberExpression expression) =>
-            new SimpleCondition(
-                expression.Member.Name,
-                SimpleConditionOperator.Equals,
-                null);
+            IsParameterMember(expression)
+                ? new SimpleCondition(
+                    expression.Member.Name,
+                    SimpleConditionOperator.Equals,
+                    expression.Type == typeof(bool) ? (object?)true : null)
+                : new SimpleCondition(
+                    "ConstantExpression",
+                    SimpleConditionOperator.Equals,
+                    Expression.Lambda(expression).Compile().DynamicInvoke());
+
+        static bool IsParameterMember(MemberExpression expression)
+        {
+            Expression? e = expression.Expression;
+            while (e is MemberExpression m)
+                e = m.Expression;
+            return e is ParameterExpression;
+        }
 
         /// <summary>
         /// Each &amp;&amp; or || gives a two-item composite, so a &amp;&amp; b &amp;&amp; c nests
@@ -408,14 +422,16 @@ namespace solreVex.Shared.Conditions
             };
 
             string valueString;
-            // Strings are quoted with '' escaping so the parser reads them back; other values use
-            // ToString, whose form (such as a decimal comma) depends on the current culture.
+            // Strings are quoted with '' escaping so the parser reads them back; other values are
+            // written with the invariant culture.
             if (Value == null)
                 valueString = "NULL";
             else if (Value is string str)
                 valueString = $"'{str.Replace("'", "''")}'"; // escape single quotes
             else
-                valueString = Value.ToString() ?? "NULL";
+                valueString = (Value is IFormattable formattable
+                    ? formattable.ToString(null, CultureInfo.InvariantCulture)
+                    : Value.ToString()) ?? "NULL";
 
             return $"[{Field}] {opString} {valueString}";
         }

@@ -81,8 +81,8 @@ public static class DataSourceExtensions
     }
 
     /// <summary>
-    /// Makes rowCount placeholder rows; numbers count up from 42 and dates from 2000-01-01 by one
-    /// per row. Types not handled stay DBNull.
+    /// Makes rowCount placeholder rows; numbers count up from 42 (bytes wrap at 256) and dates from
+    /// 2000-01-01 by one per row. Types not handled stay DBNull.
     /// </summary>
     public static DataTable GetDataTableWithDummyData(this DataSource dataSource, int rowCount = 1, bool includeHiddenColumns = false)
     {
@@ -99,7 +99,7 @@ public static class DataSourceExtensions
             {
                 if (dc.DataType == typeof(int) || dc.DataType == typeof(long) || dc.DataType == typeof(byte))
                 {
-                    dr[dc] = 42 + r;
+                    dr[dc] = dc.DataType == typeof(byte) ? (42 + r) % 256 : 42 + r;
                 }
                 else if (dc.DataType == typeof(string))
                 {

@@ -13,10 +13,19 @@ public static class HostNameUtils
 
         string pattern = hostName.ToLowerInvariant();
         int p = 0;
+        int star = -1;
+        int starP = 0;
 
         // iterate the inputs
-        for (int i = 0; i < pattern.Length; i++)
+        for (int i = 0; i < pattern.Length || (p < machine.Length && star >= 0 && starP < machine.Length); i++)
         {
+            if (i == pattern.Length)
+            {
+                // machine has chars left, let the last '*' take one more char
+                p = starP + 1;
+                i = star;
+            }
+
             char c = pattern[i];
             char next = i + 1 < pattern.Length ? pattern[i + 1] : INVALID_CHAR;
 
@@ -35,14 +44,23 @@ public static class HostNameUtils
                     p++;
                 }
 
+                star = i;
+                starP = p;
                 continue;
             }
 
-            // if we have reached the end of "machine" return false
-            // since the current input is not '*'
+            // if we have reached the end of "machine" or the chars differ, let the last '*'
+            // take one more char, or return false if there is none
             if (p == machine.Length || c != machine[p])
             {
-                return false;
+                if (star < 0 || starP >= machine.Length)
+                {
+                    return false;
+                }
+
+                p = starP + 1;
+                i = star - 1;
+                continue;
             }
 
             p++;

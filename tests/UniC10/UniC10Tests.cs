@@ -36,6 +36,7 @@ public class UniC10Tests
     [Theory]
     [InlineData(VarDataType.Hex, "1F", "5", true)]
     [InlineData(VarDataType.Hex, "1F", "4", false)]
+    [InlineData(VarDataType.Hex, "0F", "4", true)]
     [InlineData(VarDataType.Bcd, "999", "3", true)]
     [InlineData(VarDataType.Bcd, "1000", "3", false)]
     [InlineData(VarDataType.Dec, "", "9", false)]

@@ -130,12 +130,12 @@ public static class VarDataExtensions
                 _ => throw new ArgumentOutOfRangeException(nameof(dataField))
             };
 
-            // Hex is measured in bits: "1F" gives (2-1)*4 + 1 = 5 bits. A leading "0" throws in
-            // GetNoOfBits and fails validation.
+            // Hex is measured in bits: "1F" gives (2-1)*4 + 1 = 5 bits. Leading zeros are skipped
+            // before counting, and an all-zero value has no bits.
             var valueToCheck = dataField.Type switch
             {
                 VarDataType.Ascii => (uint)value.Length,
-                VarDataType.Hex => (uint)((value.Length - 1) * 4) + GetNoOfBits(int.Parse(value[0..1], NumberStyles.HexNumber)),
+                VarDataType.Hex => value.TrimStart('0') is { Length: > 0 } hex ? (uint)((hex.Length - 1) * 4) + GetNoOfBits(int.Parse(hex[0..1], NumberStyles.HexNumber)) : 0,
                 VarDataType.Dec => uint.Parse(value),
                 VarDataType.Bcd => uint.Parse(value),
                 _ => throw new ArgumentOutOfRangeException(nameof(dataField))

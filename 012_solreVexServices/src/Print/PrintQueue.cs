@@ -98,8 +98,13 @@ public static class PrintQueue
             }
         }
 
-        // Jobs still queued after this point are never taken, so their callers stay blocked.
+        // Jobs still queued after this point are not printed; their tasks are started so callers do not stay blocked.
         _jobQueue.CompleteAdding();
+
+        while (_jobQueue.TryTake(out var pending))
+        {
+            UnblockJob(pending);
+        }
 
         Logger.Debug("PrintQueue: Stopped.");
 

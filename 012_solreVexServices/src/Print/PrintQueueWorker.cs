@@ -62,7 +62,7 @@ public static class PrintQueueWorker
         job.Message = "";
         job.ExecutionStep = "Not Started";
         // Every enqueue, including automatic requeues, counts as an attempt. A first run therefore
-        // has RetryCount 1, which is why PrepareAsync logs a retry only above 1.
+        // has RetryCount 0, which is why PrepareAsync logs a retry only above 0.
         job.RetryCount++;
 
         // Awaiting callers continue on the thread pool, never on (and blocking) the queue's thread.
@@ -203,12 +203,10 @@ public static class PrintQueueWorker
     private static void HandleJobFailure(JobWrapper wrapper, Result jobResult)
     {
         var job = wrapper.Job;
-        // The requeue goes through Enqueue, which increments RetryCount again. Each retry
-        // therefore advances the count by two. Example: max 3 → the first failure at count 1
-        // requeues at count 3, and that run is not retried.
+        // The requeue goes through Enqueue, which increments RetryCount. Each retry therefore
+        // advances the count by one.
         if (_retryEnabled && job.RetryCount < _maxRetryCount)
         {
-            job.RetryCount++;
             Enqueue(job);
         }
 
@@ -239,8 +237,10 @@ public static class PrintQueueWorker
     /// </summary>
     public static void DiscardAllJobs()
     {
-        // Removes pending jobs without resolving their completions, so anyone awaiting them keeps
-        // waiting.
-        while (_jobQueue.TryTake(out _)) { }
+        // Removes pending jobs and cancels their completions, so anyone awaiting them is released.
+        while (_jobQueue.TryTake(out var wrapper))
+        {
+            wrapper.Completion.TrySetCanceled();
+        }
     }
 }

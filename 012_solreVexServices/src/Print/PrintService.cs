@@ -88,7 +88,7 @@ public sealed class PrintService
     private async Task<Result<PrintJobMetadata>> PrepareAsync(CancellationToken ct)
     {
         _job.ExecutionStep = "Preparing job";
-        if (_job.RetryCount > 1)
+        if (_job.RetryCount > 0)
         {
             _logger.Information("Preparing job (Retry {r}) ...", _job.RetryCount);
         }

@@ -16,7 +16,7 @@ public class PrintLogService
     /// </summary>
     public static (List<PrintLogEntry>, int) GetPrintLogs(
         DateTime date,
-        int page = 0,
+        int page = 1,
         int pageSize = 10,
         string logLevel = ""
     )

@@ -42,8 +42,11 @@ public static class PrintQueue
         // created on restart.
         if (_jobQueue.IsAddingCompleted)
         {
-            _jobQueue.Dispose();
+            var previous = _jobQueue;
             _jobQueue = new BlockingCollection<JobWrapper>();
+            foreach (var pending in previous)
+                _jobQueue.Add(pending);
+            previous.Dispose();
         }
 
         if (_isRunning)

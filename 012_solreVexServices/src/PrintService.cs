@@ -150,6 +150,11 @@ public class PrintService : IDisposable, IAsyncDisposable
         tableDef.FilterConditions.Add(key);
 
         metadata.DataTable = context.SelectQuery(tableDef);
+        if (metadata.DataTable.Rows.Count == 0)
+        {
+            _logger.Error("No record found for the primary key '{0}'.", metadata.PrimaryKey.Value);
+            return false;
+        }
 
         foreach (var col in dataSource.Columns)
         {
@@ -212,6 +217,7 @@ public class PrintService : IDisposable, IAsyncDisposable
         catch (Exception e)
         {
             _logger.Error(e.GetType() + ": " + e.Message);
+            return false;
         }
 
         return true;
@@ -256,7 +262,7 @@ public class PrintService : IDisposable, IAsyncDisposable
                 return false;
 
         //PreExternalFunctions
-        if (metadata.PrintLayout.ExternalFunctions.Any(p => p.Target == Target.PrePrint))
+        if (metadata.PrintLayout.ExternalFunctions?.Any(p => p.Target == Target.PrePrint) == true)
         {
             _logger.Information("Execute pre-print external functions...");
             if (!RunExternalFunctions(metadata, Target.PrePrint))
@@ -283,7 +289,7 @@ public class PrintService : IDisposable, IAsyncDisposable
             Thread.Sleep(metadata.PrintLayout.PrintDelay);
 
         //PostExternalFunctions
-        if (metadata.PrintLayout.ExternalFunctions.Any(p => p.Target == Target.PostPrint))
+        if (metadata.PrintLayout.ExternalFunctions?.Any(p => p.Target == Target.PostPrint) == true)
         {
             _logger.Information("Execute post-print external functions...");
             if (!RunExternalFunctions(metadata, Target.PostPrint))
@@ -366,7 +372,7 @@ public class PrintService : IDisposable, IAsyncDisposable
 
         var printer = PrinterManager.Create(metadata.PrinterName);
         var moduleDesc = ReadAdditionalPrinterInfo(metadata);
-        if (moduleDesc != "")
+        if (moduleDesc != "" && printer.DriverName.StartsWith("Idp S70 Smart Printer"))
         {
             if (printer.DriverName.StartsWith("Idp S70 Smart Printer"))
             {

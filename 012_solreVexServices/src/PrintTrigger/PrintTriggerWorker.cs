@@ -157,15 +157,17 @@ namespace solreVex.Services.PrintTrigger
                         return;
                     }
 
-                    // continue work after waiting for another polling tick
+                    // continue work after waiting for another polling tick; a stop during the delay
+                    // ends the loop, whose end is awaited on the thread pool, never on the queue
+                    // thread whose failure handler may have stopped this worker
                     if (!stoppingToken.IsCancellationRequested)
-                        await Task.Delay(Math.Max(_triggerModel.PollingIntervall, 1) * 1000, stoppingToken);
+                        await Task.Delay(Math.Max(_triggerModel.PollingIntervall, 1) * 1000, stoppingToken).ContinueWith(_ => { });
                 }
                 else
                 {
                     // just wait for next activation cycle
                     if (!stoppingToken.IsCancellationRequested)
-                        await Task.Delay(_pollDelay, stoppingToken);
+                        await Task.Delay(_pollDelay, stoppingToken).ContinueWith(_ => { });
                 }
 
                 // reload trigger-model after poling

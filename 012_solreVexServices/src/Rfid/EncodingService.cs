@@ -156,6 +156,7 @@ public partial class EncodingService : IDisposable
             return GetEncodingResult(prepareResult);
         }
 
+        _lastCodingData.CardId = "";
         if (commission.HasCardId)
         {
             // A card id reported after the previous coding run takes priority over the configured

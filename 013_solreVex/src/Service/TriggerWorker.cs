@@ -49,9 +49,9 @@ internal class TriggerWorker : BackgroundService
     private Task SpawnTask(CancellationToken stoppingToken)
     {
         // TriggerService.Run is synchronous, so it runs on the thread pool so that ExecuteAsync
-        // returns without blocking StartAsync. The continuation shares the stopping token, so it
-        // may be cancelled instead of logging.
+        // returns without blocking StartAsync. The continuation does not take the stopping token,
+        // so it runs and logs only once Run has returned.
         return Task.Run(() => { _triggerService.Run(stoppingToken); }, stoppingToken)
-            .ContinueWith(_ => { _logger.Information("Trigger worker ({0}) stopped.", TriggerId); }, stoppingToken);
+            .ContinueWith(_ => { _logger.Information("Trigger worker ({0}) stopped.", TriggerId); }, CancellationToken.None);
     }
 }

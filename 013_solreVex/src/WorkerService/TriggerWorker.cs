@@ -56,6 +56,13 @@ internal class TriggerWorker : BackgroundService
     // The continuation gets the stopping token as well, so after cancellation the "stopped" line
     // may never be written.
     return Task.Run(() => _triggerService.Run(stoppingToken), stoppingToken)
-      .ContinueWith(_ => _logger.Information("Trigger worker ({0}) stopped.", TriggerId), stoppingToken);
+      .ContinueWith(t =>
+      {
+        _logger.Information("Trigger worker ({0}) stopped.", TriggerId);
+        if (t.IsFaulted)
+        {
+          t.GetAwaiter().GetResult();
+        }
+      }, stoppingToken);
   }
 }

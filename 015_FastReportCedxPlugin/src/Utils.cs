@@ -166,7 +166,7 @@ internal static class Utils
             return (false, "Jpeg");
         }
 
-        if (source.StartsWith("Qk2", StringComparison.InvariantCultureIgnoreCase))
+        if (source.StartsWith("Qk", StringComparison.InvariantCultureIgnoreCase))
         {
             return (true, "Bmp");
         }

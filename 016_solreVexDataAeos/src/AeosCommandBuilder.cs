@@ -101,10 +101,8 @@ namespace solreVex.Data.Aeos
                 //If only the key columns may be returned and this free field is not a part of the search condition then skip forward
                 if (onlyPrimaryKeys)
                 {
-                    // In key-only mode a free field is joined only when a top-level part of a
-                    // composite filter targets it; a filter that is a single simple condition on a
-                    // free field gets no join and would reference an undefined alias.
-                    if (access.FilterCondition is not CompositeCondition fs || !fs.Any(s => s.HasConditionForField(fieldName))) continue;
+                    // In key-only mode a free field is joined only when the filter targets it.
+                    if (access.FilterCondition?.HasConditionForField(fieldName) != true) continue;
                 }
 
                 var ffName = fieldName.Replace("_FF_", "");
@@ -121,8 +119,9 @@ namespace solreVex.Data.Aeos
             if (access.Take > 0 || access.Skip > 0)
             {
                 // Runs after SetOrder because OFFSET/FETCH is only valid after an ORDER BY. With
-                // Take 0 and Skip 5 this emits FETCH NEXT 0 ROWS.
-                cmd.CommandText += $" OFFSET {access.Skip} ROWS FETCH NEXT {access.Take} ROWS ONLY";
+                // Take 0 only the OFFSET is emitted.
+                cmd.CommandText += $" OFFSET {access.Skip} ROWS";
+                if (access.Take > 0) cmd.CommandText += $" FETCH NEXT {access.Take} ROWS ONLY";
             }
 
             //Validate this SQL Command

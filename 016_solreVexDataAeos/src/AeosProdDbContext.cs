@@ -343,7 +343,7 @@ public class AeosProdDbContext : ProductionDbContext
 
         // SQL Server accepts OFFSET/FETCH only after ORDER BY, so paging without a requested order
         // sorts by [objectid].
-        if (access.OrderConditions.Count > 0)
+        if (!onlyPrimaryKeys && access.OrderConditions.Count > 0)
             SetOrder(cmd, access.OrderConditions);
         else if (access.Take > 0 || access.Skip > 0)
             cmd.CommandText += " ORDER BY [objectid] ";

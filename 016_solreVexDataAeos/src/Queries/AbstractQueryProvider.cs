@@ -17,7 +17,7 @@ namespace solreVex.Data.Aeos.Queries
                 return "LEFT JOIN (\r\n    SELECT MAX([tokenassignment].[identifierobjectid]) AS [identifierobjectid], [tokenassignment].[carrierobjectid]\r\n    FROM [dbo].[identifiertype]\r\n    JOIN [dbo].[token] ON [token].[identifiertype_objectid] = [identifiertype].[objectid]\r\n    JOIN [dbo].[tokenassignment] ON [tokenassignment].[identifierobjectid] = [token].[objectid]\r\n    WHERE [tokenassignment].[withdrawn] = 0 AND [token].[status] = 1 AND [token].[blocked] = 0\r\n    GROUP BY [tokenassignment].[carrierobjectid], [identifiertype].[objectid]\r\n    ) AS [ext_tokenassignment] \r\n      ON [ext_tokenassignment].[carrierobjectid] = [carrier].[objectid]\r\nLEFT JOIN [dbo].[token] AS [ext_badge] ON\r\n    [ext_badge].[objectid] = [ext_tokenassignment].[identifierobjectid]\r\nLEFT JOIN [dbo].[identifiertype] AS [ext_identifiertype] ON\r\n    [ext_identifiertype].[objectid] = [ext_badge].[identifiertype_objectid]";
             }
             // Returns every non-withdrawn assignment, so a carrier can appear on several rows.
-            return "LEFT JOIN [dbo].[tokenassignment] AS [ext_tokenassignment] ON\r\n    [ext_tokenassignment].[carrierobjectid] = [carrier].[objectid] AND \r\n    [ext_tokenassignment].[withdrawn] = 0\r\nLEFT JOIN [dbo].[token] AS [ext_badge] ON\r\n    [ext_badge].[objectid] = [ext_tokenassignment].[objectid] AND\r\n    [ext_badge].[status] = 1 AND\r\n    [ext_badge].[blocked] = 0\r\nLEFT JOIN [dbo].[identifiertype] AS [ext_identifiertype] ON\r\n    [ext_identifiertype].[objectid] = [ext_badge].[identifiertype_objectid]\r\n";
+            return "LEFT JOIN [dbo].[tokenassignment] AS [ext_tokenassignment] ON\r\n    [ext_tokenassignment].[carrierobjectid] = [carrier].[objectid] AND \r\n    [ext_tokenassignment].[withdrawn] = 0\r\nLEFT JOIN [dbo].[token] AS [ext_badge] ON\r\n    [ext_badge].[objectid] = [ext_tokenassignment].[identifierobjectid] AND\r\n    [ext_badge].[status] = 1 AND\r\n    [ext_badge].[blocked] = 0\r\nLEFT JOIN [dbo].[identifiertype] AS [ext_identifiertype] ON\r\n    [ext_identifiertype].[objectid] = [ext_badge].[identifiertype_objectid]\r\n";
         }
 
         public virtual string GetContactPersonJoin()
@@ -40,7 +40,7 @@ namespace solreVex.Data.Aeos.Queries
         {
             // The name is placed in a string literal with quotes doubled; a carrier with several
             // values for one field yields several rows.
-            return $"LEFT JOIN (SELECT fa.carrierobjectid as objectid, fa.value FROM dbo.freefieldassignment AS fa \r\n    WHERE fa.freefieldobjectid IN \r\n    (SELECT [objectId] from dbo.freefielddefinition WHERE [name] = '{fieldName.Replace("'", "''")}')) \r\n    AS [ff_{fieldName}] ON [ff_{fieldName}].[objectid] = [carrier].[objectid]\r\n";
+            return $"LEFT JOIN (SELECT fa.carrierobjectid as objectid, fa.value FROM dbo.freefieldassignment AS fa \r\n    WHERE fa.freefieldobjectid IN \r\n    (SELECT [objectId] from dbo.freefielddefinition WHERE [name] = '{fieldName.Replace("'", "''")}')) \r\n    AS [ff_{fieldName.Replace("]", "]]")}] ON [ff_{fieldName.Replace("]", "]]")}].[objectid] = [carrier].[objectid]\r\n";
         }
 
         public virtual string GetImportInsert()

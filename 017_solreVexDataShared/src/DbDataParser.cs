@@ -65,8 +65,9 @@ public sealed class DbDataParser<T> where T : new()
             var v = _reader.GetValue(columnOrdinal);
             // Values are converted to the property type, or its underlying type for Nullable<T>;
             // DBNull sets null, which throws for non-nullable value types.
+            var target = Nullable.GetUnderlyingType(type) ?? type;
             if(v.GetType() != typeof(DBNull))
-                prop.SetValue(result, Convert.ChangeType(v, Nullable.GetUnderlyingType(type) ?? type));
+                prop.SetValue(result, target.IsEnum ? Enum.ToObject(target, v) : Convert.ChangeType(v, target));
             else
                 prop.SetValue(result, null);
         }

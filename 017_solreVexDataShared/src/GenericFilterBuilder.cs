@@ -67,7 +67,7 @@ public class GenericFilterBuilder
 
         var parameter = cmd.CreateParameter();
         parameter.ParameterName = paramName;
-        parameter.Value = condition.Value;
+        parameter.Value = condition.Value ?? DBNull.Value;
         cmd.Parameters.Add(parameter);
 
         return true;
@@ -101,7 +101,7 @@ public class GenericFilterBuilder
     /// </summary>
     /// <param name="cmd">The command.</param>
     /// <param name="condition">The composite condition.</param>
-    /// <returns>True, if the condition was successfully added to the WHERE clause.</returns>
+    /// <returns>Always true: a group is always written.</returns>
     protected virtual bool AppendCondition(DbCommand cmd, CompositeCondition condition)
     {
         // Parentheses keep the combinator's precedence separate from the enclosing clause.
@@ -117,8 +117,10 @@ public class GenericFilterBuilder
                 added++;
         }
 
+        // An empty group writes a constant: an empty Or matches nothing, an empty And everything.
+        if (added == 0) cmd.CommandText += condition.Combinator == CombinatorOperator.Or ? " 1 = 0 " : " 1 = 1 ";
         cmd.CommandText += " ) ";
-        return added > 0;
+        return true;
     }
 
     /// <summary>
@@ -152,8 +154,9 @@ public class GenericFilterBuilder
         if (!cmd.CommandText.Contains("ORDER BY"))
             cmd.CommandText += " ORDER BY [" + access.ColumnNames.First()?.Replace("]", "]]") + "]";
 
-        // With Take 0 and Skip 10 this yields "FETCH NEXT 0 ROWS", so no rows return.
-        cmd.CommandText += $" OFFSET {access.Skip} ROWS FETCH NEXT {access.Take} ROWS ONLY";
+        // With Take 0 only the offset is applied, so all remaining rows return.
+        cmd.CommandText += $" OFFSET {access.Skip} ROWS";
+        if (access.Take > 0) cmd.CommandText += $" FETCH NEXT {access.Take} ROWS ONLY";
     }
 
     /// <summary>

@@ -92,8 +92,11 @@ public class GenericQueryBuilder
                 columnNames = access.DataSource.Columns.Where(p => p.ColumnName == pColName).Select(p => QuoteIdentifier(p.ColumnName)).First();
             }
 
-            // Unlike the count query, the schema is not prefixed here.
-            basicQuery = $"SELECT {columnNames} FROM {QuoteIdentifier(access.DataSource.TableName)}";
+            // As in the count query, the schema is prefixed when set.
+            var schemaPrefix = string.IsNullOrWhiteSpace(access.DataSource.TableSchema)
+                ? ""
+                : $"{QuoteIdentifier(access.DataSource.TableSchema)}.";
+            basicQuery = $"SELECT {columnNames} FROM {schemaPrefix}{QuoteIdentifier(access.DataSource.TableName)}";
         }
         else
         {
@@ -335,7 +338,9 @@ public class GenericQueryBuilder
         // Create a database parameter object and add it to command
         var param = cmd.CreateParameter();
         param.ParameterName = paramName;
-        param.Value = condition.Value;
+        param.Value = condition.Operator == SimpleConditionOperator.StartsWith
+            ? $"{condition.Value}%"
+            : condition.Value;
         cmd.Parameters.Add(param);
 
         return true;
@@ -402,7 +407,9 @@ public class GenericQueryBuilder
         if (!cmd.CommandText.Contains("ORDER BY"))
             cmd.CommandText += $" ORDER BY {QuoteIdentifier(access.ColumnNames.First())}";
 
-        cmd.CommandText += $" OFFSET {access.Skip} ROWS FETCH NEXT {access.Take} ROWS ONLY";
+        cmd.CommandText += $" OFFSET {access.Skip} ROWS";
+        if (access.Take > 0)
+            cmd.CommandText += $" FETCH NEXT {access.Take} ROWS ONLY";
     }
 
     protected virtual string GetOrder(SortOrder sort)

@@ -14,11 +14,23 @@ public class SqliteDataProviderDefinition : DataProviderDefinition
     /// <inheritdoc/>
     public override bool TestConnection(string connectionString)
     {
-        using var connection = new SqliteConnection(connectionString);
-        // Open throws on a bad path or string, so reaching the return means success; failure never
-        // shows up as false.
-        connection.Open();
-        return true;
+        try
+        {
+            var builder = new SqliteConnectionStringBuilder(connectionString);
+            if (builder.Mode == SqliteOpenMode.ReadWriteCreate)
+            {
+                builder.Mode = SqliteOpenMode.ReadWrite;
+            }
+            using var connection = new SqliteConnection(builder.ToString());
+            // Open throws on a bad path or string, and a missing file is not created; such a failure
+            // is reported as false.
+            connection.Open();
+            return true;
+        }
+        catch (Exception ex) when (ex is SqliteException || ex is ArgumentException)
+        {
+            return false;
+        }
     }
     /// <inheritdoc/>
     public override List<ColumnDefinition> GetColumns(string tableName, string? schemaName)
@@ -36,11 +48,11 @@ public class SqliteDataProviderDefinition : DataProviderDefinition
             // get the associated value
             var columnName = reader.IsDBNull("name") ? null : reader.GetString("name");
             var typeName = reader.IsDBNull("type") ? null : reader.GetString("type");
-            // SQLite reports notnull and pk as integers, so these are compared with 1.
+            // SQLite reports notnull and pk as integers; notnull is compared with 1.
             var notnull = reader.GetInt32("notnull") == 1;
-            // pk holds the column's place in the primary key, so in a composite key only the first
-            // column counts here.
-            var isPrimaryKey = reader.GetInt32("pk") == 1;
+            // pk holds the column's place in the primary key, so any value above zero marks a key
+            // column.
+            var isPrimaryKey = reader.GetInt32("pk") > 0;
             if (string.IsNullOrEmpty(columnName))
             {
                 throw new InvalidOperationException($"The sqlite database did not return a column name for the object '{tableName}'");
@@ -101,9 +113,9 @@ public class SqliteDataProviderDefinition : DataProviderDefinition
     /// <exception cref="ArgumentOutOfRangeException"></exception>
     private static Type GetLocalType(string dbType)
     {
-        // Matching ignores case, but it is exact, so parameterised types like DECIMAL(10,2) do not
-        // match.
-        return dbType.ToUpperInvariant() switch
+        // Matching ignores case; exact names are tried first, then SQLite's type affinity rules.
+        var upper = dbType.ToUpperInvariant();
+        return upper switch
         {
             "TEXT" => typeof(string),
             "INTEGER" => typeof(long),
@@ -113,6 +125,11 @@ public class SqliteDataProviderDefinition : DataProviderDefinition
             "DATE" => typeof(DateTime),
             "TIME" => typeof(TimeSpan),
             "DATETIME" => typeof(DateTime),
+            _ when upper.Contains("INT") => typeof(long),
+            _ when upper.Contains("CHAR") || upper.Contains("CLOB") || upper.Contains("TEXT") => typeof(string),
+            _ when upper.Contains("BLOB") => typeof(byte[]),
+            _ when upper.Contains("REAL") || upper.Contains("FLOA") || upper.Contains("DOUB") => typeof(double),
+            _ when upper.StartsWith("NUMERIC") || upper.StartsWith("DECIMAL") => typeof(decimal),
             _ => throw new ArgumentOutOfRangeException(nameof(dbType), dbType, null)
         };
     }

@@ -1,4 +1,5 @@
 using System.Data.Common;
+using System.Text.RegularExpressions;
 using solreVex.Data.Shared;
 using solreVex.Data.SqlServer.Shared;
 using solreVex.Shared.Models;
@@ -39,7 +40,7 @@ public class MsSqlCommandBuilder
 
         if (!string.IsNullOrWhiteSpace(sqlWhereStatement))
             cmd.CommandText += " WHERE " + sqlWhereStatement
-                .Replace("WHERE", null, StringComparison.InvariantCultureIgnoreCase).Trim();
+                .Trim().Pipe(s => Regex.Replace(s, @"^WHERE\b", "", RegexOptions.IgnoreCase)).Trim();
         else
             _filterBuilder.SetFilters(cmd, access, filterOnlyRows: false);
 
@@ -94,10 +95,15 @@ public class MsSqlCommandBuilder
     private static string RewriteSelectQuery(string query, string selectors)
     {
         var fromIndex = query.IndexOf("select", StringComparison.InvariantCultureIgnoreCase) + 6;
-        var selectIndex = query.IndexOf("from", StringComparison.InvariantCultureIgnoreCase);
+        var selectIndex = new Regex(@"\bfrom\b", RegexOptions.IgnoreCase).Match(query, fromIndex).Index;
         query = query
             .Remove(fromIndex, selectIndex - fromIndex)
             .Insert(fromIndex, " " + selectors + " ");
         return query;
     }
+}
+
+internal static class MsSqlCommandBuilderStringExtensions
+{
+    public static string Pipe(this string value, Func<string, string> func) => func(value);
 }

@@ -197,9 +197,9 @@ public class MsSqlProdDbContext : ProductionDbContext, IDisposable
     }
 
     /// <summary>
-    /// Loads the table through the shared adapter. Schema setup, the key, the identity seed and
-    /// write commands happen only on the first call while the adapter is new. Later calls return a
-    /// table with no primary key or seed set.
+    /// Loads the table through the shared adapter. Schema setup, the key and the identity seed
+    /// happen on every call. Write commands are built only on the first call while the adapter is
+    /// new.
     /// </summary>
     public override DataTable SelectQuery(TableAccessDefinition access)
     {
@@ -234,7 +234,6 @@ public class MsSqlProdDbContext : ProductionDbContext, IDisposable
 
             #region Get DataTable Schema stuff
 
-            if (isNew)
             {
                 table.Namespace = access.DataSource.TableSchema;
                 table.TableName = tableName;
@@ -257,7 +256,10 @@ public class MsSqlProdDbContext : ProductionDbContext, IDisposable
 
                 //Check if primary key is a auto incrementing column in the database
                 //Set value in the datatable
-                primaryKey.AutoIncrement = IsColumnAutoIncrement(tableName, primaryKey.ColumnName);
+                var qualifiedName = string.IsNullOrEmpty(access.DataSource.TableSchema)
+                    ? tableName
+                    : QuoteName(access.DataSource.TableSchema) + "." + QuoteName(tableName);
+                primaryKey.AutoIncrement = IsColumnAutoIncrement(qualifiedName, primaryKey.ColumnName);
                 // New rows get local ids above the highest loaded id. For example, with loaded ids
                 // 4, 9 and 7 the seed becomes 10. An empty table gives a seed of 2, because the
                 // running maximum starts at 1. The cast assumes an int key.
@@ -277,7 +279,7 @@ public class MsSqlProdDbContext : ProductionDbContext, IDisposable
                 }
 
                 //Set write back command
-                if (!access.DataSource.IsReadOnly)
+                if (isNew && !access.DataSource.IsReadOnly)
                 {
                     // Write commands are built from the first loaded table's schema. A read-only
                     // source leaves them null, so writes later fail.
@@ -399,6 +401,11 @@ public class MsSqlProdDbContext : ProductionDbContext, IDisposable
         }
     }
 
+    private static string QuoteName(string name)
+    {
+        return "[" + name.Replace("]", "]]") + "]";
+    }
+
     private static Type SqlTypeToSystemType(string type)
     {
         return type switch
@@ -411,7 +418,8 @@ public class MsSqlProdDbContext : ProductionDbContext, IDisposable
             //String
             "nchar" or "ntext" or "xml" or "varchar" or "text" or "char" or "nvarchar" => typeof(string),
             "datetime2" or "time" or "date" or "datetime" or "smalldatetime" or "datetimeoffset" => typeof(DateTime),
-            "money" or "decimal" or "real" => typeof(float),
+            "money" or "decimal" => typeof(decimal),
+            "real" => typeof(float),
             "float" => typeof(double),
 
             "uniqueidentifier" => typeof(Guid),

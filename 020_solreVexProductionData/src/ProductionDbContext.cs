@@ -31,9 +31,9 @@ public abstract class ProductionDbContext
     /// </summary>
     protected List<Dictionary<string, object?>> FetchEntries(DbCommand cmd)
     {
-        // The reader is not disposed here. The caller's disposal of the command, or a closed
-        // connection, ends it.
-        var reader = cmd.ExecuteReader();
+        // The reader is disposed when this method returns, so the connection is free for later
+        // commands.
+        using var reader = cmd.ExecuteReader();
         var entries = new List<Dictionary<string, object?>>();
 
         while (reader.Read())

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 using SortOrder = solreVex.Shared.Models.SortOrder;
 
@@ -57,7 +58,7 @@ internal sealed class MsSqlCommandBuilder
 
         // Add filters or where statement.
         if (!string.IsNullOrWhiteSpace(sqlWhereStatement))
-            command.CommandText += " WHERE " + sqlWhereStatement.Replace("WHERE", null, StringComparison.InvariantCultureIgnoreCase).Trim();
+            command.CommandText += " WHERE " + Regex.Replace(sqlWhereStatement, @"^\s*WHERE\b", string.Empty, RegexOptions.IgnoreCase).Trim();
         else
             SetFilters(command, access.FilterConditions);
 
@@ -316,22 +317,53 @@ internal sealed class MsSqlCommandBuilder
             return;
 
         // ORDER BY is required, so if this is missing - just order by any column.
-        if (accessDefinition.ColumnNames.Any() == false) return;
-
         if (!cmd.CommandText.Contains("ORDER BY"))
-            cmd.CommandText += " ORDER BY " + _commandBuilder.QuoteIdentifier(accessDefinition.ColumnNames.First());
+            cmd.CommandText += " ORDER BY " + (accessDefinition.ColumnNames.Any()
+                ? _commandBuilder.QuoteIdentifier(accessDefinition.ColumnNames.First())
+                : "1");
 
-        cmd.CommandText += $" OFFSET {accessDefinition.Skip} ROWS FETCH NEXT {accessDefinition.Take} ROWS ONLY";
+        cmd.CommandText += $" OFFSET {accessDefinition.Skip} ROWS";
+        if (accessDefinition.Take > 0)
+            cmd.CommandText += $" FETCH NEXT {accessDefinition.Take} ROWS ONLY";
     }
 
     private string RewriteSelectQuery(string query, string selectors)
     {
         // Remove selectors string.
-        var start = query.IndexOf("select", StringComparison.InvariantCultureIgnoreCase) + 6;
-        var end = query.IndexOf("from", StringComparison.InvariantCultureIgnoreCase);
+        var start = IndexOfTopLevelKeyword(query, "select", 0) + 6;
+        var end = IndexOfTopLevelKeyword(query, "from", start);
         query = query.Remove(start, end - start).Insert(start, " " + selectors + " ");
 
         return query;
+    }
+
+    private static int IndexOfTopLevelKeyword(string query, string keyword, int startIndex)
+    {
+        static bool IsIdentChar(char c) => char.IsLetterOrDigit(c) || c == '_' || c == '@' || c == '#' || c == '$';
+
+        var depth = 0;
+        for (var i = startIndex; i < query.Length; i++)
+        {
+            var c = query[i];
+            if (c == '\'' || c == '"' || c == '[')
+            {
+                var next = query.IndexOf(c == '[' ? ']' : c, i + 1);
+                if (next < 0) return -1;
+                i = next;
+                continue;
+            }
+
+            if (c == '(') depth++;
+            else if (c == ')') depth--;
+            else if (depth == 0
+                     && i + keyword.Length <= query.Length
+                     && string.Compare(query, i, keyword, 0, keyword.Length, StringComparison.OrdinalIgnoreCase) == 0
+                     && (i == 0 || !IsIdentChar(query[i - 1]))
+                     && (i + keyword.Length == query.Length || !IsIdentChar(query[i + keyword.Length])))
+                return i;
+        }
+
+        return -1;
     }
 
     private static string GetOrder(SortOrder op)

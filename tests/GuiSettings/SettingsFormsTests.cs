@@ -151,23 +151,34 @@ public class SettingsFormsTests : ServicesTestBase
         {
             var view = Find<TreeView>(host, "treeView");
             await Until(() => view.Nodes.Count == 1);
-            Post(host, Find<ToolStrip>(host, "toolStrip_Layouts").Items["button_New"].PerformClick);
-            var form = await Open(nameof(LayoutForm));
-            Find<TextBox>(form, "tbName").Text = "Visitor";
-            Find<ComboBox>(form, "cb_Category").Text = "Visitors";
-            var entity = Find<ComboBox>(form, "cbEntity");
-            // the drop-down lists the data sources
-            typeof(ComboBox).GetMethod("OnDropDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.Invoke(entity, [EventArgs.Empty]);
-            await Until(() => entity.Items.Count > 0);
-            entity.SelectedItem = "Staff";
-            await Until(() => Find<Button>(form, "btnOk").Enabled);
-            form.ValidateChildren();
-            Find<Button>(form, "btnOk").PerformClick();
-            await Until(() => view.Nodes.Count == 2);
+            // saved by OK, then by answering Yes when the dialog is closed
+            foreach (var name in new[] { "Visitor", "Guest" })
+            {
+                Post(host, Find<ToolStrip>(host, "toolStrip_Layouts").Items["button_New"].PerformClick);
+                var form = await Open(nameof(LayoutForm));
+                Find<TextBox>(form, "tbName").Text = name;
+                Find<ComboBox>(form, "cb_Category").Text = "Visitors";
+                var entity = Find<ComboBox>(form, "cbEntity");
+                // the drop-down lists the data sources
+                typeof(ComboBox).GetMethod("OnDropDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!.Invoke(entity, [EventArgs.Empty]);
+                await Until(() => entity.Items.Count > 0);
+                entity.SelectedItem = "Staff";
+                await Until(() => Find<Button>(form, "btnOk").Enabled);
+                form.ValidateChildren();
+                if (name == "Visitor")
+                    Find<Button>(form, "btnOk").PerformClick();
+                else
+                {
+                    Post(form, form.Close);
+                    var question = await Open("MessageBoxForm");
+                    question.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == "Yes").PerformClick();
+                }
+                await Until(() => view.Nodes.Count == 2 && view.Nodes[1].Nodes.Count == (name == "Visitor" ? 1 : 2));
+            }
             tree = view.Nodes.Cast<TreeNode>().Select(n => n.Text + ":" + string.Join(",", n.Nodes.Cast<TreeNode>().Select(c => c.Text))).ToArray();
         });
 
-        Assert.Equal(["Badge:", "Visitors:Visitor"], tree);
+        Assert.Equal(["Badge:", "Visitors:Guest,Visitor"], tree);
     }
 
     [Fact]

@@ -303,8 +303,8 @@ internal class LayoutForm : Form
     }
 
     /// <summary>
-    /// Every close that is not already OK asks first. Yes turns the result into OK, No into Cancel,
-    /// and Cancel keeps the form open. This also applies after the abort button has set Abort.
+    /// Every close that is not already OK asks first. Yes saves, and the form closes with OK once the
+    /// save has succeeded; No turns the result into Cancel, and Cancel keeps the form open. This also applies after the abort button has set Abort.
     /// </summary>
     private void LayoutForm_FormClosing(object? sender, FormClosingEventArgs e)
     {
@@ -312,7 +312,11 @@ internal class LayoutForm : Form
         var result = MessageBox.Show(this, "Wollen Sie ihre Änderungen speichern?", "Speichern",
             MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 
-        if (result == DialogResult.Yes) DialogResult = DialogResult.OK;
+        if (result == DialogResult.Yes)
+        {
+            e.Cancel = true;
+            this.SafeInvokeAsync(OnOkButtonClickAsync, _cts.Token);
+        }
         else if (result == DialogResult.No) DialogResult = DialogResult.Cancel;
         else e.Cancel = true;
     }

@@ -553,8 +553,8 @@ public class GenericQueryBuilder
     /// </summary>
     protected virtual void SetLimits(DbCommand cmd, TableAccessDefinition access)
     {
-        // Paging is skipped only when both values are zero or less; Take 0 with Skip above 0 still
-        // produces FETCH NEXT 0 ROWS.
+        // Paging is skipped only when both values are zero or less; Take 0 with Skip above 0 skips
+        // rows and returns all the rest.
         if (access is {Take: <= 0, Skip: <= 0})
         {
             return;
@@ -574,7 +574,7 @@ public class GenericQueryBuilder
             cmd.CommandText += " ORDER BY [" + access.ColumnNames.First()?.Replace("]", "]]") + "]";
         }
 
-        cmd.CommandText += $" OFFSET {access.Skip} ROWS FETCH NEXT {access.Take} ROWS ONLY";
+        cmd.CommandText += $" OFFSET {access.Skip} ROWS" + (access.Take > 0 ? $" FETCH NEXT {access.Take} ROWS ONLY" : "");
     }
 
     /// <summary>Maps the <see cref="SortOrder" /> to a(n) (DB) engine specific string.</summary>

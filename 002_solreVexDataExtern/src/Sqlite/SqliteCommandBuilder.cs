@@ -20,15 +20,10 @@ internal sealed class SqliteCommandBuilder : GenericQueryBuilder
             return;
         }
 
-        // Without column names there is nothing to order by, so no paging is applied at all.
-        if ( !access.ColumnNames.Any() )
-        {
-            return;
-        }
-
         // Falls back to ordering by the first requested column so page boundaries stay stable.
         // Example: Take 50, Skip 100 with no order appends ORDER BY [first] LIMIT 50 Offset 100.
-        if ( !cmd.CommandText.Contains( "ORDER BY" ) )
+        // Without column names there is nothing to order by, and LIMIT needs no ORDER BY.
+        if ( !cmd.CommandText.Contains( "ORDER BY" ) && access.ColumnNames.Any() )
         {
             cmd.CommandText += " ORDER BY [" + access.ColumnNames.First() + "]";
         }

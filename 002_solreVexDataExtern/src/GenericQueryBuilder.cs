@@ -409,8 +409,8 @@ public class GenericQueryBuilder
             return;
         }
 
-        // The WHERE or AND keyword is written before the condition is known to produce anything,
-        // so an empty composite still leaves " WHERE (  ) ".
+        // The WHERE or AND keyword is written before the condition is known to produce anything;
+        // an empty composite writes a constant (see AppendCondition).
         cmd.CommandText += wherePresent ? " AND " : " WHERE ";
 
         // Resetting to zero is safe only because each command gets SetFilters once; the insert,
@@ -495,7 +495,7 @@ public class GenericQueryBuilder
     /// Recursively creates the SQL representation for a <see cref="CompositeCondition" />, dealing
     /// with grouping in parentheses as well as the combination of multiple conditions.
     /// </summary>
-    /// <returns>True when at least one condition was non-null.</returns>
+    /// <returns>Always true: a group is always written.</returns>
     protected virtual bool AppendCondition(DbCommand cmd, CompositeCondition condition)
     {
         cmd.CommandText += " ( ";
@@ -517,10 +517,16 @@ public class GenericQueryBuilder
             }
         }
 
-        // The parentheses are always written, even when nothing inside was appended.
+        // An empty group writes a constant, so no "(  )" reaches the SQL: an empty Or matches
+        // nothing, an empty And matches everything.
+        if (conditions == 0)
+        {
+            cmd.CommandText += condition.Combinator == CombinatorOperator.Or ? " 1 = 0 " : " 1 = 1 ";
+        }
+
         cmd.CommandText += " ) ";
 
-        return conditions > 0;
+        return true;
     }
 
     /// <summary>

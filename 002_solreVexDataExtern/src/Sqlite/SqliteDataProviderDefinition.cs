@@ -158,7 +158,9 @@ internal class SqliteDataProviderDefinition : DataProviderDefinition
 
     private static Type GetLocalType( string dbType )
     {
-        return dbType.Split( '(' )[0].Trim().ToUpperInvariant() switch
+        // Exact names are tried first, then SQLite's type affinity rules.
+        var typeName = dbType.Split( '(' )[0].Trim().ToUpperInvariant();
+        return typeName switch
                {
                    "TEXT" => typeof(string),
                    "INTEGER" => typeof(long),
@@ -168,6 +170,10 @@ internal class SqliteDataProviderDefinition : DataProviderDefinition
                    "DATE" => typeof(DateTime),
                    "TIME" => typeof(TimeSpan),
                    "DATETIME" => typeof(DateTime),
+                   _ when typeName.Contains( "INT" ) => typeof(long),
+                   _ when typeName.Contains( "CHAR" ) || typeName.Contains( "CLOB" ) || typeName.Contains( "TEXT" ) => typeof(string),
+                   _ when typeName.Contains( "REAL" ) || typeName.Contains( "FLOA" ) || typeName.Contains( "DOUB" ) => typeof(double),
+                   "NUMERIC" or "DECIMAL" => typeof(decimal),
                    _ => throw new ArgumentOutOfRangeException( nameof(dbType), dbType, null ),
                };
     }

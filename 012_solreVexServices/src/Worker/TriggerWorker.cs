@@ -159,9 +159,12 @@ public sealed class TriggerWorker : IDisposable
 
             if (!this._triggerModel.Active)
             {
+                // A stop during the delay ends the loop below, which unregisters and aborts the queue.
+                // The delay's end is awaited on the thread pool, never on the queue thread whose failure
+                // handler may have stopped this worker and which the end of the loop waits for.
                 if (!stoppingToken.IsCancellationRequested)
                 {
-                    await Task.Delay(this._pollDelay, stoppingToken);
+                    await Task.Delay(this._pollDelay, stoppingToken).ContinueWith(_ => { });
                 }
             }
             else
@@ -180,7 +183,7 @@ public sealed class TriggerWorker : IDisposable
 
                 if (!stoppingToken.IsCancellationRequested)
                 {
-                    await Task.Delay(Math.Max(this._triggerModel.PollingIntervall, 1) * 1000, stoppingToken);
+                    await Task.Delay(Math.Max(this._triggerModel.PollingIntervall, 1) * 1000, stoppingToken).ContinueWith(_ => { });
                 }
             }
 

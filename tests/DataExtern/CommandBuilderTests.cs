@@ -38,6 +38,11 @@ public class CommandBuilderTests
         Assert.Equal("SELECT [id],[name] FROM [dbo].[cardholder] WHERE ( [dept] = @param0 Or [name] LIKE @param1 ) ORDER BY [name] DESC OFFSET 10 ROWS FETCH NEXT 5 ROWS ONLY", Flat(select.CommandText));
         Assert.Equal(["IT", "A%"], select.Parameters.Cast<SqliteParameter>().Select(p => p.Value));
         Assert.Equal("SELECT [id] FROM [dbo].[cardholder] WHERE ( [dept] = @param0 Or [name] LIKE @param1 ) ORDER BY [name] DESC", Flat(builder.PrepareSelectCommand(access, Host, true).CommandText));
+        // Skip without Take returns the rest; an empty group matches nothing
+        access.Take = 0;
+        Assert.EndsWith("ORDER BY [name] DESC OFFSET 10 ROWS", Flat(builder.PrepareSelectCommand(access, Host).CommandText));
+        var empty = new TableAccessDefinition(Source("id", "name"), false) { FilterCondition = CompositeCondition.Or() };
+        Assert.Contains("WHERE ( 1 = 0 )", Flat(builder.PrepareSelectCommand(empty, Host).CommandText));
 
         var query = Source("id", "name");
         query.QueryText = "SELECT * FROM staff;";
@@ -59,6 +64,7 @@ public class CommandBuilderTests
         Assert.StartsWith("SELECT [carrier].[objectid], [carrier].[personnelnr], [carrier].[carriertype], [carrier].[identification], [carrier].[licencenumber], [ext_badge].[badgenumber] AS [badgenumber], [ff_Room].[value] AS [_FF_Room] FROM [dbo].[carrier] LEFT JOIN [dbo].[tokenassignment] AS [ext_tokenassignment]", select);
         Assert.Contains("WHERE [name] = 'Room')) AS [ff_Room] ON [ff_Room].[objectid] = [carrier].[objectid]", select);
         Assert.EndsWith("WHERE [carrier].[removalstatus] = 0 AND [ff_Room].[value] = @param0 ORDER BY [objectid] OFFSET 20 ROWS FETCH NEXT 10 ROWS ONLY", select);
+        Assert.Contains("[ext_badge].[objectid] = [ext_tokenassignment].[identifierobjectid] AND", select);
         var keys = Flat(builder.PrepareSelectCommand(access, Host, true).CommandText);
         Assert.StartsWith("SELECT [carrier].[objectid] FROM [dbo].[carrier] LEFT JOIN", keys);
         Assert.Contains("[ff_Room].[value] = @param0 ORDER BY [objectid]", keys);

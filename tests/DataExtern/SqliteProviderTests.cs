@@ -85,6 +85,12 @@ public class SqliteProviderTests : IDisposable
         var print = await provider.GetPrintDataAsync(new PrimaryKey("id", 2L), default);
         Assert.Equal([2L, "Bob", "HR"], Assert.Single(print.Rows.Cast<DataRow>()).ItemArray);
         Assert.Empty((await provider.GetPrintDataAsync(new PrimaryKey("id", 99L), default)).Rows);
+
+        // Skip without Take returns the rest; a query with its own WHERE is wrapped before filtering
+        Assert.Equal(2, (await provider.GetViewDataAsync(new TableAccessDefinition(dataSource, false) { Take = 0, Skip = 3 }, default)).Rows.Count);
+        dataSource.QueryText = "SELECT id, name, dept FROM cardholder WHERE dept = 'IT'";
+        print = await ProductionDataUtils.BuildDataProvider(dataSource).GetPrintDataAsync(new PrimaryKey("id", 3L), default);
+        Assert.Equal([3L, "Carol", "IT"], Assert.Single(print.Rows.Cast<DataRow>()).ItemArray);
     }
 
     [Fact]

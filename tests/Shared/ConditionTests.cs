@@ -21,6 +21,17 @@ public class ConditionTests
 
         Assert.Equal("([Name] = 'O''Brien' And ([Age] > 18 Or [Left] != NULL) And [City] LIKE 'Ber%' And [Id] <= -3000000000)", text);
         Assert.True(condition.Equals(text.FromString()));
+
+        // a decimal value is written with a point under any culture
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            var score = SimpleCondition.GreaterThen("Score", 1.5);
+            Assert.Equal("[Score] > 1.5", score.ToString());
+            Assert.True(score.Equals(score.ToString().FromString()));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
     }
 
     [Theory]

@@ -181,7 +181,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
             return status == 0;
         }
 
-        private bool RequestPreemption()
+        private void RequestPreemption()
         {
             CheckHandle();
 
@@ -195,7 +195,11 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
 
             // 0xffff counts as a refused preemption even when the call returns 0.
             _hasPreemption = response == 0 && p != 0xffff;
-            return _hasPreemption;
+            // A refused preemption throws, so no command runs without the reservation.
+            if (!_hasPreemption)
+            {
+                throw new InvalidOperationException("Could not request preemption.");
+            }
         }
 
         private void ReleasePreemption()
@@ -295,10 +299,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
             // Each move takes the preemption and gives it back right after, so the device is
             // reserved for one command at a time. A refused preemption throws before the move, and
             // an exception from the SDK call would leave the preemption held.
-            if (!RequestPreemption())
-            {
-                throw new InvalidOperationException("Could not request preemption.");
-            }
+            RequestPreemption();
 
             // This overload does not update _cardPosition; only the two-module move and eject do.
             var result = IdpS70Sdk.CardMovePosition(_handle, _cardPosition, (byte)target);
@@ -319,10 +320,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
         private Response MoveCard(byte sourceId, byte sourceOpt, byte targetId, byte targetOpt)
         {
             CheckHandle();
-            if (!RequestPreemption())
-            {
-                throw new InvalidOperationException("Could not request preemption.");
-            }
+            RequestPreemption();
 
             var result = IdpS70Sdk.CardMove2(_handle, sourceId, sourceOpt, targetId, targetOpt, IdpS70SdkConsts.SMART70_COMMAND_WAITFINISH);
 
@@ -337,10 +335,7 @@ namespace Quanedex.PrinterSdk.PrinterAPI.Idp
         private Response EjectCard(byte sourceId)
         {
             CheckHandle();
-            if (!RequestPreemption())
-            {
-                throw new InvalidOperationException("Could not request preemption.");
-            }
+            RequestPreemption();
 
             var result = IdpS70Sdk.CardEject(_handle, sourceId);
 

@@ -57,11 +57,7 @@ public abstract partial class SystemDbContext : DbContext
 		value.ConnectionString = EncryptionService.Encrypt(plainText, dbSeed);
 		int affectedRows = await SaveChangesAsync(ct);
 		value.ConnectionString = plainText;
-		if (Entry(value).State != EntityState.Detached)
-		{
-			Entry(value).Property((DataConnection a) => a.ConnectionString).OriginalValue = plainText;
-			Entry(value).Property((DataConnection a) => a.ConnectionString).IsModified = false;
-		}
+		KeepPlainConnectionStringUnmodified(value);
 		if (affectedRows == 0)
 		{
 			_logger.Warning("No changes were made to the Database, while trying to save DataConnection with name '{name}'.", value.Name);
@@ -97,6 +93,12 @@ public abstract partial class SystemDbContext : DbContext
 			connection.ConnectionString = "";
 			_logger.Error(ex, "{name} while decrypting connection string.", ex.GetType().Name);
 		}
+		KeepPlainConnectionStringUnmodified(connection);
+	}
+	// The plain text on a tracked connection counts as the stored value, so a later save of the
+	// same context does not write it over the encrypted one.
+	private void KeepPlainConnectionStringUnmodified(DataConnection connection)
+	{
 		if (Entry(connection).State != EntityState.Detached)
 		{
 			Entry(connection).Property((DataConnection a) => a.ConnectionString).OriginalValue = connection.ConnectionString;

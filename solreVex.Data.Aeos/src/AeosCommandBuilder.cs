@@ -115,8 +115,8 @@ namespace solreVex.Data.Aeos
             //Next add the ORDER BY
             SetOrder(cmd, access.OrderConditions);
 
-            //And the paging bits
-            if (access.Take > 0 || access.Skip > 0)
+            //And the paging bits; key-only queries are never paged, so every matching key is returned
+            if (!onlyPrimaryKeys && (access.Take > 0 || access.Skip > 0))
             {
                 // Runs after SetOrder because OFFSET/FETCH is only valid after an ORDER BY. With
                 // Take 0 only the OFFSET is emitted.

@@ -67,7 +67,8 @@ public class CommandBuilderTests
         Assert.Contains("[ext_badge].[objectid] = [ext_tokenassignment].[identifierobjectid] AND", select);
         var keys = Flat(builder.PrepareSelectCommand(access, Host, true).CommandText);
         Assert.StartsWith("SELECT [carrier].[objectid] FROM [dbo].[carrier] LEFT JOIN", keys);
-        Assert.Contains("[ff_Room].[value] = @param0 ORDER BY [objectid]", keys);
+        // key-only reads (the trigger's) are not paged
+        Assert.EndsWith("[ff_Room].[value] = @param0 ORDER BY [objectid]", keys);
 
         var table = new DataTable();
         foreach (var c in dataSource.Columns) table.Columns.Add(c.ColumnName);

@@ -83,8 +83,9 @@ internal sealed class AeosCommandBuilder(DataSource dataSource, string databaseV
         SetOrder(cmd, access.OrderConditions);
 
         // Skip=20 and Take=10 give "OFFSET 20 ROWS FETCH NEXT 10 ROWS ONLY". If only Skip is set,
-        // Take is 0 and the FETCH NEXT part is left out.
-        if (access.Take > 0 || access.Skip > 0)
+        // Take is 0 and the FETCH NEXT part is left out. Key-only queries are never paged, so every
+        // matching key is returned.
+        if (!onlyPrimaryKeys && (access.Take > 0 || access.Skip > 0))
             cmd.CommandText += $" OFFSET {access.Skip} ROWS" + (access.Take > 0 ? $" FETCH NEXT {access.Take} ROWS ONLY" : "");
 
         SqlQueryValidator.ValidateSqlCommand(cmd.CommandText, true, false, true);

@@ -45,7 +45,8 @@ public class TriggerTests : ServicesTestBase
             await WaitForAsync(() => printed.Count == 2);
             await Task.Delay(2500);
             cts.Cancel();
-            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => run);
+            // the manager ends once its workers have
+            await run;
         }
         finally
         {
@@ -82,5 +83,92 @@ public class TriggerTests : ServicesTestBase
 
         Assert.Equal(1, failed);
         Assert.False(PrintQueueWorker.IsRunning);
+    }
+
+    /// <summary>
+    /// Two workers print through the one queue: an edited filter applies from the next cycle, one
+    /// worker stopping leaves the other printing, and a running worker can be disposed.
+    /// </summary>
+    [Fact]
+    public async Task TriggerWorkersShareTheQueueAndFollowEditedTriggers()
+    {
+        var it = await SaveTriggerAsync("Export", true);
+        var other = new PrintTrigger
+        {
+            Name = "Other", Active = true, DataSourceId = it.DataSourceId, PrintLayoutId = it.PrintLayoutId, PrinterName = "Export",
+            ServiceWorker = "host-1", TriggerCondition = "[dept] = 'Sales'", PollingIntervall = 1, ContinueOnError = true,
+        };
+        using (var db = Db())
+        {
+            db.Add(other);
+            Assert.True((await db.SaveEntityAsync(other, Ct)).IsSuccess);
+        }
+        var printed = new ConcurrentQueue<object>();
+        EventHandler<PrintJobEventArgs> finished = (_, e) => printed.Enqueue(e.Job.PrimaryKey.Value!);
+        PrintQueueWorker.JobFinished += finished;
+        using var cts = new CancellationTokenSource();
+        var first = new TriggerWorker(it.Id, 100);
+        var second = new TriggerWorker(other.Id, 100);
+        try
+        {
+            var stopped = first.StartWorkerAsync(cts.Token);
+            second.StartWorker(cts.Token);
+            await WaitForAsync(() => printed.Count == 2);
+
+            using (var db = Db())
+                await db.SetEntityValueAsync<PrintTrigger, string?>(other.Id, t => t.TriggerCondition, "[dept] = 'HR'", Ct);
+            await WaitForAsync(() => printed.Count == 3);
+
+            first.AbortWorker();
+            await stopped;
+            Sql("INSERT INTO cardholder (id, name, dept) VALUES (4, 'Dan', 'HR')");
+            await WaitForAsync(() => printed.Count == 4);
+            second.Dispose();
+        }
+        finally
+        {
+            cts.Cancel();
+            PrintQueueWorker.JobFinished -= finished;
+            second.Wait();
+            PrintQueueWorker.Wait();
+        }
+
+        Assert.Equal([1L, 2L, 3L, 4L], printed.Cast<long>().OrderBy(k => k));
+    }
+
+    /// <summary>A worker whose trigger is deleted ends, stops the queue and lets go of its failure handler.</summary>
+    [Fact]
+    public async Task DeletedTriggerEndsItsWorkerAndReleasesTheQueue()
+    {
+        var trigger = await SaveTriggerAsync("Export", false);
+        var printed = 0;
+        EventHandler<PrintJobEventArgs> finished = (_, _) => Interlocked.Increment(ref printed);
+        PrintQueueWorker.JobFinished += finished;
+        using var worker = new TriggerWorker(trigger.Id, 100);
+        try
+        {
+            var run = worker.StartWorkerAsync(Ct);
+            await WaitForAsync(() => printed == 2);
+            using (var db = Db())
+            {
+                db.Remove(new PrintTrigger { Id = trigger.Id });
+                await db.SaveChangesAsync(Ct);
+            }
+            await Task.WhenAny(run, Task.Delay(30000));
+            Assert.False(worker.IsRunning);
+            Assert.False(PrintQueueWorker.IsRunning);
+
+            // a failing job no longer reaches the ended worker, which would abort the queue
+            PrintQueueWorker.StartQueue(Ct);
+            PrintQueueWorker.Enqueue(Job(1, hardware: "Nowhere"));
+            var next = PrintQueueWorker.Enqueue(Job(3)).Task;
+            Assert.Same(next, await Task.WhenAny(next, Task.Delay(30000)));
+        }
+        finally
+        {
+            PrintQueueWorker.JobFinished -= finished;
+            PrintQueueWorker.AbortQueue();
+            PrintQueueWorker.Wait();
+        }
     }
 }

@@ -32,6 +32,13 @@ public sealed class TriggerWorker : IDisposable
     private readonly int _pollDelay;
 
     /// <summary>
+    /// The print queue is one for all trigger workers: it is started by the first and aborted by
+    /// the last one that stops.
+    /// </summary>
+    private static readonly object QueueLock = new();
+    private static int _queueUsers;
+
+    /// <summary>
     /// Indicates whether this instance of <see cref="TriggerWorker"/> is currently running a task.
     /// </summary>
     public bool IsRunning => _queueTask is not null && !_queueTask.IsCompleted;
@@ -146,8 +153,12 @@ public sealed class TriggerWorker : IDisposable
         }
 
         //Register & start worker
-        PrintQueueWorker.JobFailed += this.HandleFailedJob;
-        PrintQueueWorker.StartQueue(stoppingToken, false);
+        lock (QueueLock)
+        {
+            PrintQueueWorker.JobFailed += this.HandleFailedJob;
+            _queueUsers++;
+            PrintQueueWorker.StartQueue(CancellationToken.None, false);
+        }
 
         while (true)
         {
@@ -159,7 +170,7 @@ public sealed class TriggerWorker : IDisposable
 
             if (!this._triggerModel.Active)
             {
-                // A stop during the delay ends the loop below, which unregisters and aborts the queue.
+                // A stop during the delay ends the loop below, which unregisters (and aborts the queue if last).
                 // The delay's end is awaited on the thread pool, never on the queue thread whose failure
                 // handler may have stopped this worker and which the end of the loop waits for.
                 if (!stoppingToken.IsCancellationRequested)
@@ -178,7 +189,7 @@ public sealed class TriggerWorker : IDisposable
                 {
                     this._logger.Error(ex, "Error while running trigger.");
                     this._logger.Error(ex.Message);
-                    return;
+                    break;
                 }
 
                 if (!stoppingToken.IsCancellationRequested)
@@ -188,15 +199,24 @@ public sealed class TriggerWorker : IDisposable
             }
 
             if (!stoppingToken.IsCancellationRequested && !await this.LoadTriggerModelAsync(stoppingToken))
-                return;
+                break;
+            // The filter, layout and data source are read again with the trigger, so edits apply from the next cycle.
+            if (!stoppingToken.IsCancellationRequested && !(await this.LoadMetadataAsync(this._triggerModel, stoppingToken)).IsSuccess)
+                break;
         }
 
-        //Cancellation requested
+        //Cancellation requested, an error or the trigger is gone
         try
         {
-            PrintQueueWorker.JobFailed -= this.HandleFailedJob;
-            PrintQueueWorker.AbortQueue();
-            PrintQueueWorker.Wait();
+            lock (QueueLock)
+            {
+                PrintQueueWorker.JobFailed -= this.HandleFailedJob;
+                if (--_queueUsers == 0)
+                {
+                    PrintQueueWorker.AbortQueue();
+                    PrintQueueWorker.Wait();
+                }
+            }
         }
         catch (Exception ex)
         {
@@ -211,7 +231,9 @@ public sealed class TriggerWorker : IDisposable
         if(this._triggerModel?.ContinueOnError ?? true)
             return;
 
-        PrintQueueWorker.AbortQueue();
+        // Other workers' jobs stay queued: only a worker printing alone aborts the queue.
+        if (_queueUsers == 1)
+            PrintQueueWorker.AbortQueue();
         this.AbortWorker();
     }
 
@@ -337,7 +359,9 @@ public sealed class TriggerWorker : IDisposable
     public void Dispose()
     {
         this._cts?.Dispose();
-        this._queueTask?.Dispose();
+        // A task can be disposed only once it has completed.
+        if (this._queueTask?.IsCompleted == true)
+            this._queueTask.Dispose();
     }
 
     private sealed class FetchResult

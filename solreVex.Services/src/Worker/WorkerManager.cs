@@ -87,7 +87,7 @@ public sealed class WorkerManager
 
 		List<PrintTrigger> triggerList;
 		try {
-			await ctx.SetEntityValueAsync(_hostName, (ServiceWorker w) => w.LastSeen, DateTime.Now, ct);
+			await ctx.SetEntityValueAsync(_hostName, (ServiceWorker w) => w.LastSeen, DateTime.UtcNow, ct);
 			triggerList = await ctx.ListPrintTriggersAsync(_hostName, ct);
 
 			if(ct.IsCancellationRequested)
@@ -119,7 +119,8 @@ public sealed class WorkerManager
 			// Spawn new worker
 			TriggerWorker worker = new(trigger.Id, _pollDelay);
 			_logger.Information("Spawning new worker for trigger '{name}'.", trigger.Name);
-			var task = worker.StartWorkerAsync(ct).ContinueWith(task => HandleWorkerExit(task, trigger), ct);
+			// Not cancelled with the manager: the exit is logged and StartManager waits for it.
+			var task = worker.StartWorkerAsync(ct).ContinueWith(task => HandleWorkerExit(task, trigger));
 
 			_triggerWorkers.Add(worker, task);
 		}

@@ -138,15 +138,18 @@ public class MainWindowTests : ServicesTestBase
 
         string[] names = [];
         string label = "";
+        ToolStripRenderer? renderer = null;
         Run(() => new MainForm(), async form =>
         {
             var grid = await SelectBadgeAsync(form);
             names = Column(grid, "name");
             label = Get<ToolStripStatusLabel>(form, "lbMainDataSourceLabel").Text;
+            renderer = Get<ToolStrip>(form, "toolStrip_DataOverview").Renderer;
         });
 
         Assert.Equal(["Alice", "Bob", "Carol"], names);
         Assert.Equal("Layout: Badge, Datenquelle: Staff, 3 Datensätze", label);
+        Assert.IsType<CustomToolStripSystemRenderer>(renderer);
         Assert.Contains("\"MainForm\":", await SettingsService.ReadValueFromSqlAsync($"user.window.{Environment.UserName}", Ct));
     }
 
@@ -181,6 +184,27 @@ public class MainWindowTests : ServicesTestBase
 
         Assert.Contains("(Bob HR)", File.ReadAllText(path));
         Assert.Equal("Success", Row(2)["error"]);
+    }
+
+    /// <summary>
+    /// The close's queue stop while a finished job's event waits to be Invoked on the form's
+    /// thread: the stop waits for the queue, which ends once the event has run.
+    /// </summary>
+    [Fact]
+    public async Task StoppingTheQueueWhileAJobEventIsPendingEndsIt()
+    {
+        await SeedAsync();
+
+        Run(() => new MainForm(), async form =>
+        {
+            await SelectBadgeAsync(form);
+            await Until(() => PrintQueueWorker.IsRunning);
+            PrintQueueWorker.Enqueue(Job(2)).Task.Wait();
+            Thread.Sleep(500);
+            typeof(MainForm).GetMethod("StopPrintQueueWorker", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(form, [true]);
+        });
+
+        Assert.False(PrintQueueWorker.IsRunning);
     }
 
     [Fact]

@@ -175,10 +175,19 @@ public class SettingsFormsTests : ServicesTestBase
                 }
                 await Until(() => view.Nodes.Count == 2 && view.Nodes[1].Nodes.Count == (name == "Visitor" ? 1 : 2));
             }
+            // an existing layout with only its name changed
+            view.SelectedNode = view.Nodes[0];
+            Post(host, Find<ToolStrip>(host, "toolStrip_Layouts").Items["button_Edit"].PerformClick);
+            var edit = await Open(nameof(LayoutForm));
+            Find<TextBox>(edit, "tbName").Text = "Badge 2";
+            await Until(() => Find<Button>(edit, "btnOk").Enabled);
+            edit.ValidateChildren();
+            Find<Button>(edit, "btnOk").PerformClick();
+            await Until(() => view.Nodes[0].Text == "Badge 2");
             tree = view.Nodes.Cast<TreeNode>().Select(n => n.Text + ":" + string.Join(",", n.Nodes.Cast<TreeNode>().Select(c => c.Text))).ToArray();
         });
 
-        Assert.Equal(["Badge:", "Visitors:Guest,Visitor"], tree);
+        Assert.Equal(["Badge 2:", "Visitors:Guest,Visitor"], tree);
     }
 
     [Fact]

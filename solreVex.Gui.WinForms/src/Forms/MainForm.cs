@@ -192,8 +192,11 @@ internal class MainForm : Form
         PrintQueueWorker.JobFailed -= HandleFailedJob;
         
         PrintQueueWorker.AbortQueue();
+        // Waits with this thread's messages handled: a job event raised just before the
+        // unsubscribe Invokes onto this thread, and the queue ends only after it returns.
         if(wait)
-            PrintQueueWorker.Wait();
+            while (PrintQueueWorker.IsRunning)
+                Application.DoEvents();
     }
     
     private void HandleFinishedJob(object? sender, PrintJobEventArgs e)

@@ -139,13 +139,13 @@ public abstract partial class SystemDbContext : DbContext
     {
         return await Encodings.AsNoTracking()
             .Where(e => e.PrintLayoutId==printLayoutId)
+            .OrderBy(e => e.Name)
             .Select(e => new EncodingListItemViewModel(e.Id, e.Name)
             {
                 Description = e.Description,
                 RecordsNumber = e.Lines.Count
             }
             )
-            .OrderBy(e => e.Name)
             .ToArrayAsync(ct);
     }
     #endregion

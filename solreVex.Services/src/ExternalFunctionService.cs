@@ -67,8 +67,8 @@ internal partial class ExternalFunctionService
         }
 
         var ret = RunAssembly(func, vars);
-        // With NothingToDo the plug-in's result values are not applied to the row.
-        if (ret.Status != ExternalFunctions.Status.NothingToDo)
+        // A failed plug-in's result values are not applied to the row.
+        if (ret.Status != ExternalFunctions.Status.Error)
         {
             HandleOutput(metadata, ret.ResultValues);
         }

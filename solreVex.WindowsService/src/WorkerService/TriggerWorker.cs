@@ -16,6 +16,11 @@ internal class TriggerWorker : BackgroundService
 
   public int TriggerId { get; }
 
+  /// <summary>
+  /// The trigger's ModifyDate when the worker was started; a later one means the trigger changed.
+  /// </summary>
+  public DateTime ModifyDate { get; init; }
+
   public TriggerWorker(int triggerId)
   {
     TriggerId = triggerId;

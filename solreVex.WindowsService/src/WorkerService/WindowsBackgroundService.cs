@@ -108,14 +108,14 @@ public sealed class WindowsBackgroundService : BackgroundService
       // Stop changed TriggerWorker
       foreach (var worker in _triggerWorkers.Where(p => p.Key.TriggerId == trigger.Id).ToList())
       {
-        if(worker.Key.TriggerId != trigger.Id) continue;
+        if(worker.Key.ModifyDate == trigger.ModifyDate) continue;
         await worker.Key.StopAsync(winSvcStoppingToken);
         _triggerWorkers.Remove(worker.Key);
       }
 
       // Now start new or updated Trigger worker
       if (_triggerWorkers.Any(p => p.Key.TriggerId == trigger.Id)) continue;
-      var newWorker = new TriggerWorker(trigger.Id);
+      var newWorker = new TriggerWorker(trigger.Id) { ModifyDate = trigger.ModifyDate };
       _triggerWorkers.Add(newWorker, newWorker.StartAsync(winSvcStoppingToken));
     }
   }
